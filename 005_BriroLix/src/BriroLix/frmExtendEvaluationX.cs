@@ -1,0 +1,11 @@
+using System.Windows.Forms; 
+
+namespace BriroLix
+{
+	public class frmExtendEvaluationX
+	{
+		public frmExtendEvaluationX()
+		{
+		}
+	}
+}

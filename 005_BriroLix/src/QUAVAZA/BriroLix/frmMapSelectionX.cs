@@ -1,0 +1,11 @@
+namespace BriroLix
+{
+
+
+    public class frmMapSelectionX
+    {
+        public frmMapSelectionX()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BriroLixLogic.DataExchange
+{
+	enum eFlightStatusResponseSubHeaderVars			{INIT = 0, VERSION, CODE, KEY, ACKTOKEN, DAYS, CREDITS, MESSAGES, NUM_OF_VARS};
+	enum eFlightStatusResponseHeaderVars			{MAP_PROTOCOL_VER = 0, MAP_NAME, MAP_VERSION, NUM_OF_RECORDS, CLT_TOKEN, FLS_MESSAGES, NUM_OF_VARS};
+	enum eLegResponseVars							{CarrierCode = 0, CarrierName, FlightDesignation1, FlightNum, Equipment, EquipmentChanged, DepartureCityCode, DepartureCityName, DepartureAirportCode, DepartureAirportName, DepartureDelayStatusCode, DepartureDelayStatusDescription, DepartureDelayStatusDetailsCode, DepartureDelayStatusDetailsDescription, DepartureDelayReasonCode, DepartureDelayReasonDescription, DepartureDateScheduled, DepartureDateEstimated, DepartureDateActual, DepartureDateChanged, DepartureTerminal, DepartureTerminalChanged, DepartureGate, DepartureGateChanged, ArrivalCityCode, ArrivalCityName, ArrivalAirportCode, ArrivalAirportName, ArrivalDelayStatusCode, ArrivalDelayStatusDescription, ArrivalDelayStatusDetailsCode, ArrivalDelayStatusDetailsDescription, ArrivalDelayReasonCode, ArrivalDelayReasonDescription, ArrivalDateScheduled, ArrivalDateEstimated, ArrivalDateActual, ArrivalDateChanged, ArrivalTerminalActualOrScheduled, ArrivalTerminalChanged, ArrivalGateActualOrScheduled, ArrivalGateChanged, BaggageClaim, BaggageClaimChanged, LastFlightStatusUpdate, NUM_OF_LEG_VARS};
+	enum eMainTokens								{SubHeader = 0, Header, CarrierList, LegsStart};
+}

@@ -1,0 +1,7 @@
+namespace BriroLixLogic.DataExchange
+{
+	public enum eMasks : int
+	{
+		eSamServerOkMask			= 0xFFFF,
+	}
+}

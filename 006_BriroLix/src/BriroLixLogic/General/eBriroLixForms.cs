@@ -1,0 +1,13 @@
+namespace BriroLixLogic.General
+{
+	public enum eBriroLixForms
+	{
+		Services,
+		Clocks,
+		Currency,
+		FlightStatus,
+		WorldMap,
+        ImageryWeather,
+		Weather
+	}
+}
