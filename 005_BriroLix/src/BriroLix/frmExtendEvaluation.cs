@@ -6,10 +6,8 @@ using System.Drawing;
 namespace BriroLix
 {
 
-	using BriroLixLogic.Common;
 	using BriroLixLogic.DataExchange;
 	using BriroLixLogic.General;
-	using BriroLixLogic.MobileObjectsHandling;
 	using BriroLixLogic.Subscription;
 
 	using OpenNETCF.Win32;

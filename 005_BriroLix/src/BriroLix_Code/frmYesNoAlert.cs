@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BriroLixLogic.General;
 using OpenNETCF.Win32;
-using OpenNETCF.IO;
 
 
 namespace BriroLix

@@ -5,8 +5,6 @@ using ImageLabelControl;
 using BriroLixLogic;
 using BriroLixLogic.General;
 using BriroLixLogic.Subscription;
-using BriroLixLogic.Platform;
-using BriroLixLogic.Sections.Data;
 
 namespace BriroLix
 {

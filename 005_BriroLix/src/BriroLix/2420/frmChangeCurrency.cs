@@ -5,9 +5,7 @@ using System.Windows.Forms;
 
 using BriroLixLogic;
 using BriroLixLogic.General;
-using BriroLixLogic.MHandlers;
 using BriroLixLogic.Subscription;
-using BriroLixLogic.Sections.Data;
 using ClockControl;
 
 namespace BriroLix {

@@ -3,9 +3,6 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using BriroLixLogic.HelperClasses;
-using BriroLixLogic.WorldMateCommunication;
-using BriroLixLogic.SAMWebService;
 using BriroLixLogic.General;
 using BriroLixLogic.Entities;
 

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Threading;
-using OpenNETCF.Windows.Forms;
-using BriroLix.Localization;
 using BriroLixLogic.General;
 using BriroLixLogic.Entities;
 

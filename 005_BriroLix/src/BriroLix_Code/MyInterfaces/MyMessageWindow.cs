@@ -1,6 +1,5 @@
 using BriroLixLogic.General;
 using Microsoft.WindowsCE.Forms;
-using BriroLixLogic.DBAccess;
 using System.Windows.Forms;
 
 namespace BriroLix

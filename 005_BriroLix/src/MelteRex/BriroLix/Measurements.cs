@@ -3,11 +3,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
 using ClockControl;
-using BriroLixLogic.ContactsApp;
 using ImageLabelControl;
 
 using BriroLixLogic.General;
-using OpenNETCF.Drawing;
 
 namespace BriroLix
 {

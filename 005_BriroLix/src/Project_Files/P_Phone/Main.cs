@@ -1,8 +1,6 @@
 using System.Resources;
 using System.Windows.Forms;
 using Microsoft.WindowsCE.Forms;
-using BriroLix.InitializationAPIs;
-using BriroLix.BackgroundHandlers;
 
 using BriroLixLogic.General;
 

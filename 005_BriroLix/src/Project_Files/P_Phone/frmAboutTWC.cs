@@ -2,10 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using BriroLix.InitializationAPIs;
-using BriroLix.BackgroundHandlers;
-using BriroLix.CallHandlers;
-using OpenNETCF.Desktop.Communication;
 using BriroLixLogic.General;
 
 namespace BriroLix

@@ -822,10 +822,10 @@ namespace BriroLixLogic.General
         public static void getAssemblyPath()
         {
             appAssembly = System.Reflection.Assembly.GetExecutingAssembly();
-            AssemblyPath = appAssembly.GetName().CodeBase;
+            AssemblyPath = new Uri(appAssembly.GetName().CodeBase).LocalPath;
 
             // String parsing - remove the ending file name
-            int nIndex = AssemblyPath.LastIndexOf(@"\");
+            int nIndex = AssemblyPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             AssemblyPath = AssemblyPath.Remove(nIndex, AssemblyPath.Length - nIndex);
 
             GlobalXmlFunctions.assemblyPath = AssemblyPath;

@@ -1258,8 +1258,8 @@ namespace BriroLixLogic.General
 			{
 				GlobalFunctions.getAssemblyPath();
 			}
-			string filename = GlobalFunctions.AssemblyPath + "\\Imagery" + PictureIndex.ToString() + ".jpg";
-			string deletename = GlobalFunctions.AssemblyPath + "\\TempImagery" + PictureIndex.ToString() + ".jpg";
+			string filename = System.IO.Path.Combine(GlobalFunctions.AssemblyPath, "Imagery" + PictureIndex.ToString() + ".jpg");
+			string deletename = System.IO.Path.Combine(GlobalFunctions.AssemblyPath, "TempImagery" + PictureIndex.ToString() + ".jpg");
 			try
 			{
 				req = System.Net.WebRequest.Create(url);

@@ -187,7 +187,7 @@ namespace BriroLixLogic.DataExchange
 						fEntity.PrDayHighTemp = tempStringArrX2[0];
 						fEntity.PrDaySkyCode = tempStringArrX2[1];
 						fEntity.PrDayWeatherDescription = tempStringArrX2[2];
-						fEntity.PrDayProbabilityOfPrecipitation = tempStringArrX2[13];
+						fEntity.PrDayProbabilityOfPrecipitation = tempStringArrX2[3];
 						fEntity.PrDayWindDirecrion = tempStringArrX2[4];
 						fEntity.PrDayWindSpeed = tempStringArrX2[5];
 						fEntity.PrDayRelativeHumidity = tempStringArrX2[6];
@@ -217,7 +217,7 @@ namespace BriroLixLogic.DataExchange
 
 		public bool  IsUserLegal()
 		{
-			if (_code >=eSamServerErrorCodes.AUTHERR_INVALID_USER && _code<= eSamServerErrorCodes.AUTHERR_ACCESS_MATRIX)
+			if (_code >=eSamServerErrorCodes.NOT_ACTIVE_EXPIRED_DAYS && _code<= eSamServerErrorCodes.NOT_ACTIVE_AGENT_NO_TRIAL_PLAN)
 			{
 				return false;
 			}

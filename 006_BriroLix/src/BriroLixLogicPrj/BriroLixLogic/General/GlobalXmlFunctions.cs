@@ -76,7 +76,7 @@ namespace BriroLixLogic.General
 
 		public static string GetCommonPath(string inFileName)
 		{
-			return assemblyPath + "\\" + inFileName;
+			return System.IO.Path.Combine(assemblyPath, inFileName);
 		}
         #region Cities
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using BriroLixLogic.General;
-using BriroLixLogic.BusinessLogic;
 using BriroLixLogic.Entities;
 using System.Resources;
 
