@@ -55,7 +55,7 @@ namespace BriroLix
 			}
 			else
 			{
-				if( SubscriptionManager.GetSubscriptionState() == eSubscriptionState.SUBSCRIBED_FREE_TRIAL_OVER || SubscriptionManager.GetSubscriptionState() == eSubscriptionState.INVALID_COMANDS_TO_SUBSCRIBE)
+				if( SubscriptionManager.GetSubscriptionState() == eSubscriptionState.kSubscriptionStatusEvaluationExpired || SubscriptionManager.GetSubscriptionState() == eSubscriptionState.kSubscriptionStatusExtendedEvaluationExpired)
 				{
 					mitSubscribe.Text = GlobalFunctions.GetResourceString("strSubscribe");
 					mitExtendTrial.Enabled = SubscriptionManager.CanExtendEvaluation();
@@ -64,7 +64,7 @@ namespace BriroLix
 				}
 				else
 				{
-					if( SubscriptionManager.GetSubscriptionState() == eSubscriptionState.SUBSCRIPTION_IS_OVER)
+					if( SubscriptionManager.GetSubscriptionState() == eSubscriptionState.kSubscriptionStatusSubscribedExpired)
 					{
 						mitSubscribe.Text = GlobalFunctions.GetResourceString("strRenew");
 						mitExtendTrial.Enabled = false;
@@ -121,7 +121,7 @@ namespace BriroLix
 			this.ilNagMessage.BackGroundImage = null;
 			this.ilNagMessage.BdrStyle  = System.Windows.Forms.BorderStyle.None;
 			this.ilNagMessage.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
-			this.ilNagMessage.HrzAlign  = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilNagMessage.HrzAlign  = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilNagMessage.Location = new System.Drawing.Point(5, 30);
 			this.ilNagMessage.Multiline = true;
 			this.ilNagMessage.Size = new System.Drawing.Size(310, 162);
@@ -133,7 +133,7 @@ namespace BriroLix
 			this.ilTitle.BackGroundImage = null;
 			this.ilTitle.BdrStyle  = System.Windows.Forms.BorderStyle.None;
 			this.ilTitle.Font = new System.Drawing.Font("Nina", 11F, System.Drawing.FontStyle.Bold);
-			this.ilTitle.HrzAlign  = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilTitle.HrzAlign  = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilTitle.Location = new System.Drawing.Point(5, 4);
 			this.ilTitle.Multiline = false;
 			this.ilTitle.Size = new System.Drawing.Size(310, 23);
@@ -188,7 +188,7 @@ namespace BriroLix
 			this.ilNagMessage.BackGroundImage = null;
 			this.ilNagMessage.BdrStyle  = System.Windows.Forms.BorderStyle.None;
 			this.ilNagMessage.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
-			this.ilNagMessage.HrzAlign  = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilNagMessage.HrzAlign  = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilNagMessage.Location = new System.Drawing.Point(3, 33);
 			this.ilNagMessage.Multiline = true;
 			this.ilNagMessage.Size = new System.Drawing.Size(234, 187);
@@ -200,7 +200,7 @@ namespace BriroLix
 			this.ilTitle.BackGroundImage = null;
 			this.ilTitle.BdrStyle  = System.Windows.Forms.BorderStyle.None;
 			this.ilTitle.Font = new System.Drawing.Font("Nina", 11F, System.Drawing.FontStyle.Bold);
-			this.ilTitle.HrzAlign  = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilTitle.HrzAlign  = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilTitle.Location = new System.Drawing.Point(5, 4);
 			this.ilTitle.Multiline = false;
 			this.ilTitle.Size = new System.Drawing.Size(232, 23);

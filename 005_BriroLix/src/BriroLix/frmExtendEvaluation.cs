@@ -461,7 +461,7 @@ namespace BriroLix
 			{
 				if(extResp.IsUserLegal()) 
 				{
-					SubscriptionManager.SetSubscriptionState(eSubscriptionState.Extended);
+					SubscriptionManager.SetSubscriptionState(eSubscriptionState.kSubscriptionStatusExtendedEvaluationActive);
 					GlobalXmlFunctions.WriteGlobalEntity();
 
 					GlobalFunctions.ShowSubscriptionServerMessages(extResp);
@@ -470,9 +470,9 @@ namespace BriroLix
 				}
 				else 
 				{		// NOT License.IsLegal
-					if(extResp.PrErrorCode >= OnlineActivationResponse.eErrorCode.NO_EXTENDS)
+					if(extResp.PrErrorCode >= eSamServerErrorCodes.NOT_ACTIVE_EXPIRED_DAYS)
 					{
-						SubscriptionManager.SetSubscriptionState(eSubscriptionState.ExtensionDenied);
+						SubscriptionManager.SetSubscriptionState(eSubscriptionState.kSubscriptionStatusExtendedEvaluationExpired);
 					}
 					MessageBox.Show(extResp.GetSamError(),
 									GlobalFunctions.GetResourceString("strWorldMate"),

@@ -319,12 +319,12 @@ namespace BriroLix
 		{
 			if(comboAddRemove.SelectedIndex == 0)
 			{
-				if(HomeScreenIntegration.SetHomescreenPosition(comboOrder.SelectedIndex+1))
+				if(BriroLixLogic.HomeScreen.HomeScreenIntegration.SetHomescreenPosition(comboOrder.SelectedIndex+1))
 					GlobalFunctions.GetGlobals().PrPluginPosition = comboOrder.SelectedIndex;
 			}
 			else
 			{
-				if(HomeScreenIntegration.SetHomescreenPosition(0))
+				if(BriroLixLogic.HomeScreen.HomeScreenIntegration.SetHomescreenPosition(0))
 					GlobalFunctions.GetGlobals().PrPluginPosition = 0;
 			}
 

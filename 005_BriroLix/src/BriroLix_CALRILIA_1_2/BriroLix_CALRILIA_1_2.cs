@@ -237,7 +237,7 @@ namespace BriroLix
 			this.ilbGetFlightStatus.BackGroundImage = null;
 			this.ilbGetFlightStatus.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilbGetFlightStatus.Font = new System.Drawing.Font("Nina", 9.75F, System.Drawing.FontStyle.Bold);
-			this.ilbGetFlightStatus.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilbGetFlightStatus.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilbGetFlightStatus.Location = new System.Drawing.Point(12, 153);
 			this.ilbGetFlightStatus.Multiline = false;
 			this.ilbGetFlightStatus.Size = new System.Drawing.Size(298, 31);
@@ -485,7 +485,7 @@ namespace BriroLix
 			this.ilbGetFlightStatus.BackGroundImage = null;
 			this.ilbGetFlightStatus.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilbGetFlightStatus.Font = new System.Drawing.Font("Nina", 9.75F, System.Drawing.FontStyle.Bold);
-			this.ilbGetFlightStatus.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilbGetFlightStatus.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilbGetFlightStatus.Location = new System.Drawing.Point(25, 218);
 			this.ilbGetFlightStatus.Multiline = false;
 			this.ilbGetFlightStatus.Size = new System.Drawing.Size(193, 31);
@@ -805,7 +805,7 @@ namespace BriroLix
 			LastFocusdControl = txtFlight;
 			try
 			{
-				GlobalFunctions.SetFoucusedControlInputMode(GlobalFunctions.eInputModes.NUMERIC);
+				GlobalFunctions.SetFoucusedControlInputMode(GlobalFunctions.eInputModes.EIM_NUMBERS);
 				GlobalFunctions.DisableFoucusedControlAutoComplete();
 				this.txtFlight.SelectionStart = this.txtFlight.Text.Length;
 			}
@@ -875,7 +875,7 @@ namespace BriroLix
 						BriroLixLogic.Subscription.SubscriptionManager.Expire();
 					}
 					MessageBox.Show(tmpFSResponse.GetSamError(), GlobalFunctions.GetResourceString("strWorldMate"), MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1);
-					if(BriroLixLogic.Subscription.SubscriptionManager.GetSubscriptionState()==BriroLixLogic.Subscription.eSubscriptionState.Expired)
+					if(BriroLixLogic.Subscription.SubscriptionManager.GetSubscriptionState()==BriroLixLogic.Subscription.eSubscriptionState.kSubscriptionStatusEvaluationExpired)
 					{
 						System.Windows.Forms.Form tmpForm = new frmSubscription(this);
 						tmpForm.ShowDialog();

@@ -156,7 +156,7 @@ namespace BriroLix
 			this.ilTitle.Multiline = false;
 			this.ilTitle.Size = new System.Drawing.Size(310, 23);
 			this.ilTitle.Text = "ilTitle";
-			this.ilTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// FrmChangeCurrency
 			// 
@@ -209,7 +209,7 @@ namespace BriroLix
 			this.ilTitle.Multiline = false;
 			this.ilTitle.Size = new System.Drawing.Size(230, 23);
 			this.ilTitle.Text = "ilTitle";
-			this.ilTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// FrmChangeCurrency
 			// 

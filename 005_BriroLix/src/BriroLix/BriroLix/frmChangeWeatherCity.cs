@@ -25,7 +25,7 @@ namespace BriroLix
         private System.Windows.Forms.MenuItem mitDone;
         private System.Windows.Forms.MenuItem mitCancel;
         private System.Windows.Forms.Form mParentForm = null;
-        private BriroLixLogic.General.eSelectByIndexes mSelectBy = BriroLixLogic.General.eSelectByIndexes.FromList;
+        private BriroLixLogic.General.eSelectByIndexes mSelectBy = BriroLixLogic.General.eSelectByIndexes.FROM_LIST;
         private int mCityIndexFromList = 0;
         private string mCityName = "";
         private string mCountryWeatherCode = "";
@@ -144,12 +144,12 @@ namespace BriroLix
             mCounryIndexFromList = inCountryIndex;
             ilTitle.SetTransparentImage(m_BackgroungBmp);
             ilSelectBy.SetTransparentImage(m_BackgroungBmp);
-            if (inSelectBy == BriroLixLogic.General.eSelectByIndexes.FreeText)
+            if (inSelectBy == BriroLixLogic.General.eSelectByIndexes.FROM_SEARCH)
             {
                 mCounryIndexFromList = cuntryIndex;
                 txtCityName.Text = this.PrCityName;
             }
-            else if (this.PrSelectBy == BriroLixLogic.General.eSelectByIndexes.FromUsZip)
+            else if (this.PrSelectBy == BriroLixLogic.General.eSelectByIndexes.FROM_US_ZIP)
             {
                 txtUsZipCode.Text = this.PrCityUsZip;
             }
@@ -159,10 +159,10 @@ namespace BriroLix
 
         public void FixUIfromData(bool IsFromSelectByChangeEvent)
         {
-             if (this.PrSelectBy == BriroLixLogic.General.eSelectByIndexes.FromUsZip)
+             if (this.PrSelectBy == BriroLixLogic.General.eSelectByIndexes.FROM_US_ZIP)
             {
                 if (!IsFromSelectByChangeEvent)
-                    cbxSelectBy.SelectedIndex = (int)eSelectByIndexes.FromUsZip;
+                    cbxSelectBy.SelectedIndex = (int)eSelectByIndexes.FROM_US_ZIP;
                  txtCityName.Visible = false;
                  cbxCountry.Visible = false;
                  cbxCity.Visible = false;
@@ -174,10 +174,10 @@ namespace BriroLix
                  ilUsZipCode.Visible = true;
                  txtUsZipCode.Invalidate();
             }
-            if (this.PrSelectBy == BriroLixLogic.General.eSelectByIndexes.FreeText)
+            if (this.PrSelectBy == BriroLixLogic.General.eSelectByIndexes.FROM_SEARCH)
             {
                 if (!IsFromSelectByChangeEvent)
-                    cbxSelectBy.SelectedIndex = (int)eSelectByIndexes.FreeText;
+                    cbxSelectBy.SelectedIndex = (int)eSelectByIndexes.FROM_SEARCH;
                 txtUsZipCode.Visible = false;
                 cbxCity.Visible = false;
                 ilCity.Visible = false;
@@ -198,10 +198,10 @@ namespace BriroLix
                 catch
                 { }
             }
-            if (this.PrSelectBy == BriroLixLogic.General.eSelectByIndexes.FromList)
+            if (this.PrSelectBy == BriroLixLogic.General.eSelectByIndexes.FROM_LIST)
             {
                 if (!IsFromSelectByChangeEvent)
-                    cbxSelectBy.SelectedIndex = (int)eSelectByIndexes.FromList;                
+                    cbxSelectBy.SelectedIndex = (int)eSelectByIndexes.FROM_LIST;                
                 txtCityName.Visible = false;
                 cbxCountry.Visible = false;
                 txtUsZipCode.Visible = false;
@@ -614,24 +614,24 @@ namespace BriroLix
         #region delegates
         private void txtUsZipCode_GotFocus(object sender, System.EventArgs e)
         {
-            GlobalFunctions.SetFoucusedControlInputMode(GlobalFunctions.eInputModes.SCGInputMode_Alpha);
+            GlobalFunctions.SetFoucusedControlInputMode(GlobalFunctions.eInputModes.EIM_SPELL);
             GlobalFunctions.DisableFoucusedControlAutoComplete();
         }
         private void mitDone_Click(object sender, System.EventArgs e)
         {
-            if (cbxSelectBy.SelectedIndex == (int)eSelectByIndexes.FromUsZip)
+            if (cbxSelectBy.SelectedIndex == (int)eSelectByIndexes.FROM_US_ZIP)
             {                  
                 getCityDataByZipCode();                
             }
-            else if (cbxSelectBy.SelectedIndex == (int)eSelectByIndexes.FreeText)
+            else if (cbxSelectBy.SelectedIndex == (int)eSelectByIndexes.FROM_SEARCH)
             {                
                 getCityDataByFreeText();                
             }
-            else if (cbxSelectBy.SelectedIndex == (int)eSelectByIndexes.FromList)
+            else if (cbxSelectBy.SelectedIndex == (int)eSelectByIndexes.FROM_LIST)
             { 
                PrWeatherCode = ((cityEntity)(cbxCity.Items[cbxCity.SelectedIndex])).PrCode;
                PrCityName = ((cityEntity)(cbxCity.Items[cbxCity.SelectedIndex])).PrName;               
-               PrSelectBy = BriroLixLogic.General.eSelectByIndexes.FromList;
+               PrSelectBy = BriroLixLogic.General.eSelectByIndexes.FROM_LIST;
                PrCityIndexFromList = cbxCity.SelectedIndex;            
                misDone = true;
             }           
@@ -665,7 +665,7 @@ namespace BriroLix
 
             PrWeatherCode = retValues[0];
             PrCityName = retValues[1];
-            PrSelectBy = BriroLixLogic.General.eSelectByIndexes.FromUsZip;                
+            PrSelectBy = BriroLixLogic.General.eSelectByIndexes.FROM_US_ZIP;                
             PrCityUsZip = txtUsZipCode.Text;
             
             misDone = true;
@@ -700,7 +700,7 @@ namespace BriroLix
 
             PrWeatherCode = retValues[0];
             PrCityName = retValues[1];
-            PrSelectBy = BriroLixLogic.General.eSelectByIndexes.FreeText;                                
+            PrSelectBy = BriroLixLogic.General.eSelectByIndexes.FROM_SEARCH;                                
             PrCountryWeatherCode = countryWeatherCode;
             
             misDone = true;
@@ -733,17 +733,17 @@ namespace BriroLix
 
         private void cbxSelectBy_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            if (cbxSelectBy.SelectedIndex == (int)eSelectByIndexes.FromList)
+            if (cbxSelectBy.SelectedIndex == (int)eSelectByIndexes.FROM_LIST)
             {
-                PrSelectBy = eSelectByIndexes.FromList; 
+                PrSelectBy = eSelectByIndexes.FROM_LIST; 
             }
-            else if (cbxSelectBy.SelectedIndex == (int)eSelectByIndexes.FreeText) 
+            else if (cbxSelectBy.SelectedIndex == (int)eSelectByIndexes.FROM_SEARCH) 
             {
-                PrSelectBy = eSelectByIndexes.FreeText; 
+                PrSelectBy = eSelectByIndexes.FROM_SEARCH; 
             }
-            else if (cbxSelectBy.SelectedIndex == (int)eSelectByIndexes.FromUsZip)
+            else if (cbxSelectBy.SelectedIndex == (int)eSelectByIndexes.FROM_US_ZIP)
             {
-                PrSelectBy = eSelectByIndexes.FromUsZip; 
+                PrSelectBy = eSelectByIndexes.FROM_US_ZIP; 
             }
             FixUIfromData(true);
         }

@@ -134,7 +134,7 @@ namespace BriroLix
 			this.imageLabelTitle.Multiline = false;
 			this.imageLabelTitle.Size = new System.Drawing.Size(225, 23);
 			this.imageLabelTitle.Visible = false;
-			this.imageLabelTitle.VrtAlign = ImageLabel.VAlign.Center;
+			this.imageLabelTitle.VrtAlign = ImageLabel.VAlign.Middle;
 			this.imageLabelTitle.GotFocus += new EventHandler(imageLabelTitle_GotFocus);
 			this.imageLabelTitle.Enabled = false;
 			// 
@@ -147,7 +147,7 @@ namespace BriroLix
 			this.imageLabelConvert.Location = new System.Drawing.Point(5, 10);
 			this.imageLabelConvert.Multiline = false;
 			this.imageLabelConvert.Size = new System.Drawing.Size(65, 23);
-			this.imageLabelConvert.VrtAlign = ImageLabel.VAlign.Center;
+			this.imageLabelConvert.VrtAlign = ImageLabel.VAlign.Middle;
 			this.imageLabelConvert.GotFocus += new EventHandler(imageLabelConvert_GotFocus);
 			this.imageLabelConvert.Enabled = false;
 			// 
@@ -177,7 +177,7 @@ namespace BriroLix
 			this.imageLabelFrom.Location = new System.Drawing.Point(5, 48);
 			this.imageLabelFrom.Multiline = false;
 			this.imageLabelFrom.Size = new System.Drawing.Size(65, 23);
-			this.imageLabelFrom.VrtAlign = ImageLabel.VAlign.Center;
+			this.imageLabelFrom.VrtAlign = ImageLabel.VAlign.Middle;
             this.imageLabelFrom.Enabled = false;
 			// 
 			// imageLabelTo
@@ -189,7 +189,7 @@ namespace BriroLix
 			this.imageLabelTo.Location = new System.Drawing.Point(5, 121);
 			this.imageLabelTo.Multiline = false;
 			this.imageLabelTo.Size = new System.Drawing.Size(65, 23);
-			this.imageLabelTo.VrtAlign = ImageLabel.VAlign.Center;
+			this.imageLabelTo.VrtAlign = ImageLabel.VAlign.Middle;
             this.imageLabelTo.Enabled = false;
 			// 
 			// labelTo
@@ -302,7 +302,7 @@ namespace BriroLix
 			this.imageLabelTitle.Location = new System.Drawing.Point(5, 3);
 			this.imageLabelTitle.Multiline = false;
 			this.imageLabelTitle.Size = new System.Drawing.Size(225, 23);
-			this.imageLabelTitle.VrtAlign = ImageLabel.VAlign.Center;
+			this.imageLabelTitle.VrtAlign = ImageLabel.VAlign.Middle;
 			this.imageLabelTitle.GotFocus += new EventHandler(imageLabelTitle_GotFocus);
 
 			// 
@@ -315,7 +315,7 @@ namespace BriroLix
 			this.imageLabelConvert.Location = new System.Drawing.Point(5, 42);
 			this.imageLabelConvert.Multiline = false;
 			this.imageLabelConvert.Size = new System.Drawing.Size(65, 23);
-			this.imageLabelConvert.VrtAlign = ImageLabel.VAlign.Center;
+			this.imageLabelConvert.VrtAlign = ImageLabel.VAlign.Middle;
 			this.imageLabelConvert.GotFocus += new EventHandler(imageLabelConvert_GotFocus);
 
 			// 
@@ -347,7 +347,7 @@ namespace BriroLix
 			this.imageLabelFrom.Location = new System.Drawing.Point(5, 90);
 			this.imageLabelFrom.Multiline = false;
 			this.imageLabelFrom.Size = new System.Drawing.Size(65, 23);
-			this.imageLabelFrom.VrtAlign = ImageLabel.VAlign.Center;
+			this.imageLabelFrom.VrtAlign = ImageLabel.VAlign.Middle;
 			this.imageLabelFrom.GotFocus += new EventHandler(imageLabelConvert_GotFocus);
 
 			// 
@@ -360,7 +360,7 @@ namespace BriroLix
 			this.imageLabelTo.Location = new System.Drawing.Point(5, 170);
 			this.imageLabelTo.Multiline = false;
 			this.imageLabelTo.Size = new System.Drawing.Size(65, 23);
-			this.imageLabelTo.VrtAlign = ImageLabel.VAlign.Center;
+			this.imageLabelTo.VrtAlign = ImageLabel.VAlign.Middle;
 
 			// 
 			// labelTo
@@ -424,7 +424,7 @@ namespace BriroLix
             mitSettings.Click += new System.EventHandler(menuHandler.mitSettings_Click);
             mitHomeScreen.Click += new System.EventHandler(menuHandler.mitHomeScreen_Click);
             mitHelp.Click += new System.EventHandler(menuHandler.mitHelp_Click);
-            mitAboutMelteRex.Click += new System.EventHandler(menuHandler.mitAboutMelteRex_Click);
+            mitAboutMelteRex.Click += new System.EventHandler(menuHandler.mitAboutWorldMate_Click);
         }
 
 
@@ -500,7 +500,7 @@ namespace BriroLix
 
 		private void frmMeasurements_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			GlobalFunctions.WriteUserLastFormToRegistry((int) GlobalFunctions.eForms.FormMeasurements);
+			GlobalFunctions.WriteUserLastFormToRegistry((int) eBriroLixForms.Measurements);
 			GlobalFunctions.Globals.PrConversionCategory = comboConvert.Text;
 			int iconvert = comboFrom.SelectedIndex;
 			GlobalFunctions.Globals.PrComboFromIndex = iconvert;
@@ -542,7 +542,7 @@ namespace BriroLix
 		}
 
 		private void textFrom_GotFocus(object sender, EventArgs e) {
-			GlobalFunctions.SetFoucusedControlInputMode(GlobalFunctions.eInputModes.Numeric);
+			GlobalFunctions.SetFoucusedControlInputMode(GlobalFunctions.eInputModes.EIM_NUMBERS);
 			GlobalFunctions.DisableFoucusedControlAutoComplete();
 		}
 

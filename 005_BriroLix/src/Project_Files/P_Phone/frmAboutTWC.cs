@@ -37,7 +37,7 @@ namespace BriroLix
             mitDone.Text   = GlobalFunctions.GetResourceString("strDone");
 
             ilTwcText.Text = txtInfo;
-            ilTwcIcon.BackGroundImage = StaticStuff.getImage(eImages.TWC_LOGO_About);
+            ilTwcIcon.BackGroundImage = StaticStuff.getImage(eImages.TWClogo);
 
 		}
 
@@ -68,7 +68,7 @@ namespace BriroLix
             this.ilTwcIcon.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Left;
             this.ilTwcIcon.Location = new System.Drawing.Point(45, 8);
             this.ilTwcIcon.Size = new System.Drawing.Size(81, 60);
-            this.ilTwcIcon.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.ilTwcIcon.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // ilTwcText
             // 
@@ -77,7 +77,7 @@ namespace BriroLix
             this.ilTwcText.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Left;
             this.ilTwcText.Location = new System.Drawing.Point(16, 80);
             this.ilTwcText.Size = new System.Drawing.Size(144, 94);
-            this.ilTwcText.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.ilTwcText.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // mnuBar
             // 

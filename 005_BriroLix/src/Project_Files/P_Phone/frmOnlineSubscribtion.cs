@@ -81,7 +81,7 @@ namespace BriroLix
             this.ilSubscribtionInstructions.BackGroundImage = null;
             this.ilSubscribtionInstructions.BdrStyle = System.Windows.Forms.BorderStyle.None;
             this.ilSubscribtionInstructions.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
-            this.ilSubscribtionInstructions.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+            this.ilSubscribtionInstructions.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
             this.ilSubscribtionInstructions.Size = new System.Drawing.Size(178, 80);
             this.ilSubscribtionInstructions.Text = "ilSubscribtionInstructions";
             this.ilSubscribtionInstructions.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Top;
@@ -142,7 +142,7 @@ namespace BriroLix
 
         private void mitNoAlreadyHave_Click(object sender, System.EventArgs e)
         {
-            frmSubscription frm = new frmSubscription(this, false);
+            frmSubscription frm = new frmSubscription(this);
             DialogResult = frm.ShowDialog();
             Close();
         }

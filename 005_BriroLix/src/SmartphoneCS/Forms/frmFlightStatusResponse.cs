@@ -665,7 +665,7 @@ namespace BriroLix
 
 					chooseLabels[i].BdrStyle=BorderStyle.None;
 					chooseLabels[i].Font=new Font("Nina",11.25f, FontStyle.Bold );
-					chooseLabels[i].HrzAlign=ImageLabelControl.ImageLabel.HAlign.Center;
+					chooseLabels[i].HrzAlign=ImageLabelControl.ImageLabel.HAlign.Middle;
 					chooseLabels[i].VrtAlign=ImageLabelControl.ImageLabel.VAlign.Middle;
 					chooseLabels[i].Show();
 					chooseLabels[i].Invalidate();

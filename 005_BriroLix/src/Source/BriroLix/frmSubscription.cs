@@ -43,7 +43,7 @@ namespace BriroLix
                         WorldMap.ShowDialog();
                         break;
                     case eBriroLixForms.ImageryWeather:
-                        frmImageryWeather destinationImages = new frmImageryWeather(parent, "");
+                        frmImageryWeather destinationImages = new frmImageryWeather(parent, false, "");
                         GlobalFunctions.WaitCursorOff();
                         destinationImages.ShowDialog();
                         break;
@@ -168,7 +168,7 @@ namespace BriroLix
             this.ilStatus.Multiline = false;
             this.ilStatus.Size = new System.Drawing.Size(303, 23);
             this.ilStatus.Text = "ilStatus";
-            this.ilStatus.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.ilStatus.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             this.txtForLostFocus2.Location = new System.Drawing.Point(2, 170);
             this.txtForLostFocus2.Size = new System.Drawing.Size(0, 24);
             this.txtForLostFocus2.GotFocus += new System.EventHandler(this.txtForLostFocus_GotFocus);
@@ -186,7 +186,7 @@ namespace BriroLix
             this.lblInstructions.Multiline = false;
             this.lblInstructions.Size = new System.Drawing.Size(305, 38);
             this.lblInstructions.Text = "lblInstructions";
-            this.lblInstructions.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.lblInstructions.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // lblEmail
             // 
@@ -198,7 +198,7 @@ namespace BriroLix
             this.lblEmail.Multiline = false;
             this.lblEmail.Size = new System.Drawing.Size(76, 16);
             this.lblEmail.Text = "lblEmail:";
-            this.lblEmail.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.lblEmail.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // txtEmail
             // 
@@ -216,7 +216,7 @@ namespace BriroLix
             this.lblPassword.Multiline = false;
             this.lblPassword.Size = new System.Drawing.Size(76, 16);
             this.lblPassword.Text = "lblpass:";
-            this.lblPassword.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.lblPassword.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // txtPassword
             // 
@@ -275,7 +275,7 @@ namespace BriroLix
             this.lblCode.Multiline = false;
             this.lblCode.Size = new System.Drawing.Size(76, 16);
             this.lblCode.Text = "lblCode:";
-            this.lblCode.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.lblCode.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // lblEnterCode
             // 
@@ -287,7 +287,7 @@ namespace BriroLix
             this.lblEnterCode.Multiline = false;
             this.lblEnterCode.Size = new System.Drawing.Size(304, 20);
             this.lblEnterCode.Text = "lblEnterCode";
-            this.lblEnterCode.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.lblEnterCode.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // frmSubscription
             // 
@@ -341,7 +341,7 @@ namespace BriroLix
             this.ilStatus.Multiline = false;
             this.ilStatus.Size = new System.Drawing.Size(230, 23);
             this.ilStatus.Text = "ilStatus";
-            this.ilStatus.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.ilStatus.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // lblInstructions
             // 
@@ -353,7 +353,7 @@ namespace BriroLix
             this.lblInstructions.Multiline = true;
             this.lblInstructions.Size = new System.Drawing.Size(230, 58);
             this.lblInstructions.Text = "lblInstructions";
-            this.lblInstructions.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.lblInstructions.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // lblEmail
             // 
@@ -365,7 +365,7 @@ namespace BriroLix
             this.lblEmail.Multiline = false;
             this.lblEmail.Size = new System.Drawing.Size(62, 16);
             this.lblEmail.Text = "lblEmail:";
-            this.lblEmail.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.lblEmail.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // txtEmail
             // 
@@ -383,7 +383,7 @@ namespace BriroLix
             this.lblPassword.Multiline = false;
             this.lblPassword.Size = new System.Drawing.Size(62, 16);
             this.lblPassword.Text = "lblpass:";
-            this.lblPassword.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.lblPassword.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // txtPassword
             // 
@@ -434,7 +434,7 @@ namespace BriroLix
             this.lblCode.Multiline = false;
             this.lblCode.Size = new System.Drawing.Size(62, 16);
             this.lblCode.Text = "ilCode";
-            this.lblCode.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.lblCode.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // txtActivationCode
             // 
@@ -454,7 +454,7 @@ namespace BriroLix
             this.lblEnterCode.Multiline = true;
             this.lblEnterCode.Size = new System.Drawing.Size(230, 39);
             this.lblEnterCode.Text = "lblEnterCode";
-            this.lblEnterCode.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.lblEnterCode.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // txtForLostFocus2
             // 
@@ -641,7 +641,7 @@ namespace BriroLix
 
             if (onlineActivationResponse.IsUserLegal())
             {
-                SubscriptionManager.SetSubscriptionState(eSubscriptionState.eSubscriptionStateOnlineActivatedUserLegal);
+                SubscriptionManager.SetSubscriptionState(eSubscriptionState.kSubscriptionStatusSubscribedActive);
                 // ok the user has successfully activated online
                 GlobalFunctions.GetGlobals().PrActivationCode = activationCode;
                 GlobalXmlFunctions.WriteGlobalEntity();
@@ -650,9 +650,9 @@ namespace BriroLix
             }
             else
             {
-                if (onlineActivationResponse.PrErrorCode >= eOnlineActivationErrors.eGeneralInvalidActivationCode)
+                if (onlineActivationResponse.PrErrorCode >= eSamServerErrorCodes.NOT_ACTIVE_EXPIRED_DAYS)
                 {
-                    SubscriptionManager.SetSubscriptionState(eSubscriptionState.eSubscriptionStateLegalTrialExpired);
+                    SubscriptionManager.SetSubscriptionState(eSubscriptionState.kSubscriptionStatusEvaluationExpired);
                 }
                 GlobalFunctions.ShowSubscriptionServerMessages(onlineActivationResponse.GetSamError());
                 txtActivationCode.Focus();
@@ -691,13 +691,13 @@ namespace BriroLix
 
         private void mitBack_Click(object sender, System.EventArgs e)
         {
-            if ( SubscriptionManager.GetSubscriptionState() == eSubscriptionState.eSubscriptionStateLegalTrialExpired )
+            if ( SubscriptionManager.GetSubscriptionState() == eSubscriptionState.kSubscriptionStatusEvaluationExpired )
             {
                 // The subscription: 1) its in the first place; 2) legal (not stolen) ; 3) exhausted max number of queries
                 // As a result we deny user from entering here and exit the application  
                 Application.Exit();
             }
-            if ((SubscriptionManager.GetSubscriptionState() != eSubscriptionState.eSubscriptionStateOnlineActivatedUserLegal) && 
+            if ((SubscriptionManager.GetSubscriptionState() != eSubscriptionState.kSubscriptionStatusSubscribedActive) && 
                 (!SubscriptionManager.CanEvaluate() ))
             {
                 Application.Exit();

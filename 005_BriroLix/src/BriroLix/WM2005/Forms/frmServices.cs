@@ -129,7 +129,7 @@ namespace BriroLix
             this.imageLabelTitle.Location = new System.Drawing.Point(5, 1);
             this.imageLabelTitle.Multiline = false;
             this.imageLabelTitle.Size = new System.Drawing.Size(225, 23);
-            this.imageLabelTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.imageLabelTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // mainMenu1
             // 
@@ -275,7 +275,7 @@ namespace BriroLix
             this.imageLabelTitle.Location = new System.Drawing.Point(5, 1);
             this.imageLabelTitle.Multiline = false;
             this.imageLabelTitle.Size = new System.Drawing.Size(225, 23);
-            this.imageLabelTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+            this.imageLabelTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // mainMenu1
             // 

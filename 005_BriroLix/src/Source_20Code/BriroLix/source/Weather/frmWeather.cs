@@ -545,7 +545,7 @@ namespace BriroLix
 			this.ilUpdated.Multiline = false;
 			this.ilUpdated.Size = new System.Drawing.Size(103, 30);
 			this.ilUpdated.Text = "ilUpdated";
-			this.ilUpdated.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilUpdated.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilTitle
 			// 
@@ -559,7 +559,7 @@ namespace BriroLix
 			this.ilTitle.Multiline = false;
 			this.ilTitle.Size = new System.Drawing.Size(167, 30);
 			this.ilTitle.Text = "ilTitle";
-			this.ilTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilWeatherIcon
 			// 
@@ -572,7 +572,7 @@ namespace BriroLix
 			this.ilWeatherIcon.Multiline = false;
 			this.ilWeatherIcon.Size = new System.Drawing.Size(44, 44);
 			this.ilWeatherIcon.Text = "ilWeatherIcon";
-			this.ilWeatherIcon.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilWeatherIcon.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilTemp
 			// 
@@ -585,7 +585,7 @@ namespace BriroLix
 			this.ilTemp.Multiline = false;
 			this.ilTemp.Size = new System.Drawing.Size(182, 21);
 			this.ilTemp.Text = "ilTemp";
-			this.ilTemp.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilTemp.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilWeatherText
 			// 
@@ -598,7 +598,7 @@ namespace BriroLix
 			this.ilWeatherText.Multiline = false;
 			this.ilWeatherText.Size = new System.Drawing.Size(185, 22);
 			this.ilWeatherText.Text = "ilWeatherText";
-			this.ilWeatherText.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilWeatherText.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilHumidity
 			// 
@@ -611,7 +611,7 @@ namespace BriroLix
 			this.ilHumidity.Multiline = false;
 			this.ilHumidity.Size = new System.Drawing.Size(180, 23);
 			this.ilHumidity.Text = "ilHumidity";
-			this.ilHumidity.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilHumidity.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilUVIndex
 			// 
@@ -624,7 +624,7 @@ namespace BriroLix
 			this.ilUVIndex.Multiline = false;
 			this.ilUVIndex.Size = new System.Drawing.Size(195, 23);
 			this.ilUVIndex.Text = "ilUVIndex";
-			this.ilUVIndex.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilUVIndex.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilPressure
 			// 
@@ -637,7 +637,7 @@ namespace BriroLix
 			this.ilPressure.Multiline = false;
 			this.ilPressure.Size = new System.Drawing.Size(135, 23);
 			this.ilPressure.Text = "ilPressure";
-			this.ilPressure.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilPressure.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilUp
 			// 
@@ -650,7 +650,7 @@ namespace BriroLix
 			this.ilUp.Multiline = false;
 			this.ilUp.Size = new System.Drawing.Size(20, 13);
 			this.ilUp.Text = "U";
-			this.ilUp.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilUp.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilDown
 			// 
@@ -663,7 +663,7 @@ namespace BriroLix
 			this.ilDown.Multiline = false;
 			this.ilDown.Size = new System.Drawing.Size(20, 13);
 			this.ilDown.Text = "D";
-			this.ilDown.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilDown.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilDay1
 			// 
@@ -677,7 +677,7 @@ namespace BriroLix
 			this.ilDay1.Multiline = false;
 			this.ilDay1.Size = new System.Drawing.Size(60, 30);
 			this.ilDay1.Text = "ilDay1";
-			this.ilDay1.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilDay1.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilDay2
 			// 
@@ -691,7 +691,7 @@ namespace BriroLix
 			this.ilDay2.Multiline = false;
 			this.ilDay2.Size = new System.Drawing.Size(60, 30);
 			this.ilDay2.Text = "ilDay2";
-			this.ilDay2.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilDay2.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilDay3
 			// 
@@ -705,7 +705,7 @@ namespace BriroLix
 			this.ilDay3.Multiline = false;
 			this.ilDay3.Size = new System.Drawing.Size(60, 30);
 			this.ilDay3.Text = "ilDay3";
-			this.ilDay3.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilDay3.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilWindDir
 			// 
@@ -718,7 +718,7 @@ namespace BriroLix
 			this.ilWindDir.Multiline = false;
 			this.ilWindDir.Size = new System.Drawing.Size(44, 44);
 			this.ilWindDir.Text = "ilWindDir";
-			this.ilWindDir.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilWindDir.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilWind
 			// 
@@ -730,7 +730,7 @@ namespace BriroLix
 			this.ilWind.Multiline = false;
 			this.ilWind.Size = new System.Drawing.Size(230, 23);
 			this.ilWind.Text = "ilWind";
-			this.ilWind.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilWind.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilSunriseTime
 			// 
@@ -742,7 +742,7 @@ namespace BriroLix
 			this.ilSunriseTime.Multiline = false;
 			this.ilSunriseTime.Size = new System.Drawing.Size(162, 30);
 			this.ilSunriseTime.Text = "ilSunriseTime";
-			this.ilSunriseTime.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilSunriseTime.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilSunsetTime
 			// 
@@ -754,7 +754,7 @@ namespace BriroLix
 			this.ilSunsetTime.Multiline = false;
 			this.ilSunsetTime.Size = new System.Drawing.Size(162, 30);
 			this.ilSunsetTime.Text = "ilSunsetTime";
-			this.ilSunsetTime.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilSunsetTime.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilSunrise
 			// 
@@ -767,7 +767,7 @@ namespace BriroLix
 			this.ilSunrise.Multiline = false;
 			this.ilSunrise.Size = new System.Drawing.Size(31, 30);
 			this.ilSunrise.Text = "ilSunrise";
-			this.ilSunrise.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilSunrise.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilSunset
 			// 
@@ -779,7 +779,7 @@ namespace BriroLix
 			this.ilSunset.Multiline = false;
 			this.ilSunset.Size = new System.Drawing.Size(31, 30);
 			this.ilSunset.Text = "ilSunset";
-			this.ilSunset.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilSunset.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilSeperator
 			// 
@@ -792,7 +792,7 @@ namespace BriroLix
 			this.ilSeperator.Multiline = false;
 			this.ilSeperator.Size = new System.Drawing.Size(318, 3);
 			this.ilSeperator.Text = "ilSeperator";
-			this.ilSeperator.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilSeperator.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilWCLogo
 			// 
@@ -805,7 +805,7 @@ namespace BriroLix
 			this.ilWCLogo.Multiline = false;
 			this.ilWCLogo.Size = new System.Drawing.Size(44, 44);
 			this.ilWCLogo.Text = "ilWCLogo";
-			this.ilWCLogo.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilWCLogo.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// frmWeather
 			// 
@@ -962,7 +962,7 @@ namespace BriroLix
 			this.ilDay1.Multiline = false;
 			this.ilDay1.Size = new System.Drawing.Size(60, 30);
 			this.ilDay1.Text = "ilDay1";
-			this.ilDay1.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilDay1.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilDown
 			// 
@@ -975,7 +975,7 @@ namespace BriroLix
 			this.ilDown.Multiline = false;
 			this.ilDown.Size = new System.Drawing.Size(20, 13);
 			this.ilDown.Text = "D";
-			this.ilDown.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilDown.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilUp
 			// 
@@ -988,7 +988,7 @@ namespace BriroLix
 			this.ilUp.Multiline = false;
 			this.ilUp.Size = new System.Drawing.Size(20, 13);
 			this.ilUp.Text = "U";
-			this.ilUp.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilUp.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilPressure
 			// 
@@ -1000,7 +1000,7 @@ namespace BriroLix
 			this.ilPressure.Multiline = false;
 			this.ilPressure.Size = new System.Drawing.Size(200, 30);
 			this.ilPressure.Text = "ilPressure";
-			this.ilPressure.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilPressure.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilUVIndex
 			// 
@@ -1012,7 +1012,7 @@ namespace BriroLix
 			this.ilUVIndex.Multiline = false;
 			this.ilUVIndex.Size = new System.Drawing.Size(200, 30);
 			this.ilUVIndex.Text = "ilUVIndex";
-			this.ilUVIndex.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilUVIndex.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilHumidity
 			// 
@@ -1024,7 +1024,7 @@ namespace BriroLix
 			this.ilHumidity.Multiline = false;
 			this.ilHumidity.Size = new System.Drawing.Size(200, 30);
 			this.ilHumidity.Text = "ilHumidity";
-			this.ilHumidity.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilHumidity.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilWeatherText
 			// 
@@ -1036,7 +1036,7 @@ namespace BriroLix
 			this.ilWeatherText.Multiline = false;
 			this.ilWeatherText.Size = new System.Drawing.Size(180, 30);
 			this.ilWeatherText.Text = "ilWeatherText";
-			this.ilWeatherText.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilWeatherText.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilTemp
 			// 
@@ -1048,7 +1048,7 @@ namespace BriroLix
 			this.ilTemp.Multiline = false;
 			this.ilTemp.Size = new System.Drawing.Size(180, 30);
 			this.ilTemp.Text = "ilTemp";
-			this.ilTemp.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilTemp.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilWeatherIcon
 			// 
@@ -1061,7 +1061,7 @@ namespace BriroLix
 			this.ilWeatherIcon.Multiline = false;
 			this.ilWeatherIcon.Size = new System.Drawing.Size(44, 44);
 			this.ilWeatherIcon.Text = "ilWeatherIcon";
-			this.ilWeatherIcon.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilWeatherIcon.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilTitle
 			// 
@@ -1075,7 +1075,7 @@ namespace BriroLix
 			this.ilTitle.Multiline = false;
 			this.ilTitle.Size = new System.Drawing.Size(212, 30);
 			this.ilTitle.Text = "ilTitle";
-			this.ilTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilUpdated
 			// 
@@ -1089,7 +1089,7 @@ namespace BriroLix
 			this.ilUpdated.Multiline = false;
 			this.ilUpdated.Size = new System.Drawing.Size(212, 30);
 			this.ilUpdated.Text = "imageLabel1";
-			this.ilUpdated.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilUpdated.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilDay2
 			// 
@@ -1103,7 +1103,7 @@ namespace BriroLix
 			this.ilDay2.Multiline = false;
 			this.ilDay2.Size = new System.Drawing.Size(60, 30);
 			this.ilDay2.Text = "ilDay2";
-			this.ilDay2.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilDay2.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilDay3
 			// 
@@ -1117,7 +1117,7 @@ namespace BriroLix
 			this.ilDay3.Multiline = false;
 			this.ilDay3.Size = new System.Drawing.Size(60, 30);
 			this.ilDay3.Text = "ilDay3";
-			this.ilDay3.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilDay3.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilWindDir
 			// 
@@ -1130,7 +1130,7 @@ namespace BriroLix
 			this.ilWindDir.Multiline = false;
 			this.ilWindDir.Size = new System.Drawing.Size(44, 44);
 			this.ilWindDir.Text = "ilWindDir";
-			this.ilWindDir.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilWindDir.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilWind
 			// 
@@ -1142,7 +1142,7 @@ namespace BriroLix
 			this.ilWind.Multiline = false;
 			this.ilWind.Size = new System.Drawing.Size(90, 30);
 			this.ilWind.Text = "ilWind";
-			this.ilWind.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilWind.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilWindDesc
 			// 
@@ -1154,7 +1154,7 @@ namespace BriroLix
 			this.ilWindDesc.Multiline = false;
 			this.ilWindDesc.Size = new System.Drawing.Size(170, 30);
 			this.ilWindDesc.Text = "ilWindDesc";
-			this.ilWindDesc.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilWindDesc.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilSunriseTime
 			// 
@@ -1166,7 +1166,7 @@ namespace BriroLix
 			this.ilSunriseTime.Multiline = false;
 			this.ilSunriseTime.Size = new System.Drawing.Size(136, 30);
 			this.ilSunriseTime.Text = "ilSunriseTime";
-			this.ilSunriseTime.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilSunriseTime.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilSunsetTime
 			// 
@@ -1178,7 +1178,7 @@ namespace BriroLix
 			this.ilSunsetTime.Multiline = false;
 			this.ilSunsetTime.Size = new System.Drawing.Size(136, 30);
 			this.ilSunsetTime.Text = "ilSunsetTime";
-			this.ilSunsetTime.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilSunsetTime.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilSunrise
 			// 
@@ -1190,7 +1190,7 @@ namespace BriroLix
 			this.ilSunrise.Multiline = false;
 			this.ilSunrise.Size = new System.Drawing.Size(31, 30);
 			this.ilSunrise.Text = "ilSunrise";
-			this.ilSunrise.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilSunrise.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilSunset
 			// 
@@ -1202,7 +1202,7 @@ namespace BriroLix
 			this.ilSunset.Multiline = false;
 			this.ilSunset.Size = new System.Drawing.Size(31, 30);
 			this.ilSunset.Text = "ilSunset";
-			this.ilSunset.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilSunset.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilSeperator
 			// 
@@ -1215,7 +1215,7 @@ namespace BriroLix
 			this.ilSeperator.Multiline = false;
 			this.ilSeperator.Size = new System.Drawing.Size(237, 10);
 			this.ilSeperator.Text = "ilSeperator";
-			this.ilSeperator.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilSeperator.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilWCLogo
 			// 
@@ -1228,7 +1228,7 @@ namespace BriroLix
 			this.ilWCLogo.Multiline = false;
 			this.ilWCLogo.Size = new System.Drawing.Size(44, 44);
 			this.ilWCLogo.Text = "ilWCLogo";
-			this.ilWCLogo.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilWCLogo.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// frmWeather
 			// 
@@ -1507,7 +1507,7 @@ namespace BriroLix
 			ilSeperator.AddTransparentImageToExistingBackground(StaticStuff.getSizeBoundImage(eImages.WeatherSep),0,0,Color.White);
 
 			//Draw the weather
-			if( mPosition == eNavigationPosition.Position1 )
+			if( mPosition == eNavigationPosition.Up )
 			{
             
 				ilWeatherIcon.Visible = true;
@@ -1769,7 +1769,7 @@ namespace BriroLix
 			ilSeperator.AddTransparentImageToExistingBackground(StaticStuff.getSizeBoundImage(eImages.WeatherSep),0,0,Color.White);
 
 			// 1st position
-			if( mPosition == eNavigationPosition.Position1 )
+			if( mPosition == eNavigationPosition.Up )
 			{
 				ilWeatherIcon.Visible = true;
 				ilTemp.Visible = true;
@@ -2132,18 +2132,18 @@ namespace BriroLix
 
 			if ( e.KeyCode == (Keys.Down) )
 			{
-				if( mPosition == eNavigationPosition.Position1 )
+				if( mPosition == eNavigationPosition.Up )
 				{
-					mPosition = eNavigationPosition.Position2;
+					mPosition = eNavigationPosition.Down;
 					DrawCurrentScreen();
 					return;
 				}
 			}
 			else if ( e.KeyCode == (Keys.Up) )
 			{
-				if( mPosition == eNavigationPosition.Position2 )
+				if( mPosition == eNavigationPosition.Down )
 				{
-					mPosition = eNavigationPosition.Position1;
+					mPosition = eNavigationPosition.Up;
 					DrawCurrentScreen();
 					return;
 				}
@@ -2153,7 +2153,7 @@ namespace BriroLix
 				if( mCurrentDayTabIndex > 0 )
 				{
 					mCurrentDayTabIndex--;
-					mPosition = eNavigationPosition.Position1;
+					mPosition = eNavigationPosition.Up;
 				}
 				DrawCurrentScreen();
 				return;
@@ -2164,7 +2164,7 @@ namespace BriroLix
 				if( mCurrentDayTabIndex < NUM_OF_FORCAST_DAYS - 1 )
 				{
 					mCurrentDayTabIndex++;
-					mPosition = eNavigationPosition.Position1;
+					mPosition = eNavigationPosition.Up;
 				}
 				DrawCurrentScreen();
 				return;
@@ -2436,7 +2436,7 @@ namespace BriroLix
 
 			string countryCode = "";
 			countryCode = this.GetCountryIsoCode();
-			frmImageryWeather frmHelp = new frmImageryWeather(this, countryCode);
+			frmImageryWeather frmHelp = new frmImageryWeather(this, true, countryCode);
 			frmHelp.ShowDialog();
 
 			ReEnterForm();
@@ -2449,7 +2449,7 @@ namespace BriroLix
 				cityEntity city = (cityEntity)GlobalFunctions.GetSelectedCitiesArray()[mClockControlIndex];
 				return city.PrCountryCode;
 			}
-			else if( mSelectBy == eSelectByIndexes.City )
+			else if( mSelectBy == eSelectByIndexes.FROM_LIST )
 			{
 				// check if default city is selected
 				if( mInCityName == "New York, NY" )
@@ -2460,7 +2460,7 @@ namespace BriroLix
 				cityEntity city = (cityEntity)GlobalFunctions.GetCitiesArray()[mCityIndexFromList];
 				return city.PrCountryCode;
 			}
-			else if( mSelectBy == eSelectByIndexes.Country )
+			else if( mSelectBy == eSelectByIndexes.FROM_SEARCH )
 			{
 				ArrayList countriesList = GlobalFunctions.GetCountriesArray();
 				for( int i = 0; i < countriesList.Count; ++i )
@@ -2493,7 +2493,7 @@ namespace BriroLix
 								   System.Windows.Forms.MessageBoxIcon.Error,
 								   System.Windows.Forms.MessageBoxDefaultButton.Button1 );
 
-				if( SubscriptionManager.GetSubscriptionState() == eSubscriptionState.UNLOCK )
+				if( SubscriptionManager.GetSubscriptionState() == eSubscriptionState.kSubscriptionStatusEvaluationExpired )
 				{
 					frmSubscription frmSubs = new frmSubscription( this );
 					frmSubs.ShowDialog();

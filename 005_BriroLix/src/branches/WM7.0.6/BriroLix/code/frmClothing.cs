@@ -132,13 +132,13 @@ namespace BriroLix
                 new Font("Nina", 11f, FontStyle.Bold);
             imageLabelTitle.ForeColor = Color.Black;
             imageLabelTitle.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.left;
+                ImageLabelControl.ImageLabel.HAlign.Left;
             imageLabelTitle.Location =
                 new Point(5, 8);
             imageLabelTitle.Multiline = false;
             imageLabelTitle.Size = new Size(95, 23);
             imageLabelTitle.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle;
+                ImageLabelControl.ImageLabel.VAlign.Middle;
             imageLabelTitle.GotFocus += new
                 EventHandler(imageLabelTitle_GotFocus);
 
@@ -167,13 +167,13 @@ namespace BriroLix
                 new Font("Nina", 10.8f, FontStyle.Regular);
             imageLabelCountry1.ForeColor = Color.White;
             imageLabelCountry1.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.center;
+                ImageLabelControl.ImageLabel.HAlign.Middle;
             imageLabelCountry1.Location =
                 new Point(5, 76);
             imageLabelCountry1.Multiline = false;
             imageLabelCountry1.Size = new Size(60, 23);
             imageLabelCountry1.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle;
+                ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // imageLabelCountry2
             // 
@@ -183,13 +183,13 @@ namespace BriroLix
                 new Font("Nina", 10.8f, FontStyle.Regular);
             imageLabelCountry2.ForeColor = Color.White;
             imageLabelCountry2.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.center;
+                ImageLabelControl.ImageLabel.HAlign.Middle;
             imageLabelCountry2.Location =
                 new Point(65, 76);
             imageLabelCountry2.Multiline = false;
             imageLabelCountry2.Size = new Size(60, 23);
             imageLabelCountry2.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle; 
+                ImageLabelControl.ImageLabel.VAlign.Middle; 
             // 
             // imageLabelCountry3
             // 
@@ -199,13 +199,13 @@ namespace BriroLix
                 new Font("Nina", 10.8f, FontStyle.Regular);
             imageLabelCountry3.ForeColor = Color.White;
             imageLabelCountry3.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.center;
+                ImageLabelControl.ImageLabel.HAlign.Middle;
             imageLabelCountry3.Location =
                 new Point(125, 76);
             imageLabelCountry3.Multiline = false;
             imageLabelCountry3.Size = new Size(60, 23);
             imageLabelCountry3.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle;
+                ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // imageLabelCountry4
             // 
@@ -215,13 +215,13 @@ namespace BriroLix
                 new Font("Nina", 10.8f, FontStyle.Regular);
             imageLabelCountry4.ForeColor = Color.White;
             imageLabelCountry4.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.center;
+                ImageLabelControl.ImageLabel.HAlign.Middle;
             imageLabelCountry4.Location =
                 new Point(185, 76);
             imageLabelCountry4.Multiline = false;
             imageLabelCountry4.Size = new Size(60, 23);
             imageLabelCountry4.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle;
+                ImageLabelControl.ImageLabel.VAlign.Middle;
             imageLabelCountry4.GotFocus += new
                 EventHandler(imageLabelCountry4_GotFocus);
 
@@ -234,13 +234,13 @@ namespace BriroLix
                 new Font("Nina", 10.8f, FontStyle.Regular);
             imageLabelDown.ForeColor = Color.White;
             imageLabelDown.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.center;
+                ImageLabelControl.ImageLabel.HAlign.Middle;
             imageLabelDown.Location =
                 new Point(291, 168);
             imageLabelDown.Multiline = false;
             imageLabelDown.Size = new Size(20, 13);
             imageLabelDown.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle;
+                ImageLabelControl.ImageLabel.VAlign.Middle;
             imageLabelDown.LostFocus += new
                 EventHandler(imageLabelDown_LostFocus);
             imageLabelDown.GotFocus += new
@@ -257,13 +257,13 @@ namespace BriroLix
                 new Font("Nina", 10.8f, FontStyle.Regular);
             imageLabelUp.ForeColor = Color.White;
             imageLabelUp.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.center;
+                ImageLabelControl.ImageLabel.HAlign.Middle;
             imageLabelUp.Location =
                 new Point(291, 141);
             imageLabelUp.Multiline = false;
             imageLabelUp.Size = new Size(20, 13);
             imageLabelUp.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle;
+                ImageLabelControl.ImageLabel.VAlign.Middle;
             imageLabelUp.LostFocus += new
                 EventHandler(imageLabelUp_LostFocus);
             imageLabelUp.GotFocus += new
@@ -362,13 +362,13 @@ namespace BriroLix
                 new Font("Nina", 11f, FontStyle.Bold);
             imageLabelTitle.ForeColor = Color.Black;
             imageLabelTitle.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.left;
+                ImageLabelControl.ImageLabel.HAlign.Left;
             imageLabelTitle.Location =
                 new Point(5, 3);
             imageLabelTitle.Multiline = false;
             imageLabelTitle.Size = new Size(225, 23);
             imageLabelTitle.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle;
+                ImageLabelControl.ImageLabel.VAlign.Middle;
             imageLabelTitle.GotFocus += new
                 EventHandler(imageLabelTitle_GotFocus);
 
@@ -396,13 +396,13 @@ namespace BriroLix
                 new Font("Nina", 10.8f, FontStyle.Regular);
             imageLabelCountry1.ForeColor = Color.White;
             imageLabelCountry1.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.center;
+                ImageLabelControl.ImageLabel.HAlign.Middle;
             imageLabelCountry1.Location =
                 new Point(0, 107);
             imageLabelCountry1.Multiline = false;
             imageLabelCountry1.Size = new Size(60, 23);
             imageLabelCountry1.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle;
+                ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // imageLabelCountry2
             // 
@@ -412,13 +412,13 @@ namespace BriroLix
                 new Font("Nina", 10.8f, FontStyle.Regular);
             imageLabelCountry2.ForeColor = Color.White;
             imageLabelCountry2.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.center;
+                ImageLabelControl.ImageLabel.HAlign.Middle;
             imageLabelCountry2.Location =
                 new Point(60, 107);
             imageLabelCountry2.Multiline = false;
             imageLabelCountry2.Size = new Size(60, 23);
             imageLabelCountry2.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle; 
+                ImageLabelControl.ImageLabel.VAlign.Middle; 
             // 
             // imageLabelCountry3
             // 
@@ -428,13 +428,13 @@ namespace BriroLix
                 new Font("Nina", 10.8f, FontStyle.Regular);
             imageLabelCountry3.ForeColor = Color.White;
             imageLabelCountry3.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.center;
+                ImageLabelControl.ImageLabel.HAlign.Middle;
             imageLabelCountry3.Location =
                 new Point(120, 107);
             imageLabelCountry3.Multiline = false;
             imageLabelCountry3.Size = new Size(60, 23);
             imageLabelCountry3.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle;
+                ImageLabelControl.ImageLabel.VAlign.Middle;
             // 
             // imageLabelCountry4
             // 
@@ -444,13 +444,13 @@ namespace BriroLix
                 new Font("Nina", 10.8f, FontStyle.Regular);
             imageLabelCountry4.ForeColor = Color.White;
             imageLabelCountry4.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.center;
+                ImageLabelControl.ImageLabel.HAlign.Middle;
             imageLabelCountry4.Location =
                 new Point(180, 107);
             imageLabelCountry4.Multiline = false;
             imageLabelCountry4.Size = new Size(60, 23);
             imageLabelCountry4.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle;
+                ImageLabelControl.ImageLabel.VAlign.Middle;
             imageLabelCountry4.GotFocus += new
                 EventHandler(imageLabelCountry4_GotFocus);
 
@@ -463,13 +463,13 @@ namespace BriroLix
                 new Font("Nina", 10.8f, FontStyle.Regular);
             imageLabelDown.ForeColor = Color.White;
             imageLabelDown.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.center;
+                ImageLabelControl.ImageLabel.HAlign.Middle;
             imageLabelDown.Location =
                 new Point(219, 240);
             imageLabelDown.Multiline = false;
             imageLabelDown.Size = new Size(20, 13);
             imageLabelDown.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle;
+                ImageLabelControl.ImageLabel.VAlign.Middle;
             imageLabelDown.LostFocus += new
                 EventHandler(imageLabelDown_LostFocus);
             imageLabelDown.GotFocus += new
@@ -486,13 +486,13 @@ namespace BriroLix
                 new Font("Nina", 10.8f, FontStyle.Regular);
             imageLabelUp.ForeColor = Color.White;
             imageLabelUp.HrzAlign =
-                ImageLabelControl.ImageLabel.HAlign.center;
+                ImageLabelControl.ImageLabel.HAlign.Middle;
             imageLabelUp.Location =
                 new Point(219, 214);
             imageLabelUp.Multiline = false;
             imageLabelUp.Size = new Size(20, 13);
             imageLabelUp.VrtAlign =
-                ImageLabelControl.ImageLabel.VAlign.middle;
+                ImageLabelControl.ImageLabel.VAlign.Middle;
             imageLabelUp.LostFocus += new
                 EventHandler(imageLabelUp_LostFocus);
             imageLabelUp.GotFocus += new
@@ -548,7 +548,7 @@ namespace BriroLix
             mitSettings.Click += new System.EventHandler(this.menuHandler.mitSettings_Click);
             mitHomeScreen.Click += new System.EventHandler(this.menuHandler.mitHomeScreen_Click);
             mitHelp.Click += new System.EventHandler(this.menuHandler.mitHelp_Click);
-            mitAboutMelteRex.Click += new System.EventHandler(this.menuHandler.mitAboutMelteRex_Click);
+            mitAboutMelteRex.Click += new System.EventHandler(this.menuHandler.mitAboutWorldMate_Click);
         }
 
         private void frmClothing_Load(object sender, System.EventArgs e)
@@ -628,7 +628,7 @@ namespace BriroLix
             object sender, 
             System.ComponentModel.CancelEventArgs e)
         {
-            GlobalFunctions.WriteUserLastFormToRegistry(7);
+            GlobalFunctions.WriteUserLastFormToRegistry(8);
             GlobalFunctions.Globals.PrClothingCategory = 
                 comboPeople.Text;
             int index = comboClothingTypes.SelectedIndex;

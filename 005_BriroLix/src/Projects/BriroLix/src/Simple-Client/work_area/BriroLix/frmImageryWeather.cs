@@ -339,7 +339,7 @@ namespace BriroLix
 			pnlWeatherInfo.Size = new Size(this[eImageryConstants.ScreenWidth], this[eImageryConstants.ScreenHeight]);
 
 			// Background color
-			this.BackColor = StaticStuff.BkgColor;
+			this.BackColor = GlobalFunctions.Background_RGB;
 		}
 		/// <summary>
 		/// Init static bitmaps
@@ -348,10 +348,10 @@ namespace BriroLix
 		{
 			m_BackgroungBmp = StaticStuff.CreateBmp( BriroLixLogic.General.GlobalFunctions.AssemblyPath + "/Resources/WeatherMap.jpg");
 
-            ilHeader.Image = new Bitmap(m_BackgroungBmp, m_BackgroungBmp.Size);
+            ilHeader.BackGroundImage = new Bitmap(m_BackgroungBmp, m_BackgroungBmp.Size);
 
-            ilUpdate.AddTransparentImage(StaticStuff.getImage(eImages.Button_Small), Color.Magenta, Color.Magenta);
-            ilChangeCity.AddTransparentImage(StaticStuff.getImage(eImages.Button_Small), Color.Magenta, Color.Magenta);
+            ilUpdate.BackGroundImage = StaticStuff.getImage(eImages.Button_Small);
+            ilChangeCity.BackGroundImage = StaticStuff.getImage(eImages.Button_Small);
 		}
 		/// <summary>
 		/// Init the menu handler and all strings from resource file
@@ -496,12 +496,12 @@ namespace BriroLix
 			this.ilDownloadInfo.BackGroundImage = null;
 			this.ilDownloadInfo.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilDownloadInfo.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
-			this.ilDownloadInfo.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilDownloadInfo.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilDownloadInfo.Location = new System.Drawing.Point(0, 0);
 			this.ilDownloadInfo.Multiline = false;
 			this.ilDownloadInfo.Size = new System.Drawing.Size(240, 62);
 			this.ilDownloadInfo.Text = " sddsdssdds";
-			this.ilDownloadInfo.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilDownloadInfo.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// DownloadTimer
 			// 
@@ -521,7 +521,7 @@ namespace BriroLix
 			this.ilTitle.Size = new System.Drawing.Size(240, 28);
 			this.ilTitle.Text = "ilTitle";
 			this.ilTitle.Visible = false;
-			this.ilTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilHeader
 			// 
@@ -535,7 +535,7 @@ namespace BriroLix
 			this.ilHeader.Multiline = false;
 			this.ilHeader.Size = new System.Drawing.Size(314, 23);
 			this.ilHeader.Text = "ilHeader";
-			this.ilHeader.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilHeader.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilUpdate
 			// 
@@ -543,13 +543,13 @@ namespace BriroLix
 			this.ilUpdate.BackGroundImage = null;
 			this.ilUpdate.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilUpdate.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
-			this.ilUpdate.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilUpdate.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilUpdate.Location = new System.Drawing.Point(8, 229);
 			this.ilUpdate.Multiline = false;
 			this.ilUpdate.Size = new System.Drawing.Size(88, 31);
 			this.ilUpdate.Text = "ilUpdate";
 			this.ilUpdate.Visible = false;
-			this.ilUpdate.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilUpdate.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			this.ilUpdate.LostFocus += new System.EventHandler(this.ilUpdate_LostFocus);
 			this.ilUpdate.GotFocus += new System.EventHandler(this.ilUpdate_GotFocus);
 			this.ilUpdate.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.ilUpdate_KeyPress);
@@ -561,13 +561,13 @@ namespace BriroLix
 			this.ilChangeCity.BackGroundImage = null;
 			this.ilChangeCity.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilChangeCity.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
-			this.ilChangeCity.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilChangeCity.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilChangeCity.Location = new System.Drawing.Point(103, 229);
 			this.ilChangeCity.Multiline = false;
 			this.ilChangeCity.Size = new System.Drawing.Size(128, 31);
 			this.ilChangeCity.Text = "ilChangeCity";
 			this.ilChangeCity.Visible = false;
-			this.ilChangeCity.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilChangeCity.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			this.ilChangeCity.LostFocus += new System.EventHandler(this.ilChangeCity_LostFocus);
 			this.ilChangeCity.GotFocus += new System.EventHandler(this.ilChangeCity_GotFocus);
 			this.ilChangeCity.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.ilChangeCity_KeyPress);
@@ -578,12 +578,12 @@ namespace BriroLix
 			this.ilOld.BackGroundImage = null;
 			this.ilOld.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilOld.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
-			this.ilOld.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilOld.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilOld.Location = new System.Drawing.Point(215, 30);
 			this.ilOld.Multiline = false;
 			this.ilOld.Size = new System.Drawing.Size(63, 18);
 			this.ilOld.Text = "ilOld";
-			this.ilOld.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilOld.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			this.ilOld.Enabled = false;
 			// 
 			// frmImageryWeather
@@ -711,12 +711,12 @@ namespace BriroLix
 			this.ilDownloadInfo.BackGroundImage = null;
 			this.ilDownloadInfo.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilDownloadInfo.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold );
-			this.ilDownloadInfo.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilDownloadInfo.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilDownloadInfo.Location = new System.Drawing.Point(0, 0);
 			this.ilDownloadInfo.Multiline = false;
 			this.ilDownloadInfo.Size = new System.Drawing.Size(240, 62);
 			this.ilDownloadInfo.Text = " sddsdssdds";
-			this.ilDownloadInfo.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilDownloadInfo.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// DownloadTimer
 			// 
@@ -735,7 +735,7 @@ namespace BriroLix
 			this.ilTitle.Multiline = false;
 			this.ilTitle.Size = new System.Drawing.Size(230, 23);
 			this.ilTitle.Text = "ilTitle";
-			this.ilTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilTitle.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilHeader
 			// 
@@ -749,7 +749,7 @@ namespace BriroLix
 			this.ilHeader.Multiline = false;
 			this.ilHeader.Size = new System.Drawing.Size(230, 36);
 			this.ilHeader.Text = "ilHeader";
-			this.ilHeader.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilHeader.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			// 
 			// ilUpdate
 			// 
@@ -757,12 +757,12 @@ namespace BriroLix
 			this.ilUpdate.BackGroundImage = null;
 			this.ilUpdate.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilUpdate.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
-			this.ilUpdate.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilUpdate.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilUpdate.Location = new System.Drawing.Point(8, 229);
 			this.ilUpdate.Multiline = false;
 			this.ilUpdate.Size = new System.Drawing.Size(79, 31);
 			this.ilUpdate.Text = "ilUpdate";
-			this.ilUpdate.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilUpdate.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			this.ilUpdate.LostFocus += new System.EventHandler(this.ilUpdate_LostFocus);
 			this.ilUpdate.GotFocus += new System.EventHandler(this.ilUpdate_GotFocus);
 			this.ilUpdate.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.ilUpdate_KeyPress);
@@ -774,12 +774,12 @@ namespace BriroLix
 			this.ilChangeCity.BackGroundImage = null;
 			this.ilChangeCity.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilChangeCity.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
-			this.ilChangeCity.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilChangeCity.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilChangeCity.Location = new System.Drawing.Point(103, 229);
 			this.ilChangeCity.Multiline = false;
 			this.ilChangeCity.Size = new System.Drawing.Size(128, 31);
 			this.ilChangeCity.Text = "ilChangeCity";
-			this.ilChangeCity.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilChangeCity.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			this.ilChangeCity.LostFocus += new System.EventHandler(this.ilChangeCity_LostFocus);
 			this.ilChangeCity.GotFocus += new System.EventHandler(this.ilChangeCity_GotFocus);
 			this.ilChangeCity.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.ilChangeCity_KeyPress);
@@ -790,12 +790,12 @@ namespace BriroLix
 			this.ilOld.BackGroundImage = null;
 			this.ilOld.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilOld.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
-			this.ilOld.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilOld.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilOld.Location = new System.Drawing.Point(175, 66);
 			this.ilOld.Multiline = false;
 			this.ilOld.Size = new System.Drawing.Size(63, 18);
 			this.ilOld.Text = "ilOld";
-			this.ilOld.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Center;
+			this.ilOld.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
 			this.ilOld.Enabled = false;
 			// 
 			// txtForFocus
@@ -1361,7 +1361,7 @@ namespace BriroLix
 					
 					MessageBox.Show(responseParser.GetSamError(),GlobalFunctions.GetResourceString("strWorldMate") , MessageBoxButtons.OK,
 						MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
-					if(SubscriptionManager.GetSubscriptionState() == eSubscriptionState.eFraud)
+					if(SubscriptionManager.GetSubscriptionState() == eSubscriptionState.kSubscriptionStatusSubscribedExpired)
 					{
 						frmSubscription frmFraud = new frmSubscription(this);
 						frmFraud.ShowDialog();

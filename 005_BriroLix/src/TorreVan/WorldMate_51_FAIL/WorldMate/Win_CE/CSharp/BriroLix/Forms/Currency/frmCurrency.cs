@@ -454,7 +454,7 @@ namespace BriroLix
 			this.ilmainCurrency.BackGroundImage = null;
 			this.ilmainCurrency.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilmainCurrency.ForeColor = System.Drawing.Color.Black;
-			this.ilmainCurrency.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilmainCurrency.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilmainCurrency.Location = new System.Drawing.Point(17, 37);
 			this.ilmainCurrency.Multiline = false;
 			this.ilmainCurrency.Size = new System.Drawing.Size(46, 23);
@@ -470,7 +470,7 @@ namespace BriroLix
 			this.ilOtherCurrency1.BackGroundImage = null;
 			this.ilOtherCurrency1.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilOtherCurrency1.ForeColor = System.Drawing.Color.Black;
-			this.ilOtherCurrency1.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilOtherCurrency1.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilOtherCurrency1.Location = new System.Drawing.Point(17, 66);
 			this.ilOtherCurrency1.Multiline = false;
 			this.ilOtherCurrency1.Size = new System.Drawing.Size(46, 23);
@@ -486,7 +486,7 @@ namespace BriroLix
 			this.ilOtherCurrency2.BackGroundImage = null;
 			this.ilOtherCurrency2.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilOtherCurrency2.ForeColor = System.Drawing.Color.Black;
-			this.ilOtherCurrency2.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilOtherCurrency2.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilOtherCurrency2.Location = new System.Drawing.Point(17, 94);
 			this.ilOtherCurrency2.Multiline = false;
 			this.ilOtherCurrency2.Size = new System.Drawing.Size(46, 23);
@@ -749,7 +749,7 @@ namespace BriroLix
 			this.ilmainCurrency.BackGroundImage = null;
 			this.ilmainCurrency.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilmainCurrency.ForeColor = System.Drawing.Color.Black;
-			this.ilmainCurrency.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilmainCurrency.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilmainCurrency.Location = new System.Drawing.Point(5, 33);
 			this.ilmainCurrency.Multiline = false;
 			this.ilmainCurrency.Size = new System.Drawing.Size(78, 23);
@@ -765,7 +765,7 @@ namespace BriroLix
 			this.ilOtherCurrency1.BackGroundImage = null;
 			this.ilOtherCurrency1.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilOtherCurrency1.ForeColor = System.Drawing.Color.Black;
-			this.ilOtherCurrency1.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilOtherCurrency1.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilOtherCurrency1.Location = new System.Drawing.Point(5, 62);
 			this.ilOtherCurrency1.Multiline = false;
 			this.ilOtherCurrency1.Size = new System.Drawing.Size(78, 23);
@@ -781,7 +781,7 @@ namespace BriroLix
 			this.ilOtherCurrency2.BackGroundImage = null;
 			this.ilOtherCurrency2.BdrStyle = System.Windows.Forms.BorderStyle.None;
 			this.ilOtherCurrency2.ForeColor = System.Drawing.Color.Black;
-			this.ilOtherCurrency2.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Center;
+			this.ilOtherCurrency2.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
 			this.ilOtherCurrency2.Location = new System.Drawing.Point(5, 91);
 			this.ilOtherCurrency2.Multiline = false;
 			this.ilOtherCurrency2.Size = new System.Drawing.Size(78, 23);
@@ -1078,7 +1078,7 @@ namespace BriroLix
 		private void txtMainCurrencyValue_GotFocus(object sender, System.EventArgs e)
 		{
 			LastFocusedControl = this.txtMainCurrencyValue;
-			GlobalFunctions.SetFoucusedControlInputMode(GlobalFunctions.eInputModes.Numeric);
+			GlobalFunctions.SetFoucusedControlInputMode(GlobalFunctions.eInputModes.EIM_NUMBERS);
 			GlobalFunctions.DisableFoucusedControlAutoComplete();
 			if (txtMainCurrencyValue.Text == "0")
 			{
@@ -1090,7 +1090,7 @@ namespace BriroLix
 		private void txtOtherCurrency1Value_GotFocus(object sender, System.EventArgs e)
 		{
 			LastFocusedControl = this.txtOtherCurrency1Value;
-			GlobalFunctions.SetFoucusedControlInputMode(GlobalFunctions.eInputModes.Numeric);
+			GlobalFunctions.SetFoucusedControlInputMode(GlobalFunctions.eInputModes.EIM_NUMBERS);
 			GlobalFunctions.DisableFoucusedControlAutoComplete();
 			if (txtOtherCurrency1Value.Text == "0")
 			{
@@ -1102,7 +1102,7 @@ namespace BriroLix
 		private void txtOtherCurrency2Value_GotFocus(object sender, System.EventArgs e)
 		{
 			LastFocusedControl = this.txtOtherCurrency2Value;
-			GlobalFunctions.SetFoucusedControlInputMode(GlobalFunctions.eInputModes.Numeric);
+			GlobalFunctions.SetFoucusedControlInputMode(GlobalFunctions.eInputModes.EIM_NUMBERS);
 			GlobalFunctions.DisableFoucusedControlAutoComplete();
 			if (txtOtherCurrency2Value.Text == "0")
 			{
@@ -1431,7 +1431,7 @@ namespace BriroLix
 
 		private void FrmUsertimer_Tick(object sender, System.EventArgs e)
 		{
-			GlobalFunctions.WriteUserLastFormToRegistry((int)eSmartphoneMenu.CurrencyConverter );
+			GlobalFunctions.WriteUserLastFormToRegistry((int)eBriroLixForms.Currency );
 			this.FrmUsertimer.Enabled =false;
 
 		}
