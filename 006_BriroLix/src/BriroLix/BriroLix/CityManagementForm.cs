@@ -746,6 +746,7 @@ namespace BriroLixLogic.General
         private static extern System.IntPtr SmsGetPhoneNumber(System.IntPtr psmsaAddress);
 
         // Create Process for web browsing
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
         public class ProcessInfo
         {
             public System.IntPtr hProcess;

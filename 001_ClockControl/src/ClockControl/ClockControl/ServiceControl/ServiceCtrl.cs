@@ -95,6 +95,12 @@ namespace ServiceControl
             mHasFocus = false;
             InvalidateEx();
         }
+
+        // The arrows move between the tiles in the form's KeyDown.
+        protected override bool IsInputKey(Keys keyData)
+        {
+            return true;
+        }
         
         private Image PrBackgroundImage
         {

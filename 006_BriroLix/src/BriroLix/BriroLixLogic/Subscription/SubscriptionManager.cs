@@ -16,7 +16,7 @@ namespace BriroLixLogic.Subscription
 		const int kEvaluationPeriodInDays		= 1;
 		const int kExtendedEvaluationPeriodInDays = 1;
 		
-		const string kMelteRexRootKeyName      = @"Software\FenroFen\MelteRex";
+		const string kMelteRexRootKeyName      = @"Software\FenroFen\WorldMate";
 		const string kTrialExpirationDateKey    = @"Count";
 
 		public SubscriptionManager()
