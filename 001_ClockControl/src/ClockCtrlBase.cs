@@ -180,6 +180,20 @@ namespace ClockControl
 
 			base.OnPaint(e);
 		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			m_Bmp = new Bitmap(Width, Height);
+			m_Graphics = Graphics.FromImage(m_Bmp);
+			m_ScreenGraphics = CreateGraphics();
+		}
+
+		// The arrows move between the clocks in the form's KeyDown handlers.
+		protected override bool IsInputKey(System.Windows.Forms.Keys keyData)
+		{
+			return true;
+		}
 		#endregion Events
 
 		#region Private Functions

@@ -402,6 +402,8 @@ namespace BriroLix
                 try
                 {
                     DrawSelectedCityPlus();
+                    if (DateTime.Now.Second == 0)
+                        CreateTicker(GlobalFunctions.worldMapCity);
                 }
                 catch{}
             }

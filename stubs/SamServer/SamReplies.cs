@@ -284,8 +284,7 @@ namespace BriroLixStubs.Sam
 					count++;
 				}
 			}
-			// FlightStatusResponse reads messages only from a leg of more than 6 fields: hence the trailing '|'.
-			string message = count > 0 ? "#" : "1^No flight " + carrier + " " + number + " was found for " + date.ToString("yyyy-MM-dd") + ".|";
+			string message = count > 0 ? "#" : "1^No flight " + carrier + " " + number + " was found for " + date.ToString("yyyy-MM-dd") + ".";
 			string token = m_Data.PrCarrierListToken;
 			return Header(inQuery) + "~" + string.Join("|", new string[] {Param(inQuery, "mpv", "2.00"), Param(inQuery, "mapn", "WM_ST"),
 				Param(inQuery, "mapv", "1.00"), count.ToString(), token, message}) + "~"

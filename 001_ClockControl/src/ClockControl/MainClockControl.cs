@@ -219,8 +219,8 @@ namespace MainClockControl
 					BuildWeather();
 					//01.05.2006 - Obtain the MeasureString data and store it to avoid re-calculation.
 					strSize = m_Graphics.MeasureString(m_Weather, mainFont);
-					m_WeatherRect.X = GetValue(eMainClockValues.LEFT_SIDE_STRINGS_X_LOCATION);
-					m_WeatherRect.Y = GetValue(eMainClockValues.ANALOG_CLOCK_FACE_HIGHT) + 2;
+					m_WeatherRect.X = GetValue(eMainClockValues.WEATHER_PICTUREBOX_X_LOCATION);
+					m_WeatherRect.Y = GetValue(eMainClockValues.CONTROL_HIGHT) - (int)strSize.Height;
 					m_WeatherRect.Width = (int)strSize.Width;
 					m_WeatherRect.Height = (int)strSize.Height;
 
@@ -242,8 +242,8 @@ namespace MainClockControl
 					BuildWeather();
 					//01.05.2006 - Obtain the MeasureString data and store it to avoid re-calculation.
 					strSize = m_Graphics.MeasureString(m_Weather, mainFont);
-					m_WeatherRect.X = GetValue(eMainClockValues.LEFT_SIDE_STRINGS_X_LOCATION);
-					m_WeatherRect.Y = GetValue(eMainClockValues.ANALOG_CLOCK_FACE_HIGHT) + 2;
+					m_WeatherRect.X = GetValue(eMainClockValues.WEATHER_PICTUREBOX_X_LOCATION);
+					m_WeatherRect.Y = GetValue(eMainClockValues.CONTROL_HIGHT) - (int)strSize.Height;
 					m_WeatherRect.Width = (int)strSize.Width;
 					m_WeatherRect.Height = (int)strSize.Height;
 
@@ -324,6 +324,14 @@ namespace MainClockControl
 		}
 		#endregion  
 
+		protected MainClockCtrlBase()
+		{
+			timeFont = new Font("Nina", 14, FontStyle.Bold);
+			mainFont = new Font("Nina", 10, FontStyle.Regular);
+			myPen = new Pen(Color.Black);
+			InitializeComponent();
+		}
+
 		#region Default Initialize Component - Called before anything else
 
 		private void InitializeComponent()
@@ -387,6 +395,11 @@ namespace MainClockControl
 				}
 			}
 			catch {}
+			try
+			{
+				e.Graphics.DrawString(m_Weather, mainFont, new SolidBrush(ForeColor), m_WeatherRect);
+			}
+			catch {}
 
 			//And now we can paint the hands over it
 			try
@@ -416,6 +429,20 @@ namespace MainClockControl
 			}
 			catch {}
 			base.OnPaint(e);
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			m_Bmp = new Bitmap(Width, Height);
+			m_Graphics = Graphics.FromImage(m_Bmp);
+			m_ScreenGraphics = CreateGraphics();
+		}
+
+		// The arrows move between the clocks in the form's KeyDown handlers.
+		protected override bool IsInputKey(Keys keyData)
+		{
+			return true;
 		}
 
 		#endregion
@@ -528,6 +555,11 @@ namespace MainClockControl
 				{
 					m_Graphics.DrawString(m_Day, mainFont, new SolidBrush(ForeColor), m_DayRect);
 				}
+			}
+			catch {}
+			try
+			{
+				m_Graphics.DrawString(m_Weather, mainFont, new SolidBrush(ForeColor), m_WeatherRect);
 			}
 			catch {}
 			try

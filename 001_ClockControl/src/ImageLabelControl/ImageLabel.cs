@@ -99,6 +99,9 @@ namespace ImageLabelControl
 
 		#endregion	
 
+		// The arrows reach the screens' KeyDown handlers, as on the phone.
+		protected override bool IsInputKey(Keys keyData) { return true; }
+
 		#region OnPaint override
 
 		protected override void OnPaint(PaintEventArgs pe)

@@ -59,6 +59,31 @@ namespace SearchComboBoxControl
 
 		#endregion
 
+		// The keypad keys 2..9 pick the item starting with the key's letter; the same key again moves to its next letter.
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			int arrIndex = e.KeyCode - Keys.D2;
+			if (arrIndex >= 0 && arrIndex < ArrayMaxIndexAllowd.Length)
+			{
+				if (MyLast_e.KeyCode != e.KeyCode)
+				{
+					DefaultArrayValues();
+					char firstChar = 'a';
+					for (int i = 0; i < arrIndex; i++)
+					{
+						firstChar += (char)ArrayMaxIndexAllowd[i];
+					}
+					ChosenChar = ((char)(firstChar - 1)).ToString();
+				}
+				ChosenChar = GetNextChar(ChosenChar[0], ArrayMaxIndexAllowd[arrIndex], arrIndex);
+				ArrayLocalIndexChar[arrIndex]++;
+				FoundRelevantItem(ChosenChar);
+				e.SuppressKeyPress = true;
+			}
+			MyLast_e = e;
+			base.OnKeyDown(e);
+		}
+
 		private KeyEventArgs MyLast_e = new KeyEventArgs(Keys.Return);
 		private string ChosenChar = "";
 

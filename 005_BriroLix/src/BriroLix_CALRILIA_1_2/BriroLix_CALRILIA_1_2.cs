@@ -837,7 +837,7 @@ namespace BriroLix
 				DateTime queryDate = new DateTime();
 				if (this.cmbDates.Text == GlobalFunctions.GetResourceString("strYesterday"))
 				{
-					queryDate = DateTime.UtcNow.Subtract(System.TimeSpan.FromDays(1));
+					queryDate = DateTime.Now.Subtract(System.TimeSpan.FromDays(1));
 				}
 				else if (this.cmbDates.Text == GlobalFunctions.GetResourceString("strToday"))
 				{
@@ -865,7 +865,9 @@ namespace BriroLix
 				GlobalFunctions.WaitCursorOff();
 				
 				if(!tmpFSResponse.IsConnectionOK())
+				{
 					return;
+				}
 
 
 				if (! tmpFSResponse.IsUserLegal())

@@ -66,7 +66,7 @@ namespace BriroLix
 			GetLocalizationStrings();
 			mParentForm = inParentForm;
 			
-			mainClock.Focus();
+			ActiveControl = mainClock;
 			m_currentFoucusedControlIndex = 0;
 			SetControlsDataFromSelectedCities();
 			FrmUsertimer.Enabled = true;
@@ -339,6 +339,7 @@ namespace BriroLix
 			this.Controls.Add(this.UpRightClock);
 			this.Controls.Add(this.UpLeftClock);
 			this.Controls.Add(this.mainClock);
+			this.ClientSize = new System.Drawing.Size(320, 186);
 			this.Menu = this.mnuClocks;
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.frmClocks_Closing);
 			this.Load += new System.EventHandler(this.frmClocks_Load);
@@ -532,6 +533,7 @@ namespace BriroLix
 			this.Controls.Add(this.UpRightClock);
 			this.Controls.Add(this.UpLeftClock);
 			this.Controls.Add(this.mainClock);
+			this.ClientSize = new System.Drawing.Size(240, 266);
 			this.Menu = this.mnuClocks;
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.frmClocks_Closing);
 			this.Load += new System.EventHandler(this.frmClocks_Load);
@@ -819,6 +821,7 @@ namespace BriroLix
 
 		private void mainClock_GotFocus(object sender, System.EventArgs e)
 		{
+			m_currentFoucusedControlIndex = 0;
 			try 
 			{
 				this.mainClock.BackGroundImage = StaticStuff.getSizeBoundImage(eImages.MainClockOn);
@@ -837,6 +840,7 @@ namespace BriroLix
 
 		private void UpLeftClock_GotFocus(object sender, System.EventArgs e)
 		{
+			m_currentFoucusedControlIndex = 1;
 			try 
 			{
 				this.UpLeftClock.PrBackgroundImage = StaticStuff.getSizeBoundImage(eImages.UpLeftClockOn);
@@ -855,6 +859,7 @@ namespace BriroLix
 
 		private void UpRightClock_GotFocus(object sender, System.EventArgs e)
 		{
+			m_currentFoucusedControlIndex = 2;
 			try 
 			{
 				this.UpRightClock.PrBackgroundImage = StaticStuff.getSizeBoundImage(eImages.UpRightClockOn);
@@ -873,6 +878,7 @@ namespace BriroLix
 
 		private void DownLeftClock_GotFocus(object sender, System.EventArgs e)
 		{
+			m_currentFoucusedControlIndex = 3;
 			try 
 			{
 				this.DownLeftClock.PrBackgroundImage = StaticStuff.getSizeBoundImage(eImages.DownLeftClockOn);
@@ -891,6 +897,7 @@ namespace BriroLix
 
 		private void DownRightClock_GotFocus(object sender, System.EventArgs e)
 		{
+			m_currentFoucusedControlIndex = 4;
 			try 
 			{
 				this.DownRightClock.PrBackgroundImage = StaticStuff.getSizeBoundImage(eImages.DownRightClockOn);

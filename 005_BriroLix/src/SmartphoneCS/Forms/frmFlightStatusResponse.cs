@@ -269,7 +269,7 @@ namespace BriroLix
 			InitializePnlResponse(mFlightStatusResponse,StartLegIndex,EndLegIndex);
 			pnlChooseFlight.Visible=false;
 			pnlResponse.Visible=true;
-			this.imageLabel1.Focus();
+			this.htmlViewer.Focus();
 			this.mnuBar.MenuItems.Remove(this.mitView);
 			mitDone.Text=BriroLixLogic.General.GlobalFunctions.GetResourceString("strDone");
 		}
@@ -598,7 +598,7 @@ namespace BriroLix
 					tempSt +="</b>";
 					tempSt+=((BriroLixLogic.DataExchange.FlightLeg)ResponseLegs[i]).Equipment;
 				}
-				if (i+1<ResponseLegs.Count)
+				if (i<endIndex)
 				{
 					AnchorNumber++;
 					tempSt+="<a name='"+AnchorNumber.ToString()+"'></a>";
@@ -661,6 +661,7 @@ namespace BriroLix
 					chooseLabels[i].GotFocus+=new EventHandler(MyEditControl_GotFocus);
 					chooseLabels[i].LostFocus+=new EventHandler(MyEditControl_LostFocus);
 					chooseLabels[i].KeyDown +=new KeyEventHandler(this.frmFlightStatusResponse_KeyDown);
+					chooseLabels[i].PreviewKeyDown +=new PreviewKeyDownEventHandler(chooseLabels_PreviewKeyDown);
 					pnlChooseFlight.Controls.Add( chooseLabels[i]);				
 
 					chooseLabels[i].BdrStyle=BorderStyle.None;
@@ -676,7 +677,7 @@ namespace BriroLix
 					string temp =e.Message;
 				}				
 			}
-			chooseLabels[0].Focus();
+			this.ActiveControl =chooseLabels[0];
 
 			if (NumOfLegs>2)
 			{
@@ -691,6 +692,12 @@ namespace BriroLix
 			//END Initialize Choose Panel
 			//
 		}
+		// arrow keys are dialog keys on this host: let the choice buttons' KeyDown have them
+		private void chooseLabels_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
+		{
+			e.IsInputKey = (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down);
+		}
+
 		private void MyEditControl_LostFocus(object sender, System.EventArgs e)
 		{
 			for (int i=0;i<Num_Of_Controls;i++)
@@ -740,9 +747,10 @@ namespace BriroLix
 		{
 			#region BEGIN Initialize Component + Images
 			InitializeComponent();
+			this.ClientSize =inParentForm.ClientSize;
             mBGImage =StaticStuff.getSizeBoundImage(eImages.FSTMultiLegBackground);
-            pnlResponse.Size =new Size(this.Width,this.Height);
-			pnlChooseFlight.Size =new Size(this.Width,this.Height);
+            pnlResponse.Size =this.ClientSize;
+			pnlChooseFlight.Size =this.ClientSize;
 			#endregion
 			imageLabel1.KeyDown +=new KeyEventHandler(imageLabel1_KeyDown);
 			vScrollBar1.Hide();
@@ -752,8 +760,8 @@ namespace BriroLix
 			mFlightStatusResponse=ResponseLegs;
 			htmlViewer =new BriroLixLogic.Classes.HTMLViewer();
 			htmlViewer.Parent=pnlResponse;
-			htmlViewer.Width =this.Width;
-			htmlViewer.Height =this.Height;
+			htmlViewer.Size =this.ClientSize;
+			htmlViewer.KeyDown +=new KeyEventHandler(imageLabel1_KeyDown);
 			#endregion
 		
 			if (isShowLastResult)

@@ -29,7 +29,7 @@ namespace BriroLixLogic.General
         public static System.Windows.Forms.Form currentForm = null;
         public static System.Collections.ArrayList SelectedCurrencies;
         public static System.Collections.ArrayList Currencies;
-        public static System.Collections.ArrayList mMapsArray;
+        public static System.Collections.ArrayList mMapsArray = new System.Collections.ArrayList(new object[5]);
         public static System.Collections.ArrayList CountriesArray;
         public static System.Collections.ArrayList StatesArray;
 
@@ -599,7 +599,8 @@ namespace BriroLixLogic.General
                 baseRequest.PrRequestString = GlobalFunctions.GetResourceString("CurrenciesContentURL") + "?";
                 retVal = baseRequest.SendQueryRequest();
 
-                GlobalFunctions.CurrenciesLastUpdateDate = DateTime.Now.ToString("dd-MMM-yy");
+                if (retVal != "")
+                    GlobalFunctions.CurrenciesLastUpdateDate = DateTime.Now.ToString("dd-MMM-yy");
                 return retVal;
             }
             catch

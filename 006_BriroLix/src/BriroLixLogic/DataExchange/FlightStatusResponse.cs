@@ -138,7 +138,7 @@ namespace BriroLixLogic.DataExchange
 					try
 					{
 						// Check if there is a second error within the structure
-						if (sParsedFirstLegInStringArray.Length>6)
+						if (sParsedFirstLegInStringArray.Length>5)
 						{
 							char[] errorSeparator = {'^'};
 							for (int i=5; i<sParsedFirstLegInStringArray.Length; i++)

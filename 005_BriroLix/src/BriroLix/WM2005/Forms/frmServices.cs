@@ -567,7 +567,7 @@ namespace BriroLix
         {
             BriroLixLogic.General.GlobalFunctions.WriteUserLastFormToRegistry(0);
             FrmUsertimer.Enabled = false;
-            FrmUsertimer.Interval = 0;
+            FrmUsertimer.Tick -= new System.EventHandler(this.FrmUsertimer_Tick);
             
         }
 	}

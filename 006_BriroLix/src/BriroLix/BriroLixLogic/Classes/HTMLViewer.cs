@@ -91,6 +91,13 @@ namespace BriroLixLogic.Classes
 			return System.Net.WebUtility.HtmlDecode(Regex.Replace(inText, @"\s+", " "));
 		}
 
+		// On this host the inner TextBox takes back a one-line height when its window is made: dock it again.
+		protected override void OnCreateControl()
+		{
+			base.OnCreateControl();
+			PerformLayout();
+		}
+
 		private void mText_KeyDown(object sender, KeyEventArgs e)
 		{
 			OnKeyDown(e);

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.IO;
 using System.Text;
 using System.Windows.Forms;
 
@@ -55,16 +56,16 @@ namespace BriroLixLogic.HomeScreen {
 		// Data members
 		////////////////////////////////////////////////////////////////////////
 
-		static string kMainLayoutName			= "\\main_layout.lmh";	// File names must be valid only on Windows Platform.
-		static string kSecondaryLayout			= "\\_secondary.lmh";
+		static string kMainLayoutName			= Path.DirectorySeparatorChar + "main_layout.lmh";	// File names must be valid only on Windows Platform.
+		static string kSecondaryLayout			= Path.DirectorySeparatorChar + "_secondary.lmh";
 		const int WM_WININICHANGE = 0x1A; //26 dec
 
 		//Thhe GUID that identifies our plugin
 		static Guid kMelteRexPluginGUID		= new Guid("{3D13F573-279E-4b35-9C44-F1A88B6971E2}");// 3D13F573-279E-4b35-9C44-F1A88B6971E2
 		//Data that adds the plugin to the homescreen
 			
-		static string pluginTitle				= "";
-		static string pluginText				= "";
+		static string pluginTitle				= "BriroLix";
+		static string pluginText				= "<plugin clsid=\"{" + kMelteRexPluginGUID.ToString().ToUpper() + "}\" name=\"BriroLix\"></plugin>\r\n";
 		
 		UInt32 version							= 1;
 		string applicationName					= "BriroLix.exe";

@@ -966,6 +966,7 @@ namespace BriroLixLogic.General
                         tw.WriteAttributeString("altimeterPressure", tmpCurrentCondition.PrAlrimeterPressure);
                         tw.WriteAttributeString("pressureTrend", tmpCurrentCondition.PrPressureTrend);
                         tw.WriteAttributeString("sunriseTime", tmpCurrentCondition.PrSunrizeTime);
+                        tw.WriteAttributeString("sunsetTime", tmpCurrentCondition.PrSunsetTime);
                         tw.WriteAttributeString("dewPoint", tmpCurrentCondition.PrDewPoint);
                         tw.WriteAttributeString("clouds", tmpCurrentCondition.PrClouds);
                         tw.WriteAttributeString("IsWeatherUpdated", tmpWeather.PrIsWeatherUpdated.ToString());
@@ -1065,6 +1066,7 @@ namespace BriroLixLogic.General
                                     tmpCurrentCondition.PrAlrimeterPressure = textReader.GetAttribute("altimeterPressure");
                                     tmpCurrentCondition.PrPressureTrend = textReader.GetAttribute("pressureTrend");
                                     tmpCurrentCondition.PrSunrizeTime = textReader.GetAttribute("sunriseTime");
+                                    tmpCurrentCondition.PrSunsetTime = textReader.GetAttribute("sunsetTime");
                                     tmpCurrentCondition.PrDewPoint = textReader.GetAttribute("dewPoint");
                                     tmpCurrentCondition.PrClouds = textReader.GetAttribute("clouds");
                                     tmpWeather.PrWeatherCode = tmpCurrentCondition.PrWeatherCode;

@@ -370,13 +370,42 @@ namespace BriroLix
 		Bitmap			m_Bmp;
 		#endregion
 
-		private Font		mMainFont = null;
+		private Font		mMainFont = new Font("Nina", 9F, FontStyle.Bold);
 
 		private Color mTransparentColor;
 				
 		private WeatherEntity mCurrentWeather = null;
 		
 		eNavigationPosition mPosition;
+
+		public frmWeather(Form inParentForm)
+		{
+			if( StaticStuff.IsPortrait )
+			{
+				InitializeComponentPort();
+			}
+			else
+			{
+				InitializeComponentLand();
+			}
+			mParentForm = inParentForm;
+			initialStrings();
+			initializeGraphics();
+			mForecastDates = new DateTime[NUM_OF_FORCAST_DAYS];
+			int selectBy = 0;
+			GlobalXmlFunctions.ReadWeatherMoreInfo(ref selectBy, ref mCityIndexFromList, ref mCountryWeatherCode, ref mCityUsZip,
+				ref GlobalFunctions.CurrentWeatherFormWeatherCode, ref mInCityName, ref mCountryIndex);
+			mSelectBy = (eSelectByIndexes)selectBy;
+			InitialCurrentWeatherEntityAndDates();
+		}
+
+		public frmWeather(Form inParentForm, int inClockIndex) : this(inParentForm)
+		{
+			mIsWeatherFromClock = true;
+			mClockControlIndex = inClockIndex;
+			mInCityName = ((cityEntity)GlobalFunctions.GetSelectedCitiesArray()[inClockIndex]).PrName;
+			InitialCurrentWeatherEntityAndDates();
+		}
 
 		private void initialStrings()
 		{
@@ -1322,13 +1351,14 @@ namespace BriroLix
 								this, 
 								mSelectBy, 
 								mCityIndexFromList, 
-								mCityName,
-								GlobalFunctions.CurrentWeatherFormWeatherCode,
+								mInCityName,
+								mCountryWeatherCode,
 								mCityUsZip, 
 								mCountryIndex);
 			GlobalFunctions.WaitCursorOff();
 
 			frmNewCity.ShowDialog();
+			Focus();
 
 			if( frmNewCity.PrIsDone == false || 
 				frmNewCity.PrCityName == "ERROR" || 
@@ -1616,6 +1646,11 @@ namespace BriroLix
 						//May have not value
 					}
 					ilPressure.Text = GlobalFunctions.GetResourceString("strPressure") + ": " + inCurrentCondition.PrAlrimeterPressure + " " + GlobalFunctions.GetResourceString("strInches");
+				}
+				eImages trendImage = getPressureTrendImage( inCurrentCondition.PrPressureTrend );
+				if( trendImage != eImages.ERROR )
+				{
+					DrawOffScreenImage( trendImage, ilPressure.Right, ilPressure.Top, true, TransparentTWC_ICON );
 				}
 			}
 			//opsition 2
@@ -2246,6 +2281,7 @@ namespace BriroLix
 			// update current form
 			GlobalFunctions.currentForm = this;
 			GlobalFunctions.currentDisplayedForm = this;
+			Focus();
 		}
 		#endregion
 

@@ -57,6 +57,25 @@ namespace BriroLix
         private MenuHandler menuHandler;
         #endregion
 
+        public frmClothing(System.Windows.Forms.Form inParentForm)
+        {
+            mParentForm = inParentForm;
+            mCountryLabels = new ImageLabelControl.ImageLabel[kMaxColumns];
+            if (StaticStuff.IsPortrait)
+            {
+                InitializeComponentPort();
+                pageSize = kPageSizePort;
+            }
+            else
+            {
+                InitializeComponentLand();
+                pageSize = kPageSizeLand;
+            }
+            mPaintRect = new Rectangle(0, imageLabelCountry1.Bottom, ClientSize.Width, ClientSize.Height);
+            InitializeStrings();
+            InitializeMenues();
+        }
+
 		protected override void Dispose( bool disposing ) 
         {
 			base.Dispose( disposing );

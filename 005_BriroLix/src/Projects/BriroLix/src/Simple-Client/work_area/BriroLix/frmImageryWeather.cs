@@ -315,7 +315,7 @@ namespace BriroLix
 			mActualSizeFullRect = new Rectangle(0, 0, this[eImageryConstants.ActualSizeWidth], this[eImageryConstants.ActualSizeHeight]);
 
 			mFitToScreenMapRect = new Rectangle(this[eImageryConstants.FitToScreenMapX], this[eImageryConstants.FitToScreenMapY], 
-				this[eImageryConstants.FitToScreenMapWidth], this[eImageryConstants.ScreenHeight] );
+				this[eImageryConstants.FitToScreenMapWidth], this[eImageryConstants.FitToScreenMapHeight] );
 
 
 			mUpdateFormFitToScrenRect = new Rectangle(0, 0, this[eImageryConstants.ScreenWidth],
@@ -767,6 +767,7 @@ namespace BriroLix
 			this.ilUpdate.GotFocus += new System.EventHandler(this.ilUpdate_GotFocus);
 			this.ilUpdate.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.ilUpdate_KeyPress);
 			this.ilUpdate.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ilUpdate_KeyDown);
+			this.ilUpdate.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.ImageLabel_PreviewKeyDown);
 			// 
 			// ilChangeCity
 			// 
@@ -784,6 +785,7 @@ namespace BriroLix
 			this.ilChangeCity.GotFocus += new System.EventHandler(this.ilChangeCity_GotFocus);
 			this.ilChangeCity.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.ilChangeCity_KeyPress);
 			this.ilChangeCity.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ilChangeCity_KeyDown);
+			this.ilChangeCity.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.ImageLabel_PreviewKeyDown);
 			// 
 			// ilOld
 			// 
@@ -804,6 +806,7 @@ namespace BriroLix
 			this.txtForFocus.Size = new System.Drawing.Size(0, 24);
 			this.txtForFocus.Text = "txtForFocus";
 			this.txtForFocus.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txtForFocus_KeyDown);
+			this.txtForFocus.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.ImageLabel_PreviewKeyDown);
 			// 
 			// frmImageryWeather
 			// 
@@ -885,7 +888,11 @@ namespace BriroLix
 				GlobalFunctions.currentForm = this;
 				mLastUpdateDate = GlobalFunctions.GetGlobals().PrImageryLastUpdateDate;
 				mMapName = GlobalFunctions.GetGlobals().PrImageryMapName;
-
+				mOldCountryCode = GlobalFunctions.GetGlobals().PrImageryCountry;
+				mOldState = GlobalFunctions.GetGlobals().PrImageryState;
+				mOldMapType = GlobalFunctions.GetGlobals().PrImageryMapType;
+				mActualSizeZoomRect = GetRectangleFromMapXandMapY();
+				FrmUsertimer.Enabled = true;
 
 				if( IsCountryFromWeatherForm )
 				{
@@ -966,8 +973,8 @@ namespace BriroLix
 			for(int i = 0; i < this[eImageryConstants.MaxAnimationMaps]; i++ )
 			{
 				int FileNumberForFile = i + 1;
-				string strAbsPath = GlobalFunctions.AssemblyPath + "\\" + eImageryConstants.Imagery.ToString()
-					+ FileNumberForFile.ToString() + "." + eImageryConstants.jpg.ToString();
+				string strAbsPath = System.IO.Path.Combine(GlobalFunctions.AssemblyPath, eImageryConstants.Imagery.ToString()
+					+ FileNumberForFile.ToString() + "." + eImageryConstants.jpg.ToString());
 				try
 				{
 					GlobalFunctions.mMapsArray[i] = new Bitmap(strAbsPath);
@@ -1173,6 +1180,7 @@ namespace BriroLix
 					}
 					
 					break;
+				case "Enter":
 				case "Return":
 					Zoom();
 					break;
@@ -1437,7 +1445,7 @@ namespace BriroLix
 			// clean all the other images
 			for(int i = 2; i <= this[eImageryConstants.MaxAnimationMaps]; i++)
 			{
-				string strFileName = GlobalFunctions.AssemblyPath + "\\Imagery" + i.ToString()  + ".jpg";
+				string strFileName = System.IO.Path.Combine(GlobalFunctions.AssemblyPath, "Imagery" + i.ToString()  + ".jpg");
 				System.IO.FileInfo fi = new System.IO.FileInfo(strFileName);
 				if( fi.Exists )
 				{
@@ -1530,7 +1538,7 @@ namespace BriroLix
 			GlobalFunctions.GetGlobals().PrImageryMapX = inMapX;
 			GlobalFunctions.GetGlobals().PrImageryMapY = inMapY;
 			GlobalFunctions.GetGlobals().PrImageryMapName = InMapName;
-			GlobalFunctions.GetGlobals().PrImageryLastUpdateDate = DateTime.Now;
+			GlobalFunctions.GetGlobals().PrImageryLastUpdateDate = DateTime.UtcNow;
 
 			mMapCountry = GlobalFunctions.GetGlobals().PrImageryCountry;
 			mMapState = GlobalFunctions.GetGlobals().PrImageryState;
@@ -1676,6 +1684,12 @@ namespace BriroLix
 						break;
 				}
 			}
+		}
+
+		// the arrows reach the labels' KeyDown as on the phone (not moving the focus)
+		private void ImageLabel_PreviewKeyDown(object sender, System.Windows.Forms.PreviewKeyDownEventArgs e)
+		{
+			e.IsInputKey = e.KeyCode >= System.Windows.Forms.Keys.Left && e.KeyCode <= System.Windows.Forms.Keys.Down;
 		}
 
 		private void txtForFocus_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)

@@ -127,7 +127,7 @@ namespace BriroLix
 			FixSelectedCurrenciesData();
 
 
-			txtMainCurrencyValue.Focus();
+			this.ActiveControl = txtMainCurrencyValue;
 			LastFocusedControl = this.txtMainCurrencyValue;
 			FrmUsertimer.Enabled =true;
 		}
@@ -1014,6 +1014,8 @@ namespace BriroLix
 				KeyEventArgs ae = new KeyEventArgs(Keys.Enter);
 				ilmainCurrency_KeyUp(null, ae);
 			}
+			else if (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down)
+				this.SelectNextControl(this.txtMainCurrencyValue, e.KeyCode == Keys.Down, true, false, false);
 		}
 		
 		private void txtOtherCurrency1Value_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
@@ -1028,6 +1030,8 @@ namespace BriroLix
 				KeyEventArgs ae = new KeyEventArgs(Keys.Enter);
 				ilOtherCurrency1_KeyUp(null, ae);
 			}
+			else if (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down)
+				this.SelectNextControl(this.txtOtherCurrency1Value, e.KeyCode == Keys.Down, true, false, false);
 		}
 		
 		private void txtOtherCurrency2Value_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
@@ -1042,6 +1046,8 @@ namespace BriroLix
 				KeyEventArgs ae = new KeyEventArgs(Keys.Enter);
 				ilOtherCurrency2_KeyUp(null, ae);
 			}
+			else if (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down)
+				this.SelectNextControl(this.txtOtherCurrency2Value, e.KeyCode == Keys.Down, true, false, false);
 		}
 
 
@@ -1159,6 +1165,7 @@ namespace BriroLix
 				FrmChangeCurrency frmChange = new FrmChangeCurrency();
 				frmChange.PrSelectedCurrency = GlobalFunctions.GetSelectedCurrenciesArray()[(int)eCurrenciesIndex.MainCurrency];
 				frmChange.ShowDialog();
+				LastFocusedControl.Focus();
 				if ((frmChange.PrIsDone ==true) &&
 					(GlobalFunctions.GetSelectedCurrenciesArray()[(int)eCurrenciesIndex.MainCurrency].ToString() !=
 						frmChange.PrSelectedCurrency.ToString()))
@@ -1203,6 +1210,7 @@ namespace BriroLix
 				FrmChangeCurrency frmChange = new FrmChangeCurrency();
 				frmChange.PrSelectedCurrency = GlobalFunctions.GetSelectedCurrenciesArray()[(int)eCurrenciesIndex.OtherCurrency1];
 				frmChange.ShowDialog();
+				LastFocusedControl.Focus();
 				if ((frmChange.PrIsDone ==true) &&
 					(GlobalFunctions.GetSelectedCurrenciesArray()[(int)eCurrenciesIndex.OtherCurrency1].ToString() !=
 					frmChange.PrSelectedCurrency.ToString()))
@@ -1242,6 +1250,7 @@ namespace BriroLix
 				FrmChangeCurrency frmChange = new FrmChangeCurrency();
 				frmChange.PrSelectedCurrency = GlobalFunctions.GetSelectedCurrenciesArray()[(int)eCurrenciesIndex.OtherCurrency2];
 				frmChange.ShowDialog();
+				LastFocusedControl.Focus();
 				if ((frmChange.PrIsDone ==true) &&
 					(GlobalFunctions.GetSelectedCurrenciesArray()[(int)eCurrenciesIndex.OtherCurrency2].ToString() !=
 					frmChange.PrSelectedCurrency.ToString()))
@@ -1367,6 +1376,7 @@ namespace BriroLix
 				GlobalFunctions.WaitCursorOff();
 
 				MessageBox.Show(GlobalFunctions.GetResourceString("strConnectionToInternetFailed"), GlobalFunctions.GetResourceString("strWorldMateDesktopCompanion"),MessageBoxButtons.OK,MessageBoxIcon.Warning,MessageBoxDefaultButton.Button1);
+				LastFocusedControl.Focus();
 				return;
 			}
 
@@ -1462,6 +1472,7 @@ namespace BriroLix
 			FrmChangeCurrency frmChange = new FrmChangeCurrency();
 			frmChange.PrSelectedCurrency = GlobalFunctions.GetSelectedCurrenciesArray()[(int)changedCurrency];
 			frmChange.ShowDialog();
+			LastFocusedControl.Focus();
 			if ((frmChange.PrIsDone ==true) &&
 				(GlobalFunctions.GetSelectedCurrenciesArray()[(int)changedCurrency].ToString() !=
 				frmChange.PrSelectedCurrency.ToString()))

@@ -1,0 +1,78 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Resources;
+using BriroLixLogic.General;
+
+namespace BriroLix.Tests
+{
+	// What the program's start sets up, for tests: its strings, its data files in a fresh folder
+	// (copied from beside the program), a fresh registry store and, on demand, the server stand-in.
+	public static class TestEnv
+	{
+		private static string mBinDir = Path.GetDirectoryName(new Uri(typeof(TestEnv).Assembly.CodeBase).LocalPath);
+		private static Process mServer;
+		private static int mServerPort;
+
+		// Strings, a fresh copy of the data files and a fresh registry store; returns the data folder.
+		public static string Fresh()
+		{
+			GlobalFunctions.SetResourceManager(new ResourceManager("BriroLix.Strings", typeof(BriroLix.frmServices).Assembly));
+			string dir = Path.Combine(Path.GetTempPath(), "brirolix-test-" + Guid.NewGuid().ToString("N"));
+			foreach (string file in Directory.GetFiles(mBinDir, "*", SearchOption.AllDirectories))
+			{
+				string ext = Path.GetExtension(file).ToLower();
+				if (ext == ".dll" || ext == ".exe" || ext == ".pdb" || ext == ".config" || ext == ".so" || file.Contains("SamData"))
+				{
+					continue;
+				}
+				string target = dir + file.Substring(mBinDir.Length);
+				Directory.CreateDirectory(Path.GetDirectoryName(target));
+				File.Copy(file, target);
+			}
+			GlobalFunctions.AssemblyPath = dir;
+			GlobalXmlFunctions.assemblyPath = dir;
+			GlobalFunctions.Globals = null;
+			FreshRegistry();
+			return dir;
+		}
+
+		public static void FreshRegistry()
+		{
+			Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"Software\FenroFen", false);
+			Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\FenroFen", false);
+			Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"ControlPanel", false);
+		}
+
+		// Starts the server stand-in once and sends the program's requests to it through the proxy setting.
+		public static void UseServer()
+		{
+			if (mServer == null)
+			{
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				mServerPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(mBinDir, "SamServer.exe") + "\" " + mServerPort);
+				start.UseShellExecute = false;
+				start.RedirectStandardOutput = true;
+				mServer = Process.Start(start);
+				mServer.StandardOutput.ReadLine();
+				AppDomain.CurrentDomain.ProcessExit += delegate { mServer.Kill(); };
+			}
+			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", mServerPort);
+		}
+
+		// No server reachable: the proxy points at a closed port.
+		public static void NoServer()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", port);
+		}
+	}
+}

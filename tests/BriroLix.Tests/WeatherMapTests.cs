@@ -1,0 +1,120 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using BriroLixLogic.Entities;
+using BriroLixLogic.General;
+using Xunit;
+
+namespace BriroLix.Tests
+{
+	public class WeatherMapTests
+	{
+		private static object Get(object inObj, string inName)
+		{
+			return inObj.GetType().GetField(inName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inObj);
+		}
+
+		// The maps screen on the saved map (US satellite), animated, last updated inMinutesAgo.
+		private static frmImageryWeather Open(int inMinutesAgo)
+		{
+			TestEnv.Fresh();
+			TestEnv.UseServer();
+			StaticStuff.SetImagesArray();
+			GlobalXmlFunctions.ReadGlobalEntity();
+			GlobalFunctions.GetGlobals().PrImageryFirstIn = false;
+			GlobalFunctions.GetGlobals().PrImageryIsAnimated = true;
+			GlobalFunctions.GetGlobals().PrImageryLastUpdateDate = DateTime.UtcNow.AddMinutes(-inMinutesAgo);
+			frmImageryWeather screen = new frmImageryWeather(null, false, "");
+			screen.Show();
+			return screen;
+		}
+
+		// Clicks the menu item, picks inCountry and map type inType in Change Map, closes the message boxes
+		// (their texts returned) and waits for the download to end.
+		private static ArrayList Click(frmImageryWeather inScreen, string inItem, string inCountry = null, int inType = 0)
+		{
+			ArrayList messages = new ArrayList();
+			Timer timer = new Timer();
+			timer.Tick += delegate
+			{
+				foreach (Form form in new ArrayList(Application.OpenForms))
+				{
+					if (form.GetType().Name == "MessageBoxForm")
+					{
+						messages.Add(Get(form, "msgbox_text"));
+						form.Close();
+					}
+					else if (form is frmMapSelection)
+					{
+						ComboBox countries = (ComboBox)Get(form, "cmbCountries");
+						foreach (CountryEntity country in countries.Items)
+						{
+							if (country.PrISOCode == inCountry)
+								countries.SelectedItem = country;
+						}
+						((ComboBox)Get(form, "cmbMapType")).SelectedIndex = inType;
+						((MenuItem)Get(form, "mitUpdate")).PerformClick();
+					}
+				}
+			};
+			timer.Start();
+			((MenuItem)Get(inScreen, inItem)).PerformClick();
+			DateTime end = DateTime.Now.AddSeconds(30);
+			while ((((Timer)Get(inScreen, "DownloadTimer")).Enabled || ((Panel)Get(inScreen, "pnlWeatherInfo")).Visible) && DateTime.Now < end)
+			{
+				Application.DoEvents();
+			}
+			timer.Dispose();
+			return messages;
+		}
+
+		[Fact]
+		public void UpdateDownloadsTheFramesAndShowsTheFirst()
+		{
+			frmImageryWeather screen = Open(60);
+			Assert.Empty(Click(screen, "mitUpdate"));
+			// frames differ by 12 in each colour
+			Color shown = ((Bitmap)Get(screen, "mOffScreenBmp")).GetPixel(150, 100);
+			Assert.InRange(shown.B - ((Bitmap)GlobalFunctions.mMapsArray[0]).GetPixel(220, 150).B, -4, 4);
+			Assert.Equal("United States, Satellite", ((Control)Get(screen, "ilHeader")).Text);
+			screen.Close();
+			// opened again: the 5 frames read back from beside the program
+			screen = new frmImageryWeather(null, false, "");
+			screen.Show();
+			foreach (Image frame in GlobalFunctions.mMapsArray)
+			{
+				Assert.Equal(440, frame.Width);
+			}
+			screen.Close();
+		}
+
+		[Fact]
+		public void UpdateIsRefusedWithinFifteenMinutes()
+		{
+			frmImageryWeather screen = Open(14);
+			DateTime last = GlobalFunctions.GetGlobals().PrImageryLastUpdateDate;
+			Assert.Equal(new object[] {GlobalFunctions.GetResourceString("strMapUpToDate")}, Click(screen, "mitUpdate").ToArray());
+			Assert.Equal(last, GlobalFunctions.GetGlobals().PrImageryLastUpdateDate);
+			screen.Close();
+		}
+
+		// No connection, then a map type the server has not for the country: each its message, the map kept.
+		[Fact]
+		public void FailedUpdatesShowTheirMessageAndKeepTheMap()
+		{
+			frmImageryWeather screen = Open(60);
+			TestEnv.NoServer();
+			Assert.Equal(new object[] {GlobalFunctions.GetResourceString("strProblemConnecting")}, Click(screen, "mitUpdate").ToArray());
+			Assert.Equal("US", GlobalFunctions.GetGlobals().PrImageryCountry);
+
+			TestEnv.UseServer();
+			ArrayList messages = Click(screen, "mitChangeMap", "GB", 2);
+			Assert.Contains("Doppler Radar map is not available for GB", (string)messages[0]);
+			Assert.Equal("US", GlobalFunctions.GetGlobals().PrImageryCountry);
+			Assert.Equal("irsat", GlobalFunctions.GetGlobals().PrImageryMapType);
+			screen.Close();
+		}
+	}
+}
