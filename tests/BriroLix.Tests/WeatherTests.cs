@@ -43,7 +43,7 @@ namespace BriroLix.Tests
 		{
 			frmWeather weather = Open();
 			Assert.Equal("New York", Text(weather, "ilTitle"));
-			Assert.Contains("54°F", Text(weather, "ilTemp"));
+			Assert.Contains("12°C", Text(weather, "ilTemp"));
 			weather.Dispose();
 		}
 

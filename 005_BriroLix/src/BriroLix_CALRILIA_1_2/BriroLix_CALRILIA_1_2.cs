@@ -866,6 +866,7 @@ namespace BriroLix
 				
 				if(!tmpFSResponse.IsConnectionOK())
 				{
+					MessageBox.Show(GlobalFunctions.GetResourceString("strConnectionToInternetFailed"), GlobalFunctions.GetResourceString("strWorldMate"), MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1);
 					return;
 				}
 

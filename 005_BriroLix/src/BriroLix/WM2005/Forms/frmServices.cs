@@ -227,7 +227,7 @@ namespace BriroLix
             // 
             // frmServices
             // 
-            this.ClientSize = new System.Drawing.Size(240, 266);
+            this.ClientSize = new System.Drawing.Size(320, 186);
             this.Controls.Add(this.imageLabelTitle);
             this.Controls.Add(this.ClockServiceCtrl);
             this.Controls.Add(this.WeatherMapService);
