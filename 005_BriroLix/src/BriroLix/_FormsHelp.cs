@@ -35,6 +35,7 @@ namespace BriroLix
 			this.htmlViewer.Parent = this;
 			this.htmlViewer.Width  = Screen.PrimaryScreen.WorkingArea.Width;
 			this.htmlViewer.Height = Screen.PrimaryScreen.WorkingArea.Height;
+			this.htmlViewer.Dock = DockStyle.Fill;
 			this.htmlViewer.KeyDown += new System.Windows.Forms.KeyEventHandler(this.imageLabel1_KeyDown);
 
 			string str = GetHtmlResource();

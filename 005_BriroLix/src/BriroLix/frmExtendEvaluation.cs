@@ -169,7 +169,7 @@ namespace BriroLix
 			// 
 			// frmExtendEvaluation
 			// 
-			this.ClientSize = new System.Drawing.Size(176, 180);
+			this.ClientSize = new System.Drawing.Size(320, 180);
 			this.Controls.Add(this.txtForLostFocus2);
 			this.Controls.Add(this.txtEmail);
 			this.Controls.Add(this.txtPassword);

@@ -1369,7 +1369,7 @@ namespace BriroLix
 					
 					MessageBox.Show(responseParser.GetSamError(),GlobalFunctions.GetResourceString("strWorldMate") , MessageBoxButtons.OK,
 						MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
-					if(SubscriptionManager.GetSubscriptionState() == eSubscriptionState.kSubscriptionStatusSubscribedExpired)
+					if(SubscriptionManager.GetSubscriptionState() == eSubscriptionState.kSubscriptionStatusEvaluationExpired)
 					{
 						frmSubscription frmFraud = new frmSubscription(this);
 						frmFraud.ShowDialog();
