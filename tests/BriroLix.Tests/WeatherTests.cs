@@ -25,7 +25,6 @@ namespace BriroLix.Tests
 		{
 			TestEnv.Fresh();
 			StaticStuff.SetImagesArray();
-			GlobalFunctions.Globals = null;
 			GlobalFunctions.WeatherList = new ArrayList();
 			TestEnv.UseServer();
 			frmWeather weather = new frmWeather(null);
@@ -61,6 +60,11 @@ namespace BriroLix.Tests
 				{
 					foreach (Form form in Application.OpenForms)
 					{
+						if (form.GetType().DeclaringType == typeof(MessageBox))
+						{
+							form.Close();
+							return;
+						}
 						if (form is frmChangeWeatherCity && form.Tag == null)
 						{
 							form.Tag = attempt;
@@ -70,14 +74,7 @@ namespace BriroLix.Tests
 								if (country.PrISOCode == "FR")
 									countries.SelectedItem = country;
 							((Control)Get(form, attempt[0] == "1" ? "txtCityName" : "txtUsZipCode")).Text = attempt[1];
-							((MenuItem)Get(form, "mitDone")).PerformClick();
-							return;
-						}
-						if (!(form is frmChangeWeatherCity) && form != weather)
-						{
-							form.Close();
-							timer.Stop();
-							return;
+							form.BeginInvoke(new MethodInvoker(((MenuItem)Get(form, "mitDone")).PerformClick));
 						}
 					}
 				};
