@@ -58,6 +58,9 @@ namespace BriroLix.Tests
 			timer.Start();
 			((MenuItem)Get(inForm, inItem)).PerformClick();
 			timer.Dispose();
+			// no stray screen or timer of this one for the tests after
+			inForm.Hide();
+			((Timer)Get(inForm, "FrmUsertimer")).Enabled = false;
 			return texts;
 		}
 
