@@ -11,11 +11,6 @@ namespace BriroLix.Tests
 	// The currency converter on the data files: USD main, EUR 0.92 and GBP 0.79 a dollar.
 	public class CurrencyTests
 	{
-		private static object Get(object inObj, string inName)
-		{
-			return inObj.GetType().GetField(inName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inObj);
-		}
-
 		private static string mDir;
 
 		// The screen as the program opens it; inEuroRate stands in the files for the euro's rate.
@@ -38,14 +33,14 @@ namespace BriroLix.Tests
 
 		private static void Type(Form inForm, string inBox, string inAmount)
 		{
-			TextBox box = (TextBox)Get(inForm, inBox);
+			TextBox box = (TextBox)TestEnv.Get(inForm, inBox);
 			box.Focus();
 			box.Text = inAmount;
 		}
 
 		private static string Text(Form inForm, string inName)
 		{
-			return ((Control)Get(inForm, inName)).Text;
+			return ((Control)TestEnv.Get(inForm, inName)).Text;
 		}
 
 		// Clicks a menu item; inDialog gets the dialog it opens, which is then closed.
@@ -66,7 +61,7 @@ namespace BriroLix.Tests
 				}
 			};
 			timer.Start();
-			((MenuItem)Get(inForm, inItem)).PerformClick();
+			((MenuItem)TestEnv.Get(inForm, inItem)).PerformClick();
 			timer.Stop();
 		}
 
@@ -93,7 +88,7 @@ namespace BriroLix.Tests
 			// 1.164557 rounded to DECIMAL_ROUND places, 1.165, then shown to the cent
 			Assert.Equal("1.17", Text(form, "txtOtherCurrency1Value"));
 			KeyPressEventArgs letter = new KeyPressEventArgs('a');
-			GlobalFunctions.HandleNumericTextBoxKeyPress(Get(form, "txtMainCurrencyValue"), letter);
+			GlobalFunctions.HandleNumericTextBoxKeyPress(TestEnv.Get(form, "txtMainCurrencyValue"), letter);
 			Assert.True(letter.Handled);
 			Type(form, "txtMainCurrencyValue", "99999999999");
 			Assert.Equal("#############", Text(form, "txtOtherCurrency1Value"));
@@ -109,7 +104,7 @@ namespace BriroLix.Tests
 			Click(form, "mitChangeCurrency", delegate(Form picker)
 			{
 				((FrmChangeCurrency)picker).PrSelectedCurrency = "United Kingdom, British Pound (GBP)";
-				((MenuItem)Get(picker, "mitDone")).PerformClick();
+				((MenuItem)TestEnv.Get(picker, "mitDone")).PerformClick();
 			});
 			Assert.Equal("GBP", Text(form, "ilmainCurrency"));
 			Assert.Equal("1 GBP = 1.165 EUR = 1 GBP", Text(form, "ilCurrencyData1"));
@@ -128,12 +123,12 @@ namespace BriroLix.Tests
 			Assert.Equal("50.00", Text(form, "txtOtherCurrency1Value"));
 			TestEnv.NoServer();
 			string message = null;
-			Click(form, "mitUpdateRates", delegate(Form box) { message = (string)Get(box, "msgbox_text"); });
+			Click(form, "mitUpdateRates", delegate(Form box) { message = (string)TestEnv.Get(box, "msgbox_text"); });
 			Assert.Equal(GlobalFunctions.GetResourceString("strConnectionToInternetFailed"), message);
 			Assert.Equal("", GlobalFunctions.CurrenciesLastUpdateDate);
 			Assert.Equal("50.00", Text(form, "txtOtherCurrency1Value"));
 			TestEnv.UseServer();
-			((MenuItem)Get(form, "mitUpdateRates")).PerformClick();
+			((MenuItem)TestEnv.Get(form, "mitUpdateRates")).PerformClick();
 			Assert.Equal("92.00", Text(form, "txtOtherCurrency1Value"));
 			Assert.Equal(DateTime.Now.ToString("dd-MMM-yy"), Text(form, "ilLastUpdateDate"));
 			Assert.DoesNotContain("Rate=\"0.5\"", File.ReadAllText(Path.Combine(mDir, "Currencies.xml")) + File.ReadAllText(Path.Combine(mDir, "SelectedCurrencies.xml")));

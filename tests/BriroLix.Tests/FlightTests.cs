@@ -10,11 +10,6 @@ namespace BriroLix.Tests
 {
 	public class FlightTests
 	{
-		private static object Get(object inObj, string inName)
-		{
-			return inObj.GetType().GetField(inName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inObj);
-		}
-
 		// The flight screen as the program opens it, its requests going to the server stand-in.
 		private static frmFlightStatus Open()
 		{
@@ -27,7 +22,7 @@ namespace BriroLix.Tests
 		// The text the response screen shows.
 		private static string Shown(Form inResponse)
 		{
-			return ((Control)Get(inResponse, "htmlViewer")).Controls[0].Text;
+			return ((Control)TestEnv.Get(inResponse, "htmlViewer")).Controls[0].Text;
 		}
 
 		// Clicks inItem of the flight screen, asking for inCode inNumber; each dialog it opens is closed,
@@ -35,8 +30,8 @@ namespace BriroLix.Tests
 		private static string Click(frmFlightStatus inForm, string inItem, string inCode, string inNumber, Action<Form> inDialog)
 		{
 			string texts = "";
-			((Control)Get(inForm, "ilAirlineCode")).Text = inCode;
-			((Control)Get(inForm, "txtFlight")).Text = inNumber;
+			((Control)TestEnv.Get(inForm, "ilAirlineCode")).Text = inCode;
+			((Control)TestEnv.Get(inForm, "txtFlight")).Text = inNumber;
 			Timer timer = new Timer();
 			timer.Interval = 600;
 			timer.Tick += delegate
@@ -56,11 +51,11 @@ namespace BriroLix.Tests
 				}
 			};
 			timer.Start();
-			((MenuItem)Get(inForm, inItem)).PerformClick();
+			((MenuItem)TestEnv.Get(inForm, inItem)).PerformClick();
 			timer.Dispose();
 			// no stray screen or timer of this one for the tests after
 			inForm.Hide();
-			((Timer)Get(inForm, "FrmUsertimer")).Enabled = false;
+			((Timer)TestEnv.Get(inForm, "FrmUsertimer")).Enabled = false;
 			return texts;
 		}
 
@@ -74,7 +69,7 @@ namespace BriroLix.Tests
 
 			// after a restart: among the recent queries, and the last result
 			frmFlightStatus again = new frmFlightStatus(new Form());
-			Assert.Equal("LY 1", ((ComboBox)Get(again, "cmbRecentQueries")).Items[1].ToString());
+			Assert.Equal("LY 1", ((ComboBox)TestEnv.Get(again, "cmbRecentQueries")).Items[1].ToString());
 			Click(again, "mitShowLastResult", "", "", delegate(Form inForm) { last = Shown(inForm); });
 			Assert.Equal(shown, last);
 		}
@@ -110,10 +105,10 @@ namespace BriroLix.Tests
 			string choices = "", shown = null;
 			Click(Open(), "mitGetFlightStatus", "BA", "15", delegate(Form inForm)
 			{
-				foreach (Control label in (Control[])Get(inForm, "chooseLabels"))
+				foreach (Control label in (Control[])TestEnv.Get(inForm, "chooseLabels"))
 					choices += label.Text + ",";
 				inForm.GetType().GetMethod("frmFlightStatusResponse_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(inForm, new object[] {null, new KeyEventArgs(Keys.Down)});
-				((MenuItem)Get(inForm, "mitView")).PerformClick();
+				((MenuItem)TestEnv.Get(inForm, "mitView")).PerformClick();
 				shown = Shown(inForm);
 			});
 			Assert.Equal("LHR - SYD,LHR - SIN,SIN - SYD,", choices);

@@ -13,14 +13,9 @@ namespace BriroLix.Tests
 	// The services' common menu (MenuHandler): Settings, Home Screen, Help, About, and the auto-update message.
 	public class MenuTests
 	{
-		private static object Get(object inOwner, string inName)
-		{
-			return inOwner.GetType().GetField(inName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inOwner);
-		}
-
 		private static string Text(Form inForm, string inName)
 		{
-			return ((Control)Get(inForm, inName)).Text;
+			return ((Control)TestEnv.Get(inForm, inName)).Text;
 		}
 
 		// Opens the screen, picks the combo boxes' indexes (name, index pairs) and clicks inItem.
@@ -29,9 +24,9 @@ namespace BriroLix.Tests
 			inScreen.Show();
 			for (int i = 0; i < inChoices.Length; i += 2)
 			{
-				((ComboBox)Get(inScreen, (string)inChoices[i])).SelectedIndex = (int)inChoices[i + 1];
+				((ComboBox)TestEnv.Get(inScreen, (string)inChoices[i])).SelectedIndex = (int)inChoices[i + 1];
 			}
-			((MenuItem)Get(inScreen, inItem)).PerformClick();
+			((MenuItem)TestEnv.Get(inScreen, inItem)).PerformClick();
 		}
 
 		[Fact]
@@ -74,11 +69,11 @@ namespace BriroLix.Tests
 			TestEnv.Fresh();
 			frmHelp help = new frmHelp("Currency");
 			help.Show();
-			HTMLViewer viewer = (HTMLViewer)Get(help, "htmlViewer");
+			HTMLViewer viewer = (HTMLViewer)TestEnv.Get(help, "htmlViewer");
 			TextBox text = (TextBox)viewer.Controls[0];
 			Assert.StartsWith("Currency", text.Text.Substring(text.SelectionStart).TrimStart());
 			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { new KeyEventArgs(Keys.Down) });
-			Hashtable anchors = (Hashtable)Get(viewer, "mAnchors");
+			Hashtable anchors = (Hashtable)TestEnv.Get(viewer, "mAnchors");
 			Assert.Equal(anchors["23"], text.SelectionStart);
 			help.Close();
 		}

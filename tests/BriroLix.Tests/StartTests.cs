@@ -10,11 +10,6 @@ namespace BriroLix.Tests
 	// The start as Main runs it: the trial nag over the Services screen.
 	public class StartTests
 	{
-		private static object Field(object inOwner, string inName)
-		{
-			return inOwner.GetType().GetField(inName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inOwner);
-		}
-
 		private static T OpenForm<T>() where T : Form
 		{
 			foreach (Form form in Application.OpenForms)
@@ -58,8 +53,8 @@ namespace BriroLix.Tests
 					nag = OpenForm<frmNag>();
 					if (nag != null)
 					{
-						laterEnabled = ((MenuItem)Field(nag, "mitLater")).Enabled;
-						((MenuItem)Field(nag, "mitLater")).PerformClick();
+						laterEnabled = ((MenuItem)TestEnv.Get(nag, "mitLater")).Enabled;
+						((MenuItem)TestEnv.Get(nag, "mitLater")).PerformClick();
 					}
 					return false;
 				}
@@ -92,7 +87,7 @@ namespace BriroLix.Tests
 				frmNag nag = OpenForm<frmNag>();
 				if (nag != null)
 				{
-					laterEnabled = ((MenuItem)Field(nag, "mitLater")).Enabled;
+					laterEnabled = ((MenuItem)TestEnv.Get(nag, "mitLater")).Enabled;
 					// Leaving the nag now ends the program (Application.Exit, which would end the test run too):
 					// let this test's own nag go on to the Services screen and close that instead.
 					nag.GetType().GetField("mCanUseApplication", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(nag, true);

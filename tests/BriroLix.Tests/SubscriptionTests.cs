@@ -11,17 +11,12 @@ namespace BriroLix.Tests
 	// Subscribe and Extend Trial against the server stand-in (which refuses both), and the trial's rules.
 	public class SubscriptionTests
 	{
-		private static object Get(object inOwner, string inName)
-		{
-			return inOwner.GetType().GetField(inName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inOwner);
-		}
-
 		// Fills the screen's text boxes (name, text pairs), clicks inItem and returns the texts of the message boxes it shows.
 		private static ArrayList Click(Form inScreen, string inItem, params string[] inTexts)
 		{
 			for (int i = 0; i < inTexts.Length; i += 2)
 			{
-				((TextBox)Get(inScreen, inTexts[i])).Text = inTexts[i + 1];
+				((TextBox)TestEnv.Get(inScreen, inTexts[i])).Text = inTexts[i + 1];
 			}
 			ArrayList messages = new ArrayList();
 			Timer timer = new Timer();
@@ -31,13 +26,13 @@ namespace BriroLix.Tests
 				{
 					if (form.GetType().Name == "MessageBoxForm")
 					{
-						messages.Add(Get(form, "msgbox_text"));
+						messages.Add(TestEnv.Get(form, "msgbox_text"));
 						form.Close();
 					}
 				}
 			};
 			timer.Start();
-			((MenuItem)Get(inScreen, inItem)).PerformClick();
+			((MenuItem)TestEnv.Get(inScreen, inItem)).PerformClick();
 			timer.Dispose();
 			return messages;
 		}

@@ -39,6 +39,12 @@ namespace BriroLix.Tests
 			return dir;
 		}
 
+		// A private field of a screen, as the tests read and click them.
+		public static object Get(object inOwner, string inName)
+		{
+			return inOwner.GetType().GetField(inName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(inOwner);
+		}
+
 		public static void FreshRegistry()
 		{
 			Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"Software\FenroFen", false);

@@ -11,11 +11,6 @@ namespace BriroLix.Tests
 {
 	public class WeatherMapTests
 	{
-		private static object Get(object inObj, string inName)
-		{
-			return inObj.GetType().GetField(inName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inObj);
-		}
-
 		// The maps screen on the saved map (US satellite), animated, last updated inMinutesAgo.
 		private static frmImageryWeather Open(int inMinutesAgo)
 		{
@@ -43,26 +38,26 @@ namespace BriroLix.Tests
 				{
 					if (form.GetType().Name == "MessageBoxForm")
 					{
-						messages.Add(Get(form, "msgbox_text"));
+						messages.Add(TestEnv.Get(form, "msgbox_text"));
 						form.Close();
 					}
 					else if (form is frmMapSelection)
 					{
-						ComboBox countries = (ComboBox)Get(form, "cmbCountries");
+						ComboBox countries = (ComboBox)TestEnv.Get(form, "cmbCountries");
 						foreach (CountryEntity country in countries.Items)
 						{
 							if (country.PrISOCode == inCountry)
 								countries.SelectedItem = country;
 						}
-						((ComboBox)Get(form, "cmbMapType")).SelectedIndex = inType;
-						((MenuItem)Get(form, "mitUpdate")).PerformClick();
+						((ComboBox)TestEnv.Get(form, "cmbMapType")).SelectedIndex = inType;
+						((MenuItem)TestEnv.Get(form, "mitUpdate")).PerformClick();
 					}
 				}
 			};
 			timer.Start();
-			((MenuItem)Get(inScreen, inItem)).PerformClick();
+			((MenuItem)TestEnv.Get(inScreen, inItem)).PerformClick();
 			DateTime end = DateTime.Now.AddSeconds(30);
-			while ((((Timer)Get(inScreen, "DownloadTimer")).Enabled || ((Panel)Get(inScreen, "pnlWeatherInfo")).Visible) && DateTime.Now < end)
+			while ((((Timer)TestEnv.Get(inScreen, "DownloadTimer")).Enabled || ((Panel)TestEnv.Get(inScreen, "pnlWeatherInfo")).Visible) && DateTime.Now < end)
 			{
 				Application.DoEvents();
 			}
@@ -76,9 +71,9 @@ namespace BriroLix.Tests
 			frmImageryWeather screen = Open(60);
 			Assert.Empty(Click(screen, "mitUpdate"));
 			// frames differ by 12 in each colour
-			Color shown = ((Bitmap)Get(screen, "mOffScreenBmp")).GetPixel(150, 100);
+			Color shown = ((Bitmap)TestEnv.Get(screen, "mOffScreenBmp")).GetPixel(150, 100);
 			Assert.InRange(shown.B - ((Bitmap)GlobalFunctions.mMapsArray[0]).GetPixel(220, 150).B, -4, 4);
-			Assert.Equal("United States, Satellite", ((Control)Get(screen, "ilHeader")).Text);
+			Assert.Equal("United States, Satellite", ((Control)TestEnv.Get(screen, "ilHeader")).Text);
 			screen.Close();
 			// opened again: the 5 frames read back from beside the program
 			screen = new frmImageryWeather(null, false, "");

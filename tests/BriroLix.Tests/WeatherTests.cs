@@ -10,11 +10,6 @@ namespace BriroLix.Tests
 {
 	public class WeatherTests
 	{
-		private static object Get(object inObj, string inName)
-		{
-			return inObj.GetType().GetField(inName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inObj);
-		}
-
 		private static object Call(object inObj, string inName, params object[] inArgs)
 		{
 			return inObj.GetType().GetMethod(inName, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(inObj, inArgs);
@@ -28,13 +23,13 @@ namespace BriroLix.Tests
 			GlobalFunctions.WeatherList = new ArrayList();
 			TestEnv.UseServer();
 			frmWeather weather = new frmWeather(null);
-			((MenuItem)Get(weather, "mitUpdate")).PerformClick();
+			((MenuItem)TestEnv.Get(weather, "mitUpdate")).PerformClick();
 			return weather;
 		}
 
 		private static string Text(frmWeather inWeather, string inLabel)
 		{
-			return ((Control)Get(inWeather, inLabel)).Text;
+			return ((Control)TestEnv.Get(inWeather, inLabel)).Text;
 		}
 
 		[Fact]
@@ -68,19 +63,19 @@ namespace BriroLix.Tests
 						if (form is frmChangeWeatherCity && form.Tag == null)
 						{
 							form.Tag = attempt;
-							((ComboBox)Get(form, "cbxSelectBy")).SelectedIndex = int.Parse(attempt[0]);
-							ComboBox countries = (ComboBox)Get(form, "cbxCountry");
+							((ComboBox)TestEnv.Get(form, "cbxSelectBy")).SelectedIndex = int.Parse(attempt[0]);
+							ComboBox countries = (ComboBox)TestEnv.Get(form, "cbxCountry");
 							foreach (CountryEntity country in countries.Items)
 								if (country.PrISOCode == "FR")
 									countries.SelectedItem = country;
-							((Control)Get(form, attempt[0] == "1" ? "txtCityName" : "txtUsZipCode")).Text = attempt[1];
-							form.BeginInvoke(new MethodInvoker(((MenuItem)Get(form, "mitDone")).PerformClick));
+							((Control)TestEnv.Get(form, attempt[0] == "1" ? "txtCityName" : "txtUsZipCode")).Text = attempt[1];
+							form.BeginInvoke(new MethodInvoker(((MenuItem)TestEnv.Get(form, "mitDone")).PerformClick));
 						}
 					}
 				};
 				timer.Interval = 200;
 				timer.Start();
-				((MenuItem)Get(weather, "mitChangeCity")).PerformClick();
+				((MenuItem)TestEnv.Get(weather, "mitChangeCity")).PerformClick();
 				timer.Stop();
 				Assert.Equal(attempt[2], GlobalFunctions.CurrentWeatherFormWeatherCode);
 			}
