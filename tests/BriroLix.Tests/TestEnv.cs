@@ -66,7 +66,7 @@ namespace BriroLix.Tests
 				start.RedirectStandardOutput = true;
 				mServer = Process.Start(start);
 				mServer.StandardOutput.ReadLine();
-				AppDomain.CurrentDomain.ProcessExit += delegate { mServer.Kill(); };
+				AppDomain.CurrentDomain.DomainUnload += delegate { mServer.Kill(); };
 			}
 			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", mServerPort);
 		}

@@ -100,7 +100,10 @@ namespace ImageLabelControl
 		#endregion	
 
 		// The arrows reach the screens' KeyDown handlers, as on the phone.
-		protected override bool IsInputKey(Keys keyData) { return true; }
+		protected override bool IsInputKey(Keys keyData)
+		{
+			return true;
+		}
 
 		#region OnPaint override
 
