@@ -1,3 +1,4 @@
+// Part of the SAM server stand-in (see SamServer.cs): loads and checks the plain data files in Data/.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

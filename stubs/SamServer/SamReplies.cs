@@ -1,3 +1,4 @@
+// Part of the SAM server stand-in (see SamServer.cs): computes each reply from the request and the data.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
