@@ -34,7 +34,7 @@ namespace BriroLix.Tests
 			return new frmClocks(null);
 		}
 
-		// Right to the first small clock, Enter, pick a city of another time zone, Done: the clock shows
+		// Right to the first small clock, Enter, type the first letters of a city of another time zone, Done: the clock shows
 		// that city's local time and name, the choice is saved, and Clocks is the form to reopen.
 		[Fact]
 		public void EnterOnAClockChangesItsCityAndShowsItsTime()
@@ -49,7 +49,12 @@ namespace BriroLix.Tests
 					if (form is frmChangeCity)
 					{
 						timer.Stop();
-						((frmChangeCity)form).PrSelectedCity = target;
+						SearchComboBoxControl.SearchComboBox box = ((frmChangeCity)form).cbCity1;
+						Assert.Equal(ComboBoxStyle.DropDownList, box.DropDownStyle);
+						foreach (char letter in target.Substring(0, 2).ToLower())
+						{
+							Call(box, typeof(SearchComboBoxControl.SearchComboBox), "OnKeyPress", new KeyPressEventArgs(letter));
+						}
 						((MenuItem)Get(form, typeof(frmChangeCity), "miDone")).PerformClick();
 						return;
 					}

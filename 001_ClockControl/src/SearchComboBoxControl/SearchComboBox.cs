@@ -7,6 +7,7 @@ namespace SearchComboBoxControl
 	{
 		public SearchComboBox()
 		{
+			this.DropDownStyle = ComboBoxStyle.DropDownList;
 		}
 
 		#region Utilities
@@ -83,6 +84,22 @@ namespace SearchComboBoxControl
 			MyLast_e = e;
 			base.OnKeyDown(e);
 		}
+
+		// Typed letters pick the first item starting with what was typed within a second, as a pick-only list does on Windows.
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+			mTyped = (DateTime.Now - mLastTyped).TotalSeconds < 1 ? mTyped + e.KeyChar : e.KeyChar.ToString();
+			mLastTyped = DateTime.Now;
+			int index = this.FindString(mTyped);
+			if (index >= 0)
+			{
+				this.SelectedIndex = index;
+			}
+			e.Handled = true;
+		}
+
+		private string mTyped = "";
+		private DateTime mLastTyped = DateTime.MinValue;
 
 		private KeyEventArgs MyLast_e = new KeyEventArgs(Keys.Return);
 		private string ChosenChar = "";
