@@ -98,24 +98,29 @@ namespace BriroLix.Tests
 			Assert.Equal(15, GlobalXmlFunctions.ReadAirlines().Count);
 		}
 
-		// Two legs: the choice of the whole flight or either leg; Down then View shows the first leg only.
+		// Three legs: the whole flight, the first two legs or the last two; Down twice then View shows the last two legs
+		// with their times, terminals and gates.
 		[Fact]
 		public void MultiLegFlightOffersTheChoiceThenShowsTheChosenLegs()
 		{
 			string choices = "", shown = null;
-			Click(Open(), "mitGetFlightStatus", "BA", "15", delegate(Form inForm)
+			Click(Open(), "mitGetFlightStatus", "UA", "890", delegate(Form inForm)
 			{
 				foreach (Control label in (Control[])TestEnv.Get(inForm, "chooseLabels"))
 					choices += label.Text + ",";
-				inForm.GetType().GetMethod("frmFlightStatusResponse_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(inForm, new object[] {null, new KeyEventArgs(Keys.Down)});
+				for (int i = 0; i < 2; i++)
+					inForm.GetType().GetMethod("frmFlightStatusResponse_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(inForm, new object[] {null, new KeyEventArgs(Keys.Down)});
 				((MenuItem)TestEnv.Get(inForm, "mitView")).PerformClick();
 				shown = Shown(inForm);
 			});
-			Assert.Equal("LHR - SYD,LHR - SIN,SIN - SYD,", choices);
+			Assert.Equal("ORD - SIN,ORD - NRT,SFO - SIN,", choices);
+			Assert.Contains("Depart: SFO (San Francisco International)", shown);
+			Assert.Contains("11:50 AM", shown);
+			Assert.Contains("Terminal I Gate G98", shown);
 			Assert.Contains("Arrive: SIN (Changi)", shown);
-			Assert.DoesNotContain("SYD", shown);
-			Assert.EndsWith("B77W", shown.TrimEnd());
-			Assert.Single(GlobalXmlFunctions.ReadLastFlightStatus());
+			Assert.DoesNotContain("ORD", shown);
+			Assert.EndsWith("B789", shown.TrimEnd());
+			Assert.Equal(2, GlobalXmlFunctions.ReadLastFlightStatus().Count);
 		}
 
 		[Fact]

@@ -684,7 +684,7 @@ namespace BriroLix
 				vScrollBar1.Height=System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height;
 				vScrollBar1.Left =this.Width-vScrollBar1.Width;
 				vScrollBar1.Minimum=0;
-				vScrollBar1.Maximum=(pnlChooseFlight.Height/(HeightDifferenceBetweenControl+ChooseControlYSize))-3;
+				vScrollBar1.Maximum=Math.Max(0,(pnlChooseFlight.Height/(HeightDifferenceBetweenControl+ChooseControlYSize))-3);
 				vScrollBar1.Value=0;
 
 			}
