@@ -76,33 +76,50 @@ namespace BriroLix.Tests
 			Assert.Equal(eSubscriptionState.kSubscriptionStatusEvaluationActive, SubscriptionManager.GetSubscriptionState());
 		}
 
+		// Past expiry the nag leaves no Later, and leaving it by Extend Trial, Cancel or by Subscribe, Cancel ends the
+		// program: Main returns, and the last used service (Clocks) never opens.
 		[Fact]
-		public void AnExpiredTrialLeavesNoLater()
+		public void AnExpiredTrialLeavesNoLaterAndLeavingTheNagEndsTheProgram()
 		{
-			TestEnv.Fresh();
-			SubscriptionManager.SetExpirationDate(DateTime.Now.AddHours(-1));
-			bool laterEnabled = true;
-			RunMain(delegate
+			foreach (string[] way in new string[][] { new string[] { "mitExtendTrial", "frmExtendEvaluation" }, new string[] { "mitSubscribe", "frmSubscription" } })
 			{
-				frmNag nag = OpenForm<frmNag>();
-				if (nag != null)
+				TestEnv.Fresh();
+				SubscriptionManager.SetExpirationDate(DateTime.Now.AddHours(-1));
+				GlobalFunctions.WriteUserLastFormToRegistry(1);
+				// a fresh program, as each start is
+				typeof(MainClass).GetField("mExiting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+				typeof(MainClass).GetField("mLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+				bool laterEnabled = true, serviceOpened = false;
+				int ticks = 0;
+				RunMain(delegate
 				{
-					laterEnabled = ((MenuItem)TestEnv.Get(nag, "mitLater")).Enabled;
-					// Leaving the nag now ends the program (Application.Exit, which would end the test run too):
-					// let this test's own nag go on to the Services screen and close that instead.
-					nag.GetType().GetField("mCanUseApplication", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(nag, true);
-					nag.Close();
+					serviceOpened |= OpenForm<frmClocks>() != null;
+					foreach (Form form in Application.OpenForms)
+					{
+						if (form.Visible && form.GetType().Name == way[1])
+						{
+							form.BeginInvoke(new MethodInvoker(((MenuItem)TestEnv.Get(form, "mitBack")).PerformClick));
+							return false;
+						}
+					}
+					frmNag nag = OpenForm<frmNag>();
+					if (nag != null)
+					{
+						laterEnabled = ((MenuItem)TestEnv.Get(nag, "mitLater")).Enabled;
+						nag.BeginInvoke(new MethodInvoker(((MenuItem)TestEnv.Get(nag, way[0])).PerformClick));
+					}
+					else if (++ticks == 50)
+					{
+						// not ended after 10 s: end the run for the assertion below
+						OpenForm<frmServices>().Close();
+					}
 					return false;
-				}
-				frmServices services = OpenForm<frmServices>();
-				if (services != null)
-				{
-					services.Close();
-				}
-				return services != null;
-			});
-			Assert.False(laterEnabled);
-			Assert.Equal(eSubscriptionState.kSubscriptionStatusEvaluationExpired, SubscriptionManager.GetSubscriptionState());
+				});
+				Assert.False(laterEnabled);
+				Assert.False(serviceOpened);
+				Assert.InRange(ticks, 0, 49);
+				Assert.Equal(eSubscriptionState.kSubscriptionStatusEvaluationExpired, SubscriptionManager.GetSubscriptionState());
+			}
 		}
 	}
 }

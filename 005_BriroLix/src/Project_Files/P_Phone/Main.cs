@@ -20,6 +20,8 @@ namespace BriroLix
     public class MainClass
     {
         private static int mLastForm;
+        private static bool mExiting;
+        private static bool mLoaded;
 
         static void Main()
         {
@@ -37,7 +39,30 @@ namespace BriroLix
 
             frmServices services = new frmServices(null);
             services.Load += new System.EventHandler(services_Load);
+            services.FormClosing += new FormClosingEventHandler(services_FormClosing);
             Application.Run(services);
+        }
+
+        // Application.Exit on this host raises every open screen's Closing at once, and the nag's calls it again without end.
+        // Here, as on the phone, it closes the screens above the Services from the top, then the Services (once loaded), which ends the program.
+        private static void services_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (e.CloseReason == CloseReason.ApplicationExitCall)
+            {
+                e.Cancel = true;
+                if (!mExiting)
+                {
+                    mExiting = true;
+                    for (int i = Application.OpenForms.Count - 1; i > 0; i--)
+                    {
+                        Application.OpenForms[i].Close();
+                    }
+                    if (mLoaded)
+                    {
+                        ((Form)sender).BeginInvoke(new MethodInvoker(((Form)sender).Close));
+                    }
+                }
+            }
         }
 
         // The welcome nag over the Services screen, then the last used service.
@@ -48,9 +73,14 @@ namespace BriroLix
             {
                 new frmNag(services).ShowDialog();
             }
-            if (mLastForm != (int)eBriroLixForms.Services)
+            if (mLastForm != (int)eBriroLixForms.Services && !mExiting)
             {
                 frmSubscription.ShowService((eBriroLixForms)mLastForm, services);
+            }
+            mLoaded = true;
+            if (mExiting)
+            {
+                services.BeginInvoke(new MethodInvoker(services.Close));
             }
         }
     }
