@@ -72,9 +72,10 @@ namespace BriroLix.Tests
 			HTMLViewer viewer = (HTMLViewer)TestEnv.Get(help, "htmlViewer");
 			TextBox text = (TextBox)viewer.Controls[0];
 			Assert.StartsWith("Currency", text.Text.Substring(text.SelectionStart).TrimStart());
-			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { new KeyEventArgs(Keys.Down) });
+			// at once, with no click first (the text box's own Down may take the caret a line on)
+			TestEnv.Press(help, Keys.Down);
 			Hashtable anchors = (Hashtable)TestEnv.Get(viewer, "mAnchors");
-			Assert.Equal(anchors["23"], text.SelectionStart);
+			Assert.InRange(text.GetLineFromCharIndex(text.SelectionStart) - text.GetLineFromCharIndex((int)anchors["23"]), 0, 1);
 			help.Close();
 		}
 

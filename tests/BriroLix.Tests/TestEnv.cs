@@ -3,7 +3,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Resources;
+using System.Windows.Forms;
 using BriroLixLogic.General;
 
 namespace BriroLix.Tests
@@ -42,7 +44,32 @@ namespace BriroLix.Tests
 		// A private field of a screen, as the tests read and click them.
 		public static object Get(object inOwner, string inName)
 		{
-			return inOwner.GetType().GetField(inName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(inOwner);
+			return inOwner.GetType().GetField(inName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inOwner);
+		}
+
+		// A key of the keypad: it goes to the focused control of inForm (else the form) through the message loop's
+		// pre-processing, where dialog keys may move the focus instead.
+		public static void Press(Form inForm, Keys inKey)
+		{
+			Control target = Focused(inForm) ?? inForm;
+			Message key = Message.Create(target.Handle, 0x100, (IntPtr)(int)inKey, IntPtr.Zero);
+			if (!target.PreProcessMessage(ref key))
+			{
+				typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { key });
+			}
+		}
+
+		private static Control Focused(Control inParent)
+		{
+			foreach (Control child in inParent.Controls)
+			{
+				Control found = child.Focused ? child : Focused(child);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		public static void FreshRegistry()

@@ -85,6 +85,45 @@ namespace BriroLix.Tests
 			screen.Close();
 		}
 
+		// Presses inKey on the screen, closing the message boxes it shows.
+		private static void Press(frmImageryWeather inScreen, Keys inKey)
+		{
+			Timer timer = new Timer();
+			timer.Tick += delegate
+			{
+				foreach (Form form in new ArrayList(Application.OpenForms))
+				{
+					if (form.GetType().Name == "MessageBoxForm")
+						form.Close();
+				}
+			};
+			timer.Start();
+			TestEnv.Press(inScreen, inKey);
+			timer.Dispose();
+		}
+
+		// After a download, Enter zooms (its first time with a hint), the arrows pan the zoomed map and Enter zooms out;
+		// after the up-to-date message the keys still reach the map.
+		[Fact]
+		public void KeysZoomAndPanAfterADownloadAndAMessage()
+		{
+			frmImageryWeather screen = Open(60);
+			GlobalFunctions.GetGlobals().PrImageryFirstZoom = true;
+			Click(screen, "mitUpdate");
+			Press(screen, Keys.Enter);
+			Assert.True((bool)TestEnv.Get(screen, "mZoomed"));
+			int x = ((Rectangle)TestEnv.Get(screen, "mActualSizeZoomRect")).X;
+			Press(screen, Keys.Left);
+			Assert.True(((Rectangle)TestEnv.Get(screen, "mActualSizeZoomRect")).X < x);
+			Press(screen, Keys.Enter);
+			Assert.False((bool)TestEnv.Get(screen, "mZoomed"));
+
+			Assert.Single(Click(screen, "mitUpdate"));
+			Press(screen, Keys.Enter);
+			Assert.True((bool)TestEnv.Get(screen, "mZoomed"));
+			screen.Close();
+		}
+
 		[Fact]
 		public void UpdateIsRefusedWithinFifteenMinutes()
 		{

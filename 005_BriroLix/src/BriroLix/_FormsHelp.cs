@@ -72,7 +72,7 @@ namespace BriroLix
 				default :
 					break;
 			}
-			this.imageLabel1.Focus();
+			this.ActiveControl = this.htmlViewer;
 		}
 
 		private string GetHtmlResource()

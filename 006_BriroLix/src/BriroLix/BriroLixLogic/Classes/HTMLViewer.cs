@@ -98,6 +98,13 @@ namespace BriroLixLogic.Classes
 			PerformLayout();
 		}
 
+		// The page's text takes the keys when the viewer is focused.
+		protected override void OnGotFocus(EventArgs e)
+		{
+			base.OnGotFocus(e);
+			mText.Focus();
+		}
+
 		private void mText_KeyDown(object sender, KeyEventArgs e)
 		{
 			OnKeyDown(e);

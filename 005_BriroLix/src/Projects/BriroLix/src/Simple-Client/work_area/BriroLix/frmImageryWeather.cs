@@ -865,6 +865,7 @@ namespace BriroLix
 				MessageBox.Show( GlobalFunctions.GetResourceString("strFirstImageryIn"), 
 					GlobalFunctions.GetResourceString("strWorldMate") , MessageBoxButtons.OK,
 					MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
+				this.Focus();
 				
 				try
 				{
@@ -940,6 +941,7 @@ namespace BriroLix
 					MessageBox.Show(strMessage, 
 						GlobalFunctions.GetResourceString("strWorldMate") , MessageBoxButtons.OK,
 						MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+					this.Focus();
 				}
 
 				
@@ -1253,6 +1255,7 @@ namespace BriroLix
 					DialogResult UpdateOrNot = MessageBox.Show( GlobalFunctions.GetResourceString("strAnimatedNotAvailable"), 
 						GlobalFunctions.GetResourceString("strWorldMate"), MessageBoxButtons.YesNo,
 						MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+					this.Focus();
 					if( UpdateOrNot == DialogResult.Yes )
 					{
 						UpdateWeatherImagesMapFromSam();
@@ -1302,6 +1305,7 @@ namespace BriroLix
 				string strMessage = GlobalFunctions.GetResourceString("strMapUpToDate");
 				MessageBox.Show(strMessage,GlobalFunctions.GetResourceString("strWorldMate") , MessageBoxButtons.OK,
 					MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+				this.Focus();
 				return;
 			}
 
@@ -1717,10 +1721,10 @@ namespace BriroLix
 			if (StaticStuff.IsPortrait)
 			{
 				ilTitle.Visible = (!inShow) && (!mZoomed);
+				ilUpdate.Visible = (!inShow) && (!mZoomed);
+				ilChangeCity.Visible = (!inShow) && (!mZoomed);
 			}
 			ilHeader.Visible = (!inShow) && (!mZoomed);
-			ilUpdate.Visible = (!inShow) && (!mZoomed);
-			ilChangeCity.Visible = (!inShow) && (!mZoomed);
 		}
 		
 		private void Zoom()
@@ -1730,6 +1734,7 @@ namespace BriroLix
 				MessageBox.Show(GlobalFunctions.GetResourceString("strNavigateMap"), 
 					GlobalFunctions.GetResourceString("strWorldMate") , MessageBoxButtons.OK,
 					MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
+				this.Focus();
 				
 				try
 				{
