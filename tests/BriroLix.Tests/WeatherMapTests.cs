@@ -30,6 +30,17 @@ namespace BriroLix.Tests
 		// (their texts returned) and waits for the download to end.
 		private static ArrayList Click(frmImageryWeather inScreen, string inItem, string inCountry = null, int inType = 0)
 		{
+			return Do(inScreen, ((MenuItem)TestEnv.Get(inScreen, inItem)).PerformClick, inCountry, inType);
+		}
+
+		// Presses inKey on the screen, as Click does its menu item.
+		private static void Press(frmImageryWeather inScreen, Keys inKey)
+		{
+			Do(inScreen, delegate { TestEnv.Press(inScreen, inKey); }, null, 0);
+		}
+
+		private static ArrayList Do(frmImageryWeather inScreen, Action inAction, string inCountry, int inType)
+		{
 			ArrayList messages = new ArrayList();
 			Timer timer = new Timer();
 			timer.Tick += delegate
@@ -55,7 +66,7 @@ namespace BriroLix.Tests
 				}
 			};
 			timer.Start();
-			((MenuItem)TestEnv.Get(inScreen, inItem)).PerformClick();
+			inAction();
 			DateTime end = DateTime.Now.AddSeconds(30);
 			while ((((Timer)TestEnv.Get(inScreen, "DownloadTimer")).Enabled || ((Panel)TestEnv.Get(inScreen, "pnlWeatherInfo")).Visible) && DateTime.Now < end)
 			{
@@ -83,23 +94,6 @@ namespace BriroLix.Tests
 				Assert.Equal(440, frame.Width);
 			}
 			screen.Close();
-		}
-
-		// Presses inKey on the screen, closing the message boxes it shows.
-		private static void Press(frmImageryWeather inScreen, Keys inKey)
-		{
-			Timer timer = new Timer();
-			timer.Tick += delegate
-			{
-				foreach (Form form in new ArrayList(Application.OpenForms))
-				{
-					if (form.GetType().Name == "MessageBoxForm")
-						form.Close();
-				}
-			};
-			timer.Start();
-			TestEnv.Press(inScreen, inKey);
-			timer.Dispose();
 		}
 
 		// After a download, Enter zooms (its first time with a hint), the arrows pan the zoomed map and Enter zooms out;
