@@ -42,6 +42,7 @@ namespace BriroLix.Tests
 		}
 
 		// Change City through the dialog: a failed search or zip leaves the weather city, a found one takes it.
+		// The dialog is disposed on return, and with it the message box it owns, not later from the finalizer.
 		[Fact]
 		public void ChangeCityTakesOnlyAFoundCity()
 		{
@@ -50,6 +51,7 @@ namespace BriroLix.Tests
 				new string[] {"1", "Par", "FRXX0076"} };
 			foreach (string[] attempt in tries)
 			{
+				Form dialog = null;
 				Timer timer = new Timer();
 				timer.Tick += delegate
 				{
@@ -63,6 +65,7 @@ namespace BriroLix.Tests
 						if (form is frmChangeWeatherCity && form.Tag == null)
 						{
 							form.Tag = attempt;
+							dialog = form;
 							((ComboBox)TestEnv.Get(form, "cbxSelectBy")).SelectedIndex = int.Parse(attempt[0]);
 							ComboBox countries = (ComboBox)TestEnv.Get(form, "cbxCountry");
 							foreach (CountryEntity country in countries.Items)
@@ -78,7 +81,10 @@ namespace BriroLix.Tests
 				((MenuItem)TestEnv.Get(weather, "mitChangeCity")).PerformClick();
 				timer.Stop();
 				Assert.Equal(attempt[2], GlobalFunctions.CurrentWeatherFormWeatherCode);
+				Assert.True(dialog.IsDisposed && dialog.OwnedForms.Length == 0);
 			}
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 			Assert.Equal("FR", Call(weather, "GetCountryIsoCode"));
 			weather.Dispose();
 		}

@@ -250,6 +250,7 @@ namespace BriroLix
 		{
 			frmSubscription frmSubscription  =new frmSubscription(this);;
 			DialogResult dlg = frmSubscription.ShowDialog();
+			frmSubscription.Dispose();
 			if(dlg == DialogResult.Cancel)
 				return;
 			mCanUseApplication = true;
@@ -265,6 +266,7 @@ namespace BriroLix
 					frmExtendEvaluation frmEE = new frmExtendEvaluation(this);;
 
 					DialogResult dlg = frmEE.ShowDialog();
+					frmEE.Dispose();
 
 					if(dlg == DialogResult.OK)
 					{

@@ -882,6 +882,7 @@ namespace BriroLix
 					{
 						System.Windows.Forms.Form tmpForm = new frmSubscription(this);
 						tmpForm.ShowDialog();
+						tmpForm.Dispose();
 						return;
 					}
 				}
@@ -934,6 +935,7 @@ namespace BriroLix
 				LeaveForm();
 				frmFlightStatusResponse tmpFormFlightStatusResponse = new frmFlightStatusResponse(this, tmpFSResponse.Legs, false);
 				tmpFormFlightStatusResponse.ShowDialog();
+				tmpFormFlightStatusResponse.Dispose();
 				ReEnterForm();
 				if (GlobalXmlFunctions.IsLastFlightStatusExist() )
 				{
@@ -959,6 +961,7 @@ namespace BriroLix
 						LeaveForm();
 						frmFlightStatusResponse tmpFormFlightStatusResponse = new frmFlightStatusResponse(this, LastFlightStatusArray, true);
 						tmpFormFlightStatusResponse.ShowDialog();
+						tmpFormFlightStatusResponse.Dispose();
 						ReEnterForm();
 					}
 					else
@@ -1105,6 +1108,7 @@ namespace BriroLix
 			LeaveForm();
 			Form tmpForm = new frmServices(this);
 			tmpForm.ShowDialog();
+			tmpForm.Dispose();
 			ReEnterForm();
 		}
 
@@ -1118,6 +1122,7 @@ namespace BriroLix
 			LeaveForm();
 			Form tmpForm = new frmHelp("FlightStatus");
 			tmpForm.ShowDialog();
+			tmpForm.Dispose();
 			ReEnterForm();
 		}
 

@@ -1076,6 +1076,7 @@ namespace BriroLix
 			LeaveClockForm();
 			frmWeather wWeather = new frmWeather(this,this.m_currentFoucusedControlIndex);
 			wWeather.ShowDialog();
+			wWeather.Dispose();
 			ReEnterClocksForm();
 
 		}

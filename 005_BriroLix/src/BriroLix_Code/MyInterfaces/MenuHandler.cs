@@ -30,6 +30,7 @@ namespace BriroLix
 			this.mActiveForm.Close();
 			frmServices frmService = new frmServices(null);
 			frmService.ShowDialog();
+			frmService.Dispose();
 		}
 
 
@@ -40,6 +41,7 @@ namespace BriroLix
 
 			frmAbout frmAbout = new frmAbout(this.mActiveForm);
 			frmAbout.ShowDialog();
+			frmAbout.Dispose();
 
 			// Restore the Focused Control
 			if (oCurrentFocusedControl != null)
@@ -53,6 +55,7 @@ namespace BriroLix
 
 			frmSettings frmSetting = new frmSettings(this.mActiveForm);
 			frmSetting.ShowDialog();
+			frmSetting.Dispose();
 
 			// Restore the Focused Control
 			if (oCurrentFocusedControl != null)
@@ -65,6 +68,7 @@ namespace BriroLix
 
 			frmHomeScreen frmHomeScreen = new frmHomeScreen(this.mActiveForm);
 			frmHomeScreen.ShowDialog();
+			frmHomeScreen.Dispose();
 
 			// Restore the Focused Control
 			if (oCurrentFocusedControl != null)
@@ -78,6 +82,7 @@ namespace BriroLix
 
 			frmSubscription frmSubscribe = new frmSubscription(this.mActiveForm);
 			frmSubscribe.ShowDialog();
+			frmSubscribe.Dispose();
 
 			// Restore the Focused Control
 			if (oCurrentFocusedControl != null)
@@ -91,6 +96,7 @@ namespace BriroLix
 
 			frmHelp frmHelpForm = new frmHelp(this.mHelp);
 			frmHelpForm.ShowDialog();
+			frmHelpForm.Dispose();
 
 			// Restore the Focused Control
 			if (oCurrentFocusedControl != null)

@@ -76,6 +76,7 @@ namespace BriroLix
 			{
 				frmSplash splash = new frmSplash();
 				splash.ShowDialog();
+				splash.Dispose();
 			}
 		}
 		#endregion

@@ -249,6 +249,7 @@ namespace BriroLix
 			{
 				UpdateSelectedCities(0, oldCityName, (cityEntity) localCityForm.PrSelectedCity);
 			}
+			localCityForm.Dispose();
 		}
 
 		#endregion

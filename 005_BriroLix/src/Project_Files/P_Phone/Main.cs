@@ -71,7 +71,9 @@ namespace BriroLix
             Form services = (Form)sender;
             if (SubscriptionManager.ShowLandingPage())
             {
-                new frmNag(services).ShowDialog();
+                frmNag nag = new frmNag(services);
+                nag.ShowDialog();
+                nag.Dispose();
             }
             if (mLastForm != (int)eBriroLixForms.Services && !mExiting)
             {

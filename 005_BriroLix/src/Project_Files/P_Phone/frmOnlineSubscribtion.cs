@@ -144,6 +144,7 @@ namespace BriroLix
         {
             frmSubscription frm = new frmSubscription(this);
             DialogResult = frm.ShowDialog();
+            frm.Dispose();
             Close();
         }
 

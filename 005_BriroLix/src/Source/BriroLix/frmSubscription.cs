@@ -31,41 +31,49 @@ namespace BriroLix
                         frmCurrency currency = new frmCurrency(parent);
                         GlobalFunctions.WaitCursorOff();
                         currency.ShowDialog();
+                        currency.Dispose();
                         break;
                     case eBriroLixForms.FlightStatus:
                         frmFlightStatus flights = new frmFlightStatus(parent);
                         GlobalFunctions.WaitCursorOff();
                         flights.ShowDialog();
+                        flights.Dispose();
                         break;
                     case eBriroLixForms.WorldMap:
                         frmWorldMap WorldMap = new frmWorldMap(parent);
                         GlobalFunctions.WaitCursorOff();
                         WorldMap.ShowDialog();
+                        WorldMap.Dispose();
                         break;
                     case eBriroLixForms.ImageryWeather:
                         frmImageryWeather destinationImages = new frmImageryWeather(parent, false, "");
                         GlobalFunctions.WaitCursorOff();
                         destinationImages.ShowDialog();
+                        destinationImages.Dispose();
                         break;
                     case eBriroLixForms.Weather:
                         frmWeather destinationWeather = new frmWeather(parent);
                         GlobalFunctions.WaitCursorOff();
                         destinationWeather.ShowDialog();
+                        destinationWeather.Dispose();
                         break;
                     case eBriroLixForms.Measurements:
                         frmMeasurements measurements = new frmMeasurements(parent);
                         GlobalFunctions.WaitCursorOff();
                         measurements.ShowDialog();
+                        measurements.Dispose();
                         break;
                     case eBriroLixForms.Clothing:
                         frmClothing clothing = new frmClothing(parent);
                         GlobalFunctions.WaitCursorOff();
                         clothing.ShowDialog();
+                        clothing.Dispose();
                         break;
                     default:
                         frmClocks clocks = new frmClocks(parent);
                         GlobalFunctions.WaitCursorOff();
                         clocks.ShowDialog();
+                        clocks.Dispose();
                         break;
                 }
             }
@@ -721,6 +729,7 @@ namespace BriroLix
             string txts = GlobalFunctions.GetResourceString("strHowToSubscribeText");
             frmHowToSubscribe subscribeHow = new frmHowToSubscribe(this, txts);
             subscribeHow.ShowDialog();
+            subscribeHow.Dispose();
             txtPassword.Focus();
         }
 
@@ -731,6 +740,7 @@ namespace BriroLix
             txts = txts.Replace("}", ">");
             frmHowToSubscribe subscriptionHelp = new frmHowToSubscribe (this, txts);
             subscriptionHelp.ShowDialog();
+            subscriptionHelp.Dispose();
             txtPassword.Focus();
         }
 

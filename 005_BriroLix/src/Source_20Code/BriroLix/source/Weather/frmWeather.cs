@@ -1364,6 +1364,7 @@ namespace BriroLix
 				frmNewCity.PrCityName == "ERROR" || 
 				frmNewCity.PrCityName == "ERR" )
 			{
+				frmNewCity.Dispose();
 				return;
 			}
 			
@@ -1374,6 +1375,7 @@ namespace BriroLix
 			PrCountryWeatherCode = frmNewCity.PrCountryWeatherCode;
 			GlobalFunctions.CurrentWeatherFormWeatherCode = frmNewCity.PrWeatherCode;
 			mCountryIndex = frmNewCity.PrCountryIndex;
+			frmNewCity.Dispose();
 			GlobalXmlFunctions.WriteWeatherMoreInfo((int)PrSelectBy, 
 													PrCityIndexFromList, 
 													PrCountryWeatherCode, 
@@ -2245,6 +2247,7 @@ namespace BriroLix
 
 			frmServices frm= new frmServices(this);
 			frm.ShowDialog();
+			frm.Dispose();
 
 			ReEnterForm();
 
@@ -2474,6 +2477,7 @@ namespace BriroLix
 			countryCode = this.GetCountryIsoCode();
 			frmImageryWeather frmHelp = new frmImageryWeather(this, true, countryCode);
 			frmHelp.ShowDialog();
+			frmHelp.Dispose();
 
 			ReEnterForm();
 		}
@@ -2533,6 +2537,7 @@ namespace BriroLix
 				{
 					frmSubscription frmSubs = new frmSubscription( this );
 					frmSubs.ShowDialog();
+					frmSubs.Dispose();
 					return true;
 				}
 			}

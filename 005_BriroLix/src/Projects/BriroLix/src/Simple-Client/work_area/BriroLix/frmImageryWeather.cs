@@ -920,6 +920,7 @@ namespace BriroLix
 						{
 							LoadImagesFromFiles();
 						}
+						frm.Dispose();
 
 					}
 					else
@@ -1105,6 +1106,7 @@ namespace BriroLix
 			LeaveForm();
 			frmServices frm = new frmServices(this);
 			frm.ShowDialog();
+			frm.Dispose();
 			ReEnterForm();
 		}
 
@@ -1377,6 +1379,7 @@ namespace BriroLix
 					{
 						frmSubscription frmFraud = new frmSubscription(this);
 						frmFraud.ShowDialog();
+						frmFraud.Dispose();
 						return;
 					}
 				}
@@ -1590,6 +1593,7 @@ namespace BriroLix
 				GlobalFunctions.GetGlobals().PrImageryMapType = mOldMapType; 
 				GlobalXmlFunctions.WriteGlobalEntity();
 			}
+			frm.Dispose();
 		}
 
 		// calls after calling to download panel.

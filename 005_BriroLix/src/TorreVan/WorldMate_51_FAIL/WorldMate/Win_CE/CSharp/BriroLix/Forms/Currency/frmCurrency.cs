@@ -1078,6 +1078,7 @@ namespace BriroLix
 			LeaveForm();
 			frmServices frmSer = new frmServices(this);
 			frmSer.ShowDialog();
+			frmSer.Dispose();
 			ReEnterForm();
 		}
 
@@ -1178,6 +1179,7 @@ namespace BriroLix
 					fixCurrencyChange();
 					RefreshUI();
 				}
+				frmChange.Dispose();
 			}
 		}
 
@@ -1222,6 +1224,7 @@ namespace BriroLix
 						this.txtMainCurrencyValue.Text);
 					fixCurrencyChange();
 				}
+				frmChange.Dispose();
 			}
 		}
 		
@@ -1262,6 +1265,7 @@ namespace BriroLix
 						this.txtMainCurrencyValue.Text);
 					fixCurrencyChange();
 				}
+				frmChange.Dispose();
 			}
 		}
 
@@ -1484,6 +1488,7 @@ namespace BriroLix
 					this.txtMainCurrencyValue.Text);
 				fixCurrencyChange();
 			}
+			frmChange.Dispose();
 		}
 
 		private void mitAboutWorldMate_Click(object sender, System.EventArgs e)
