@@ -184,6 +184,12 @@ namespace ClockControl
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);
+			if(m_Bmp != null)
+			{
+				m_Bmp.Dispose();
+				m_Graphics.Dispose();
+				m_ScreenGraphics.Dispose();
+			}
 			m_Bmp = new Bitmap(Width, Height);
 			m_Graphics = Graphics.FromImage(m_Bmp);
 			m_ScreenGraphics = CreateGraphics();
@@ -223,6 +229,8 @@ namespace ClockControl
 						}
 					}
 				}
+				g.Dispose();
+				img.Dispose();
 			}
 			catch {}
 			return sRes;
@@ -249,6 +257,10 @@ namespace ClockControl
 				{
 					inGraphics.DrawImage(this.PrBackgroundImage, this.ClientRectangle, new Rectangle(0, 0, this.PrBackgroundImage.Width, this.PrBackgroundImage.Height), GraphicsUnit.Pixel);
 				} 
+				else
+				{
+					inGraphics.Clear(this.BackColor);
+				}
 			}
 			catch{}
 		}
@@ -259,7 +271,9 @@ namespace ClockControl
 			{
 				if(m_Time != null && m_Time.Length>0)
 				{
-					inGraphics.DrawString(m_Time, timeFont, new SolidBrush(this.ForeColor), m_TimeRect);
+					SolidBrush brush = new SolidBrush(this.ForeColor);
+					inGraphics.DrawString(m_Time, timeFont, brush, m_TimeRect);
+					brush.Dispose();
 				}
 			}
 			catch{}
@@ -271,7 +285,9 @@ namespace ClockControl
 			{
 				if(m_Date != null && m_Date.Length>0)
 				{
-					inGraphics.DrawString(m_Date, dateFont, new SolidBrush(this.ForeColor), m_DateRect);
+					SolidBrush brush = new SolidBrush(this.ForeColor);
+					inGraphics.DrawString(m_Date, dateFont, brush, m_DateRect);
+					brush.Dispose();
 				}
 			}
 			catch{}
@@ -283,7 +299,9 @@ namespace ClockControl
 			{
 				if(this.CityName != null && this.CityName.Length>0)
 				{
-					inGraphics.DrawString(this.CityName, cityFont, new SolidBrush(this.ForeColor), m_CityNameRect);
+					SolidBrush brush = new SolidBrush(this.ForeColor);
+					inGraphics.DrawString(this.CityName, cityFont, brush, m_CityNameRect);
+					brush.Dispose();
 				}
 			}
 			catch{}

@@ -134,6 +134,46 @@ namespace BriroLix.Tests
 			Assert.Equal(new DateTime(2027, 1, 1, 1, 30, 0), GlobalFunctions.GetTimeforCity(sydney, new DateTime(2026, 12, 31, 14, 30, 0)));
 		}
 
+		// Without a background image a clock redrawn at a new time shows that time alone: the small and the main
+		// clock's back buffers end as those of clocks drawn at the new time only, with no old text or hands left.
+		[Fact]
+		public void ClocksWithoutBackgroundRedrawOnlyTheNewTime()
+		{
+			DateTime first = new DateTime(2026, 3, 1, 4, 10, 0), second = new DateTime(2026, 3, 1, 9, 55, 30);
+			Control[] clocks = { new ClockCtrlLand(), new ClockCtrlLand(), new MainClockControl.MainClockControlLand(), new MainClockControl.MainClockControlLand() };
+			for (int i = 0; i < clocks.Length; i++)
+			{
+				clocks[i].Size = new Size(160, 62);
+				clocks[i].GetType().GetProperty("DateAndTime").SetValue(clocks[i], i % 2 == 0 ? first : second);
+				clocks[i].GetType().GetProperty("DateAndTime").SetValue(clocks[i], second);
+			}
+			for (int i = 0; i < clocks.Length; i += 2)
+			{
+				Type type = i == 0 ? typeof(ClockCtrlBase) : typeof(MainClockControl.MainClockCtrlBase);
+				Bitmap redrawn = (Bitmap)Get(clocks[i], type, "m_Bmp"), fresh = (Bitmap)Get(clocks[i + 1], type, "m_Bmp");
+				for (int x = 0; x < 160; x++)
+				{
+					for (int y = 0; y < 62; y++)
+					{
+						Assert.Equal(fresh.GetPixel(x, y), redrawn.GetPixel(x, y));
+					}
+				}
+				clocks[i].Dispose();
+				clocks[i + 1].Dispose();
+			}
+		}
+
+		// A service tile laid out to no width still draws when it gets or loses the focus.
+		[Fact]
+		public void ServiceTileOfNoWidthDrawsOnFocus()
+		{
+			ServiceControl.ServiceCtrl tile = new ServiceControl.ServiceCtrl();
+			tile.Size = new Size(212, 30);
+			tile.Width = 0;
+			Call(tile, typeof(ServiceControl.ServiceCtrl), "OnGotFocus", EventArgs.Empty);
+			tile.Dispose();
+		}
+
 		// The keypad keys 2..9 pick the first item starting with the key's first letter; the same key again
 		// goes on to its next letters and round, skipping letters no item starts with; another key starts over.
 		[Fact]

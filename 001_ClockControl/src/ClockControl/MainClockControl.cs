@@ -264,13 +264,13 @@ namespace MainClockControl
 					_TimeFormat = value;			
 					string TempString6 = "";
 					//Get the string representation using the spesified format
-					if(TimeFormat == "hh:mm tt")
+					if(TimeFormat == "hh:mm:ss tt")
 					{
-						TempString6 = _DateAndTime.ToString("hh:mm");
+						TempString6 = _DateAndTime.ToString("hh:mm:ss");
 					}
-					else if(TimeFormat == "h:mm tt")
+					else if(TimeFormat == "h:mm:ss tt")
 					{
-						TempString6 = _DateAndTime.ToString("h:mm");
+						TempString6 = _DateAndTime.ToString("h:mm:ss");
 					}
 					else
 					{
@@ -347,6 +347,7 @@ namespace MainClockControl
 
 		protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
 		{
+			SolidBrush brush = new SolidBrush(ForeColor);
 			//We Build the background
 			try 
 			{
@@ -362,7 +363,7 @@ namespace MainClockControl
 			{
 				if(CityName.Length > 0)
 				{
-					e.Graphics.DrawString(CityName, mainFont, new SolidBrush(ForeColor), m_CityNameRect);
+					e.Graphics.DrawString(CityName, mainFont, brush, m_CityNameRect);
 				}
 			}
 			catch {}
@@ -371,10 +372,10 @@ namespace MainClockControl
 			{
 				if(m_DigitalTime.Length > 0)
 				{
-					e.Graphics.DrawString(m_DigitalTime, timeFont, new SolidBrush(ForeColor), m_DigitalTimeRect);
+					e.Graphics.DrawString(m_DigitalTime, timeFont, brush, m_DigitalTimeRect);
 					if(TimeFormat == "hh:mm:ss tt" || TimeFormat == "h:mm:ss tt")
 					{
-						e.Graphics.DrawString(m_AmPm, mainFont, new SolidBrush(ForeColor), m_AmPmRect);
+						e.Graphics.DrawString(m_AmPm, mainFont, brush, m_AmPmRect);
 					}
 				}
 			}
@@ -383,7 +384,7 @@ namespace MainClockControl
 			{
 				if(m_Date.Length > 0)
 				{
-					e.Graphics.DrawString(m_Date, mainFont, new SolidBrush(ForeColor), m_DateRect);
+					e.Graphics.DrawString(m_Date, mainFont, brush, m_DateRect);
 				}
 			}
 			catch {}
@@ -391,13 +392,13 @@ namespace MainClockControl
 			{
 				if(m_Day.Length > 0)
 				{
-					e.Graphics.DrawString(m_Day, mainFont, new SolidBrush(ForeColor), m_DayRect);
+					e.Graphics.DrawString(m_Day, mainFont, brush, m_DayRect);
 				}
 			}
 			catch {}
 			try
 			{
-				e.Graphics.DrawString(m_Weather, mainFont, new SolidBrush(ForeColor), m_WeatherRect);
+				e.Graphics.DrawString(m_Weather, mainFont, brush, m_WeatherRect);
 			}
 			catch {}
 
@@ -428,12 +429,19 @@ namespace MainClockControl
 				e.Graphics.DrawLine(this.myPen, centerX, centerY, (int)(centerX + (x * 0.75)), (int)(centerY - y * 0.75));
 			}
 			catch {}
+			brush.Dispose();
 			base.OnPaint(e);
 		}
 
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);
+			if(m_Bmp != null)
+			{
+				m_Bmp.Dispose();
+				m_Graphics.Dispose();
+				m_ScreenGraphics.Dispose();
+			}
 			m_Bmp = new Bitmap(Width, Height);
 			m_Graphics = Graphics.FromImage(m_Bmp);
 			m_ScreenGraphics = CreateGraphics();
@@ -479,6 +487,8 @@ namespace MainClockControl
 						}
 					}
 				}
+				gr.Dispose();
+				bmp.Dispose();
 			}
 			catch{}
 			
@@ -510,11 +520,16 @@ namespace MainClockControl
 
 		private void InvalidateEx()
 		{
+			SolidBrush brush = new SolidBrush(ForeColor);
 			try
 			{
 				if(BackGroundImage != null)
 				{
 					m_Graphics.DrawImage(BackGroundImage, ClientRectangle,new Rectangle(0,0, BackGroundImage.Width, BackGroundImage.Height), GraphicsUnit.Pixel);
+				}
+				else
+				{
+					m_Graphics.Clear(BackColor);
 				}
 			}
 			catch{}
@@ -524,7 +539,7 @@ namespace MainClockControl
 			{
 				if(CityName != null && CityName.Length > 0)
 				{
-					m_Graphics.DrawString(CityName, mainFont, new SolidBrush(ForeColor), m_CityNameRect);
+					m_Graphics.DrawString(CityName, mainFont, brush, m_CityNameRect);
 				}
 			}
 			catch {}
@@ -533,10 +548,10 @@ namespace MainClockControl
 			{
 				if(m_DigitalTime != null && m_DigitalTime.Length > 0)
 				{
-					m_Graphics.DrawString(m_DigitalTime, timeFont, new SolidBrush(ForeColor), m_DigitalTimeRect);
+					m_Graphics.DrawString(m_DigitalTime, timeFont, brush, m_DigitalTimeRect);
 					if(TimeFormat == "hh:mm:ss tt" || TimeFormat == "h:mm:ss tt")
 					{
-						m_Graphics.DrawString(m_AmPm, mainFont, new SolidBrush(ForeColor), m_AmPmRect);
+						m_Graphics.DrawString(m_AmPm, mainFont, brush, m_AmPmRect);
 					}
 				}
 			}
@@ -545,7 +560,7 @@ namespace MainClockControl
 			{
 				if(m_Date != null && m_Date.Length > 0)
 				{
-					m_Graphics.DrawString(m_Date, mainFont, new SolidBrush(ForeColor), m_DateRect);
+					m_Graphics.DrawString(m_Date, mainFont, brush, m_DateRect);
 				}
 			}
 			catch {}
@@ -553,13 +568,13 @@ namespace MainClockControl
 			{
 				if(m_Day != null && m_Day.Length > 0)
 				{
-					m_Graphics.DrawString(m_Day, mainFont, new SolidBrush(ForeColor), m_DayRect);
+					m_Graphics.DrawString(m_Day, mainFont, brush, m_DayRect);
 				}
 			}
 			catch {}
 			try
 			{
-				m_Graphics.DrawString(m_Weather, mainFont, new SolidBrush(ForeColor), m_WeatherRect);
+				m_Graphics.DrawString(m_Weather, mainFont, brush, m_WeatherRect);
 			}
 			catch {}
 			try
@@ -608,6 +623,7 @@ namespace MainClockControl
 				m_ScreenGraphics.DrawImage(m_Bmp, 0,0);
 			}
 			catch{}
+			brush.Dispose();
 		}
 		#endregion
 	}

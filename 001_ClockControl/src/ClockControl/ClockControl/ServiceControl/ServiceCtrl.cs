@@ -58,7 +58,7 @@ namespace ServiceControl
                 m_Bmp.Dispose();
             }
 
-            m_Bmp = new Bitmap(Width, Height);
+            m_Bmp = new Bitmap(Math.Max(Width, 1), Math.Max(Height, 1));
             m_Graphics = Graphics.FromImage(m_Bmp);
 
             m_ScreenGraphics = CreateGraphics();
