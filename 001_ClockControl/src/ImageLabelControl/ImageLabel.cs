@@ -131,7 +131,7 @@ namespace ImageLabelControl
 						xyoffset = 2;
 						break;
 					case BorderStyle.Fixed3D:
-						g.DrawRectangle(p, ClientRectangle);
+						g.DrawRectangle(p, 0, 0, this.Width -1, this.Height-1);
 						xyoffset = 2;
 						break;
 					case BorderStyle.None:
@@ -227,6 +227,7 @@ namespace ImageLabelControl
 				Rectangle srcRect = new Rectangle(0, 0, inAddedImage.Width, inAddedImage.Height);
 				gr.DrawImage(inAddedImage, rect, 0, 0, inAddedImage.Width, inAddedImage.Height, GraphicsUnit.Pixel, imgAtt);
 				BackGroundImage = backBitmap;
+				imgAtt.Dispose();
 				gr.Dispose();
 			}
 		}
@@ -263,6 +264,7 @@ namespace ImageLabelControl
 				Rectangle srcRect = new Rectangle(0, 0, inAddedImage.Width, inAddedImage.Height);
 				gr.DrawImage(inAddedImage, rect, 0, 0, inAddedImage.Width, inAddedImage.Height, GraphicsUnit.Pixel, imgAtt);
 				BackGroundImage = backBitmap;
+				imgAtt.Dispose();
 				gr.Dispose();
 			}
 		}

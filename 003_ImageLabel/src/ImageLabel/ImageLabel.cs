@@ -86,7 +86,7 @@ namespace ImageLabelControl
 						extraskeep = 2;
 						break;
 					case BorderStyle.Fixed3D:
-						g.DrawRectangle(p, ClientRectangle);
+						g.DrawRectangle (p, 0, 0, (Width-1), (Height-1));
 						extraskeep = 2;
 						break;
 					case BorderStyle.None:
@@ -143,6 +143,7 @@ namespace ImageLabelControl
 				nnn,
 				ooo,
 				GraphicsUnit.Pixel);
+			gg.Dispose();
 			BackGroundImage = backg;
 		}
 	
@@ -161,6 +162,8 @@ namespace ImageLabelControl
 					0, 0, inAddedImage.Width, inAddedImage.Height, 
 					GraphicsUnit.Pixel, 
 					imgAttribs);
+				imgAttribs.Dispose();
+				gg.Dispose();
 				BackGroundImage = backg;
 			}
 		}

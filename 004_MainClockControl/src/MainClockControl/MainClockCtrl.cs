@@ -324,13 +324,13 @@ namespace MainClockControl
 
                     string timeValue = "";  // local variable
 
-                    if (this.TimeFormat == "hh:mm tt")  // leading zero
+                    if (this.TimeFormat == "hh:mm:ss tt")  // leading zero
                     {
-                        timeValue = _DateAndTime.ToString("hh:mm");
+                        timeValue = _DateAndTime.ToString("hh:mm:ss");
                     }
-                    else if (this.TimeFormat == "h:mm tt")  // No leading zero
+                    else if (this.TimeFormat == "h:mm:ss tt")  // No leading zero
                     {
-                        timeValue = _DateAndTime.ToString("h:mm");
+                        timeValue = _DateAndTime.ToString("h:mm:ss");
                     }
                     else    // We anticipate the CWCLock to send these
                     {
@@ -392,6 +392,7 @@ namespace MainClockControl
 
         protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
         {
+            SolidBrush brush = new SolidBrush(this.ForeColor);
             try  // to paint background image
             {
                 if (this.BackGroundImage != null)
@@ -412,7 +413,7 @@ namespace MainClockControl
                 {
                     e.Graphics.DrawString(this.CityName,
                         mainFont,
-                        new SolidBrush(this.ForeColor),
+                        brush,
                         m_CityNameRect);
                 }
             }
@@ -426,14 +427,14 @@ namespace MainClockControl
                 {
                     e.Graphics.DrawString(m_DigitalTime,
                         timeFont,
-                        new SolidBrush(this.ForeColor),
+                        brush,
                         m_DigitalTimeRect);
 
                     if ((this.TimeFormat == "hh:mm:ss tt") || (this.TimeFormat == "h:mm:ss tt"))
                     {
                         e.Graphics.DrawString(m_AmPm,
                             mainFont,
-                            new SolidBrush(this.ForeColor),
+                            brush,
                             m_AmPmRect);
                     }
                 }
@@ -448,7 +449,7 @@ namespace MainClockControl
                 {
                     e.Graphics.DrawString(m_Date,
                         mainFont,
-                        new SolidBrush(this.ForeColor),
+                        brush,
                         m_DateRect);
                 }
             }
@@ -462,7 +463,7 @@ namespace MainClockControl
                 {
                     e.Graphics.DrawString(m_Day,
                         mainFont,
-                        new SolidBrush(this.ForeColor),
+                        brush,
                         m_DayRect);
                 }
             }
@@ -474,7 +475,7 @@ namespace MainClockControl
             {
                 e.Graphics.DrawString(m_Weather,
                     mainFont,
-                    new SolidBrush(this.ForeColor),
+                    brush,
                     m_WeatherRect);
             }
             catch
@@ -522,6 +523,7 @@ namespace MainClockControl
             {
             }
 
+            brush.Dispose();
             // Run the base class paint function
             base.OnPaint(e);
 
@@ -560,6 +562,8 @@ namespace MainClockControl
                     }
                 }
 
+                g.Dispose();
+                imgForGraphicsObj.Dispose();
             }
             catch
             {
@@ -601,6 +605,7 @@ namespace MainClockControl
         /// </summary>
         private void InvalidateEx()
         {
+            SolidBrush brush = new SolidBrush(this.ForeColor);
             try // to paint background image
             {
                 if (this.BackGroundImage != null)
@@ -609,6 +614,10 @@ namespace MainClockControl
                        base.ClientRectangle,
                        new Rectangle(0, 0, this.BackGroundImage.Width, this.BackGroundImage.Height),
                        GraphicsUnit.Pixel);
+                }
+                else
+                {
+                    m_Graphics.Clear(this.BackColor);
                 }
             }
             catch
@@ -621,7 +630,7 @@ namespace MainClockControl
                 {
                     m_Graphics.DrawString(this.CityName,
                         mainFont,
-                        new SolidBrush(this.ForeColor),
+                        brush,
                         m_CityNameRect);
                 }
             }
@@ -635,14 +644,14 @@ namespace MainClockControl
                 {
                     m_Graphics.DrawString(m_DigitalTime,
                         timeFont,
-                        new SolidBrush(this.ForeColor),
+                        brush,
                         m_DigitalTimeRect);
 
                     if ((this.TimeFormat == "hh:mm:ss tt") || (this.TimeFormat == "h:mm:ss tt"))
                     {
                         m_Graphics.DrawString(m_AmPm,
                             mainFont,
-                            new SolidBrush(this.ForeColor),
+                            brush,
                             m_AmPmRect);
                     }
                 }
@@ -657,7 +666,7 @@ namespace MainClockControl
                 {
                     m_Graphics.DrawString(m_Date,
                         mainFont,
-                        new SolidBrush(this.ForeColor),
+                        brush,
                         m_DateRect);
                 }
             }
@@ -671,7 +680,7 @@ namespace MainClockControl
                 {
                     m_Graphics.DrawString(m_Day,
                         mainFont,
-                        new SolidBrush(this.ForeColor),
+                        brush,
                         m_DayRect);
                 }
             }
@@ -683,7 +692,7 @@ namespace MainClockControl
             {
                 m_Graphics.DrawString(m_Weather,
                     mainFont,
-                    new SolidBrush(this.ForeColor),
+                    brush,
                     m_WeatherRect);
             }
             catch
@@ -757,6 +766,7 @@ namespace MainClockControl
             catch
             {
             }
+            brush.Dispose();
 
 
         } // END of INVALIDATE_EX FUNCTION

@@ -174,6 +174,7 @@ namespace ClockControl
         /// <param name="e">Paint event arguments</param>
         protected override void OnPaint(PaintEventArgs e)
         {
+            SolidBrush brush = new SolidBrush(this.ForeColor);
             try
             {
 				if(this.PrBackgroundImage != null)
@@ -193,7 +194,7 @@ namespace ClockControl
             {
 				if(m_Time.Length > 0)
 				{
-					e.Graphics.DrawString(m_Time, this.timeFont, new SolidBrush(this.ForeColor), m_TimeRect);
+					e.Graphics.DrawString(m_Time, this.timeFont, brush, m_TimeRect);
 				}
             }
             catch
@@ -204,7 +205,7 @@ namespace ClockControl
             {
                 if (m_Date.Length > 0)
                 {
-                    e.Graphics.DrawString(m_Date, this.mainFont, new SolidBrush(this.ForeColor), m_DateRect);
+                    e.Graphics.DrawString(m_Date, this.mainFont, brush, m_DateRect);
                 }
             }
             catch
@@ -214,13 +215,14 @@ namespace ClockControl
             {
                 if (this.CityName.Length > 0)
                 {
-                    e.Graphics.DrawString(this.CityName, this.mainFont, new SolidBrush(this.ForeColor), m_CityNameRect);
+                    e.Graphics.DrawString(this.CityName, this.mainFont, brush, m_CityNameRect);
                 }
             }
             catch
             {
             }
 
+            brush.Dispose();
             base.OnPaint(e);
 
         }
@@ -253,13 +255,15 @@ namespace ClockControl
                         int truncWidth = (int)SFTrunc.Width;
                         if (truncWidth >= inMaxLengthInPixels)
                         {
-                            tempStr = tempStr.Remove(tempStr.Length - 4, 4);
+                            tempStr = tempStr.Remove(Math.Max(tempStr.Length - 4, 0));
                             tempStr += "...";
                             retString = tempStr;
                             break;
                         }
                     }
                 }
+                G.Dispose();
+                B.Dispose();
             }
             catch
             {
@@ -273,6 +277,7 @@ namespace ClockControl
         /// </summary>
         private void InvalidateEx()
         {
+            SolidBrush brush = new SolidBrush(this.ForeColor);
 			try
 			{
 				if( this.PrBackgroundImage != null )
@@ -281,6 +286,10 @@ namespace ClockControl
 						this.ClientRectangle,
 						new Rectangle(0, 0, this.PrBackgroundImage.Width, this.PrBackgroundImage.Height),
 						GraphicsUnit.Pixel);
+				}
+				else
+				{
+					m_Graphics.Clear(this.BackColor);
 				}
 
 			}
@@ -292,7 +301,7 @@ namespace ClockControl
             {
 				if(m_Time.Length > 0)
 				{
-					this.m_Graphics.DrawString(this.m_Time, timeFont, new SolidBrush(this.ForeColor), this.m_TimeRect);
+					this.m_Graphics.DrawString(this.m_Time, timeFont, brush, this.m_TimeRect);
 				}
             }
             catch
@@ -303,7 +312,7 @@ namespace ClockControl
             {
                 if (m_Date.Length > 0)
                 {
-                    this.m_Graphics.DrawString(this.m_Date, mainFont, new SolidBrush(this.ForeColor), this.m_DateRect);
+                    this.m_Graphics.DrawString(this.m_Date, mainFont, brush, this.m_DateRect);
                 }
             }
             catch
@@ -314,7 +323,7 @@ namespace ClockControl
             {
                 if (this.CityName.Length > 0)
                 {
-                    this.m_Graphics.DrawString(this.CityName, mainFont, new SolidBrush(this.ForeColor), this.m_CityNameRect);
+                    this.m_Graphics.DrawString(this.CityName, mainFont, brush, this.m_CityNameRect);
                 }
             }
             catch
@@ -327,6 +336,7 @@ namespace ClockControl
             catch
             {
             }
+            brush.Dispose();
         }
 
         #endregion Panel Functions
