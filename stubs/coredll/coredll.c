@@ -175,7 +175,8 @@ static int make_folders(const char *path)
 /* Boolean SHGetSpecialFolderPath(IntPtr hwndOwner, StringBuilder lpszPath,
  *     int nFolder, bool fCreate)
  * lpszPath is a UTF-8 buffer (CharSet.Ansi) of MAX_PATH bytes. Every folder
- * asked for is the home-screen layout folder of this host:
+ * asked for is one folder of this host, in whose Home subfolder the caller
+ * looks for the home-screen layouts (as in the phone's \Application Data\Home):
  * $BRIROLIX_SPECIAL_FOLDER if set, else $HOME/.brirolix/Windows; it is
  * created if missing. */
 EXPORT int SHGetSpecialFolderPath(void *hwnd_owner, char *path, int folder, int create)
@@ -207,7 +208,7 @@ EXPORT int SHGetSpecialFolderPath(void *hwnd_owner, char *path, int folder, int 
     }
     if (n < 0 || n >= (int)sizeof buf)
         return BOOL_FALSE;
-    while (n > 1 && buf[n - 1] == '/') /* no trailing slash: the caller appends "\\file" */
+    while (n > 1 && buf[n - 1] == '/') /* no trailing slash: the caller appends "\\Home\\file" */
         buf[--n] = '\0';
 
     if (make_folders(buf) != 0)

@@ -70,7 +70,7 @@ namespace BriroLix.Tests
 		public void WeatherReplyIsReadIntoEntitiesAndABrokenOneIsNot()
 		{
 			TestEnv.Fresh();
-			StringBuilder reply = new StringBuilder(OkHeader + "~1.0|1~USNY0996|2026-01-01T12:00:00|2026-01-01T07:00:00|New York|US|41|37|26|D|Cloudy|NW|12|60|2|Low|30.10|30.10|rising|7:20 AM|4:40 PM|30|80");
+			StringBuilder reply = new StringBuilder(OkHeader + "~1.0|2~UKXX0085|2026-01-01T12:00:00|2026-01-01T12:00:00|London|UK|41|37|26|D|Cloudy|NW|12|60|2|Low|30.10|30.10|rising|7:20 AM|4:40 PM|30~USNY0996|2026-01-01T12:00:00|2026-01-01T07:00:00|New York|US|41|37|26|D|Cloudy|NW|12|60|2|Low|30.10|30.10|rising|7:20 AM|4:40 PM|30|80");
 			for (int day = 0; day < 5; day++)
 			{
 				reply.Append("^45|30|Showers|" + (60 + day) + "|W|10|70|3|Moderate|7:20 AM|33|27|Cloudy|20|NW|8|75|4:40 PM");
@@ -80,7 +80,8 @@ namespace BriroLix.Tests
 			response.Parse(reply.ToString());
 			Assert.True(response.IsConnectionOK());
 			Assert.True(response.IsUserLegal());
-			WeatherEntity weather = (WeatherEntity)response.PrWeatherList[0];
+			// a record short of the clouds field is skipped, the next one still read
+			WeatherEntity weather = (WeatherEntity)Assert.Single(response.PrWeatherList);
 			Assert.Equal("41", weather.PrCurrentCondition.PrTemperature);
 			Assert.Equal(-5.0, weather.PrCityTimeOffset);
 			Assert.Equal(5, weather.PrForecast.Count);

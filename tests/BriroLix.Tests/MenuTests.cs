@@ -48,7 +48,8 @@ namespace BriroLix.Tests
 			string dir = TestEnv.Fresh();
 			StaticStuff.SetImagesArray();
 			Environment.SetEnvironmentVariable("BRIROLIX_SPECIAL_FOLDER", dir);
-			string main = Path.Combine(dir, "main_layout.lmh"), second = Path.Combine(dir, "_secondary.lmh");
+			string main = Path.Combine(dir, "Home", "main_layout.lmh"), second = Path.Combine(dir, "Home", "_secondary.lmh");
+			Directory.CreateDirectory(Path.Combine(dir, "Home"));
 			File.WriteAllText(main, "<home><title>Old</title>\n<plugin clsid=\"{A}\">\n</plugin>\n<plugin clsid=\"{B}\">\n</plugin>\n</home>");
 			Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"ControlPanel\Home").SetValue("Scheme", main);
 			Choose(new frmHomeScreen(null), "mitDone", "comboAddRemove", 0, "comboOrder", 1);
@@ -61,6 +62,15 @@ namespace BriroLix.Tests
 			Assert.DoesNotContain("3D13F573", File.ReadAllText(main));
 			Assert.Equal(main, Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"ControlPanel\Home").GetValue("Scheme"));
 			Assert.Equal(0, GlobalFunctions.GetGlobals().PrPluginPosition);
+			// a position past the plugins puts it last; a layout with none, inside the layout
+			Choose(new frmHomeScreen(null), "mitDone", "comboAddRemove", 0, "comboOrder", 4);
+			layout = File.ReadAllText(second);
+			Assert.True(layout.IndexOf("{B}") < layout.IndexOf("3D13F573") && layout.IndexOf("3D13F573") < layout.IndexOf("</home>"));
+			File.WriteAllText(main, "<home><title>Old</title>\n</home>");
+			Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"ControlPanel\Home").SetValue("Scheme", main);
+			Choose(new frmHomeScreen(null), "mitDone", "comboAddRemove", 0, "comboOrder", 0);
+			layout = File.ReadAllText(second);
+			Assert.True(layout.IndexOf("<home>") < layout.IndexOf("3D13F573") && layout.IndexOf("3D13F573") < layout.IndexOf("</home>"));
 		}
 
 		[Fact]

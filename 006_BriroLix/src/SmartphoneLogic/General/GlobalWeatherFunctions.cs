@@ -1252,7 +1252,7 @@ namespace BriroLixLogic.General
 			GlobalFunctions.WaitCursorOn();
 			System.Net.WebResponse resp = null;
 			System.Net.WebRequest req = null;
-			System.Drawing.Bitmap bmp = new Bitmap(10, 10);
+			System.Drawing.Bitmap bmp = null;
 			Stream stm= null;
 			if(GlobalFunctions.AssemblyPath == "")
 			{
@@ -1268,6 +1268,7 @@ namespace BriroLixLogic.General
 			} 
 			catch(System.Exception) 
 			{
+				GlobalFunctions.WaitCursorOff();
 				throw;
 			}
 
@@ -1324,6 +1325,7 @@ namespace BriroLixLogic.General
 				{
 					fs.Close();
 				}
+				resp.Close();
 				if(keepOldImage)
 				{
 					System.IO.FileInfo dfi = new System.IO.FileInfo(deletename);

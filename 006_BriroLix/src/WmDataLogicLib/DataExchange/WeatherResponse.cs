@@ -120,7 +120,7 @@ namespace BriroLixLogic.DataExchange
 
 				string tempCityCode = tempStringArr[0];
 				wEntity.PrWeatherCode = tempCityCode;
-				if(tempStringArr.Length >=21)
+				if(tempStringArr.Length >=22)
 				{
 					CurrentConditionEntity cEntity = new CurrentConditionEntity();
 					cEntity.PrWeatherCode=tempCityCode;

@@ -81,6 +81,7 @@ namespace BriroLixLogic.HomeScreen {
 				RegistryKey currentUserKey	= Registry.CurrentUser.CreateSubKey(@"ControlPanel\Home");
 				Object knobVal				= currentUserKey.GetValue("Scheme", null);
 				layoutPath					= (string)knobVal;
+				currentUserKey.Close();
 			}
 			catch 
 			{
@@ -107,7 +108,7 @@ namespace BriroLixLogic.HomeScreen {
 			{
 				return @"\Application Data\Home";
 			}
-			return returned_path.ToString();
+			return returned_path.ToString() + Path.DirectorySeparatorChar + "Home";
 		}
 
 		private static string GetPathOfMainLayout() {

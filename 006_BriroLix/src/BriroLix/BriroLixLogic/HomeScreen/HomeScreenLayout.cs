@@ -45,14 +45,14 @@ namespace BriroLixLogic.HomeScreen {
 		{
 			// Create a regular expression for the current title.
 			Regex r					= new Regex("<title.*(.|\n)*?/title>", RegexOptions.IgnoreCase | RegexOptions.Compiled);
-			mLayout					= r.Replace( mLayout, "<title lang =\"0x0409\">" + inTitle + "</title>" );
+			mLayout					= r.Replace( mLayout, "<title lang =\"0x0409\">" + inTitle.Replace("$", "$$") + "</title>" );
 		}
 
 		public void ReplaceBadTitle( string inTitle )
 		{
 			// Create a regular expression for the current title.
 			Regex r					= new Regex("<title.*(.|\n)*?/title>", RegexOptions.IgnoreCase | RegexOptions.Compiled);
-			mLayout					= r.Replace( mLayout, "<title lang =\"0x0409\">" + inTitle + "<//title>" );
+			mLayout					= r.Replace( mLayout, "<title lang =\"0x0409\">" + inTitle.Replace("$", "$$") + "<//title>" );
 		}
 
 		public string FindPlugin( Guid inPluginID )
@@ -82,7 +82,7 @@ namespace BriroLixLogic.HomeScreen {
             Regex r         = new Regex("<plugin.*(.|\n)*?/plugin>", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             Match m         = r.Match(mLayout);
             int count       = 1;
-	        int index       = 0;
+	        int index       = mLayout.LastIndexOf("</");	// no plugin: before the layout's closing tag
 
             // Get the index where to insert the plugin information.
             while(m.Success) 
@@ -92,6 +92,7 @@ namespace BriroLixLogic.HomeScreen {
                 {
                     break;
                 }
+                index       = m.Index + m.Length;	// past the last plugin when position is beyond them
                 m           = m.NextMatch();
                 count++;
             }
