@@ -1685,6 +1685,8 @@ namespace BriroLixLogic.General
                         }
                     }
                 }
+                g.Dispose();
+                bmp.Dispose();
             }
             catch { }
 
@@ -1727,6 +1729,7 @@ namespace BriroLixLogic.General
 
             RK = OpenNETCF.Win32.Registry.LocalMachine.CreateSubKey(keypath);
             RK.SetValue(inName, inVal);
+            RK.Close();
         }
 
         public static object GetValFromRegistry(string inName)
@@ -1736,7 +1739,9 @@ namespace BriroLixLogic.General
             OpenNETCF.Win32.RegistryKey RK = null;
 
             RK = OpenNETCF.Win32.Registry.LocalMachine.CreateSubKey(keypath);
-            return RK.GetValue(inName, null);
+            object val = RK.GetValue(inName, null);
+            RK.Close();
+            return val;
         }
 
         // Write the user's last seen form entity 

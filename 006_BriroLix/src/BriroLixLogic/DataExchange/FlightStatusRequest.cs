@@ -85,8 +85,8 @@ namespace BriroLixLogic.DataExchange
 				
 				StringBuilder ContentStr=new StringBuilder();
 
-				ContentStr.Append("&aa=" + inAirline);
-				ContentStr.Append("&fn=" + inFlightNum);
+				ContentStr.Append("&aa=" + Uri.EscapeDataString(inAirline));
+				ContentStr.Append("&fn=" + Uri.EscapeDataString(inFlightNum));
 				ContentStr.Append("&df=" + inDate);
 				ContentStr.Append("&list=" + inToken);								
 				ContentStr.Append("&lang=" + inLangCode);

@@ -90,6 +90,7 @@ namespace BriroLixLogic.Entities
 				mAutoUpdate = value;
 				RegistryKey key = Registry.CurrentUser.CreateSubKey(keyName);
                 key.SetValue("AutoUpdate", mAutoUpdate);
+                key.Close();
 			}
 		}
 

@@ -187,7 +187,7 @@ namespace BriroLixLogic.General
         public static void GetSelectedCities()
         {
             string localizedPath;
-            XmlTextReader textReader;
+            XmlTextReader textReader = null;
             cityEntity currentCity;
 
             try
@@ -234,6 +234,10 @@ namespace BriroLixLogic.General
             }
             catch(Exception e) 
             {
+                if (textReader != null)
+                {
+                    textReader.Close();
+                }
                 MessageBox.Show(e.Message);
             }
         }      
