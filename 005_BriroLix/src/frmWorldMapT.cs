@@ -464,6 +464,7 @@ namespace BriroLix
 
                     mDayGraphics.DrawImage(mNightPic, mNightRect, mNightRect, GraphicsUnit.Pixel);
                 }
+                orpen.Dispose();
                 mFinalGraphics.DrawImage(mDayPic, mFinalMapRect, mFullGlobeRect, GraphicsUnit.Pixel);
                 CreateSelectedCityBmp();
                 DrawSelectedCityPlus();
@@ -611,7 +612,7 @@ namespace BriroLix
             if (!StaticStuff.IsPortrait)
             {
                 string localCityName = inCity.PrName;
-                if (StaticStuff.IsPortrait &&  localCityName.Length>kMaxCityNameInTickerForTruncate)
+                if (localCityName.Length>kMaxCityNameInTickerForTruncate)
                 {
                     localCityName = localCityName.Substring(0,14);
                     localCityName += "...";

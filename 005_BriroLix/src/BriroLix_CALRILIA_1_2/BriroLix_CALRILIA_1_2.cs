@@ -956,7 +956,7 @@ namespace BriroLix
 				if (GlobalXmlFunctions.IsLastFlightStatusExist() )
 				{
 					ArrayList LastFlightStatusArray = GlobalXmlFunctions.ReadLastFlightStatus();
-					if (LastFlightStatusArray.Count > 0 )
+					if (LastFlightStatusArray != null && LastFlightStatusArray.Count > 0 )
 					{
 						LeaveForm();
 						frmFlightStatusResponse tmpFormFlightStatusResponse = new frmFlightStatusResponse(this, LastFlightStatusArray, true);
@@ -1011,6 +1011,7 @@ namespace BriroLix
 				e.Graphics.DrawRectangle(redPen, rec);
 
 			}
+			redPen.Dispose();
 			if (LastFocusdControl != null)
 			{
 				LastFocusdControl.Focus();

@@ -244,6 +244,7 @@ namespace BriroLix {
 		}
 
 		private void frmChangeCity_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
+			hideParentTimer.Enabled = false;
 			if ( mParentForm != null) {
 				mParentForm.Show ();
 				GlobalFunctions.currentForm = mParentForm;

@@ -251,6 +251,7 @@ namespace BriroLix {
 		}
 
 		private void frmChangeCurrency_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
+			hideParentTimer.Enabled = false;
 			if ( mParentForm != null) {
 				mParentForm.Show ();
 				GlobalFunctions.currentForm = mParentForm;

@@ -546,6 +546,7 @@ namespace BriroLix
             this.txtUsZipCode.Location = new System.Drawing.Point(5, 116);
             this.txtUsZipCode.Size = new System.Drawing.Size(230, 23);
             this.txtUsZipCode.GotFocus += new System.EventHandler(this.txtUsZipCode_GotFocus);
+            this.txtUsZipCode.KeyPress += new System.Windows.Forms.KeyPressEventHandler(BriroLixLogic.General.GlobalFunctions.HandleNumericTextBoxKeyPress);
         //
         // mainMenu1
         // 

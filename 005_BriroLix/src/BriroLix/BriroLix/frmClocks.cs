@@ -36,6 +36,7 @@ namespace BriroLix
 		private System.Windows.Forms.Timer hideParentTimer;
 		private System.Windows.Forms.MenuItem mitHelp;
 		private DateTime dt;
+		private long m_lastClocksMinute;
 
 		private MenuHandler  menuHandler;
 		#endregion
@@ -658,6 +659,7 @@ namespace BriroLix
 			}
 			this.timer1.Enabled = false;
 			this.FrmUsertimer.Enabled = false;
+			this.hideParentTimer.Enabled = false;
 		}
 
 		private System.Windows.Forms.Form mParentForm = null;
@@ -920,8 +922,9 @@ namespace BriroLix
 			dt = System.DateTime.UtcNow;
 			this.mainClock.DateAndTime = GlobalFunctions.GetTimeforCity((cityEntity)GlobalFunctions.GetSelectedCitiesArray()[0],dt);
 			//check the time to update
-			if (dt.Second == 0)
+			if (dt.Ticks / TimeSpan.TicksPerMinute != m_lastClocksMinute)
 			{
+				m_lastClocksMinute = dt.Ticks / TimeSpan.TicksPerMinute;
 				System.DateTime tmp_dt1 = GlobalFunctions.GetTimeforCity((cityEntity)GlobalFunctions.GetSelectedCitiesArray()[1],dt);
 				System.DateTime tmp_dt2 = GlobalFunctions.GetTimeforCity((cityEntity)GlobalFunctions.GetSelectedCitiesArray()[2],dt);
 				System.DateTime tmp_dt3 = GlobalFunctions.GetTimeforCity((cityEntity)GlobalFunctions.GetSelectedCitiesArray()[3],dt);

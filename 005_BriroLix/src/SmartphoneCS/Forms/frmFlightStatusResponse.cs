@@ -617,7 +617,7 @@ namespace BriroLix
 
 		private void vScrollBar1_ValueChanged(object sender, System.EventArgs e)
 		{
-			pnlChooseFlight.Top=-vScrollBar1.Value*(HeightDifferenceBetweenControl+ChooseControlYSize);
+			pnlChooseFlight.Top=-vScrollBar1.Value*HeightDifferenceBetweenControl;
 			vScrollBar1.Top=-pnlChooseFlight.Top;
 			
 		}

@@ -978,9 +978,13 @@ namespace BriroLix
 				int FileNumberForFile = i + 1;
 				string strAbsPath = System.IO.Path.Combine(GlobalFunctions.AssemblyPath, eImageryConstants.Imagery.ToString()
 					+ FileNumberForFile.ToString() + "." + eImageryConstants.jpg.ToString());
+				if(GlobalFunctions.mMapsArray[i] != null)
+				{
+					((Image)GlobalFunctions.mMapsArray[i]).Dispose();
+				}
 				try
 				{
-					GlobalFunctions.mMapsArray[i] = new Bitmap(strAbsPath);
+					GlobalFunctions.mMapsArray[i] = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(strAbsPath)));
 				}
 				catch(Exception ex)
 				{
@@ -1454,6 +1458,10 @@ namespace BriroLix
 			{
 				string strFileName = System.IO.Path.Combine(GlobalFunctions.AssemblyPath, "Imagery" + i.ToString()  + ".jpg");
 				System.IO.FileInfo fi = new System.IO.FileInfo(strFileName);
+				if(GlobalFunctions.mMapsArray[i-1] != null)
+				{
+					((Image)GlobalFunctions.mMapsArray[i-1]).Dispose();
+				}
 				if( fi.Exists )
 				{
 					try

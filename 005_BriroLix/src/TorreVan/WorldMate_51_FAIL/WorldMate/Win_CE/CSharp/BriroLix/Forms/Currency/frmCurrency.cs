@@ -870,6 +870,7 @@ namespace BriroLix
 			this.txtMainCurrencyValue.GotFocus += new System.EventHandler(this.txtMainCurrencyValue_GotFocus);
 			this.txtMainCurrencyValue.TextChanged += new System.EventHandler(this.txtMainCurrencyValue_TextChanged);
 			this.txtMainCurrencyValue.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txtMainCurrencyValue_KeyDown);
+			this.txtMainCurrencyValue.KeyPress += new System.Windows.Forms.KeyPressEventHandler(GlobalFunctions.HandleNumericTextBoxKeyPress);
 			// 
 			// txtOtherCurrency1Value
 			// 
@@ -882,6 +883,7 @@ namespace BriroLix
 			this.txtOtherCurrency1Value.GotFocus += new System.EventHandler(this.txtOtherCurrency1Value_GotFocus);
 			this.txtOtherCurrency1Value.TextChanged += new System.EventHandler(this.txtOtherCurrency1Value_TextChanged);
 			this.txtOtherCurrency1Value.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txtOtherCurrency1Value_KeyDown);
+			this.txtOtherCurrency1Value.KeyPress += new System.Windows.Forms.KeyPressEventHandler(GlobalFunctions.HandleNumericTextBoxKeyPress);
 			// 
 			// txtOtherCurrency2Value
 			// 
@@ -894,6 +896,7 @@ namespace BriroLix
 			this.txtOtherCurrency2Value.GotFocus += new System.EventHandler(this.txtOtherCurrency2Value_GotFocus);
 			this.txtOtherCurrency2Value.TextChanged += new System.EventHandler(this.txtOtherCurrency2Value_TextChanged);
 			this.txtOtherCurrency2Value.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txtOtherCurrency2Value_KeyDown);
+			this.txtOtherCurrency2Value.KeyPress += new System.Windows.Forms.KeyPressEventHandler(GlobalFunctions.HandleNumericTextBoxKeyPress);
 			// 
 			// ilCurrencyData1
 			// 
