@@ -346,6 +346,7 @@ namespace BriroLix
             DrawDate(tempgraph);
             frmGfx.DrawImage(tempImage,0, 0);
             tempgraph.Dispose();
+            tempImage.Dispose();
             DrawDayNightMap();
             DrawMap();
             GlobalFunctions.currentDisplayedForm = this;
@@ -748,6 +749,7 @@ namespace BriroLix
             frmGfx.DrawImage(tempImage, srcRect, srcRect, GraphicsUnit.Pixel);
 
             tempGraph.Dispose();
+            tempImage.Dispose();
         }
     }
 }

@@ -69,6 +69,21 @@ namespace BriroLix.Tests
 			form.Close();
 		}
 
+		// A saved category the data has not (units 10 and 11 of another list) opens the first one on its first two units.
+		[Fact]
+		public void MeasurementsOpenTheFirstCategoryForOneNotInTheData()
+		{
+			Fresh();
+			GlobalFunctions.Globals.PrConversionCategory = "Distance";
+			GlobalFunctions.Globals.PrComboFromIndex = 9;
+			GlobalFunctions.Globals.PrComboToIndex = 10;
+			GlobalXmlFunctions.WriteGlobalEntity();
+			Form form = Show(typeof(frmMeasurements));
+			Assert.Equal("Kilometer", ((ComboBox)TestEnv.Get(form, "comboFrom")).Text);
+			Assert.Equal("Mile", ((ComboBox)TestEnv.Get(form, "comboTo")).Text);
+			form.Close();
+		}
+
 		// The ratio of each unit is per one base unit; temperature, the last category, by formula.
 		[Fact]
 		public void EveryCategoryConvertsBothWays()

@@ -114,6 +114,17 @@ namespace BriroLix.Tests
 			Assert.Equal("GBP", ((CurrencyEntity)GlobalXmlFunctions.ReadSelectedCurrencies(ref date, ref value)[0]).PrISOcode);
 		}
 
+		// A currency the list has not, with none chosen yet, leaves the picker with no choice.
+		[Fact]
+		public void ChangeCurrencyTakesOneNotInTheListAsNoChoice()
+		{
+			Open("0.92").Close();
+			FrmChangeCurrency picker = new FrmChangeCurrency();
+			picker.PrSelectedCurrency = "Nowhere, No Money (NOM)";
+			Assert.Null(picker.PrSelectedCurrency);
+			picker.Dispose();
+		}
+
 		// With no connection the message shows and the old rates and date stay; then the server's rates come in.
 		[Fact]
 		public void UpdateRatesTakesTheServersRatesAndAFailedOneKeepsTheOld()

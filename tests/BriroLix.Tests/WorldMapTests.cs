@@ -66,6 +66,33 @@ namespace BriroLix.Tests
 			map.Dispose();
 		}
 
+		// Painting the screen and redrawing its ticker (here onto a bitmap) a hundred times keep the memory where it was.
+		[Fact]
+		public void RepaintsKeepTheMemory()
+		{
+			frmWorldMap map = Open(null);
+			Bitmap screen = new Bitmap(map.Width, map.Height);
+			((Graphics)Call(map, "frmGfx")).Dispose();
+			map.GetType().GetField("frmGfx", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(map, Graphics.FromImage(screen));
+			long before = 0;
+			for (int i = 0; i <= 100; i++)
+			{
+				Call(map, "frmWorldMap_Paint", map, null);
+				Call(map, "RedrawText");
+				if (i == 0)
+				{
+					GC.Collect();
+					GC.WaitForPendingFinalizers();
+					before = System.Diagnostics.Process.GetCurrentProcess().WorkingSet64;
+				}
+			}
+			long after = System.Diagnostics.Process.GetCurrentProcess().WorkingSet64;
+			Assert.InRange(after - before, long.MinValue, 20L << 20);
+			Call(map, "LeaveForm");
+			map.Dispose();
+			screen.Dispose();
+		}
+
 		// The mark at the city's place (east right, north up); the sun's declination by season;
 		// now, day up to 90 degrees east of the sun on the equator and night past it.
 		[Fact]

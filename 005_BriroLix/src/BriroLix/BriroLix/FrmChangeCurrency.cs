@@ -56,7 +56,10 @@ namespace BriroLix
 					}
 				}
 				
-				this.comboBox1.Text = this.comboBox1.Items[this.comboBox1.SelectedIndex].ToString();
+				if(this.comboBox1.SelectedIndex >= 0)
+				{
+					this.comboBox1.Text = this.comboBox1.Items[this.comboBox1.SelectedIndex].ToString();
+				}
 
 				this.comboBox1.Invalidate();
 			}

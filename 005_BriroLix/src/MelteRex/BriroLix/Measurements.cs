@@ -453,11 +453,11 @@ namespace BriroLix
 				iconvert = 0;
 			comboConvert.SelectedIndex = iconvert;
 			iconvert = GlobalFunctions.Globals.PrComboFromIndex;
-			if ( iconvert < 0 )
+			if ( iconvert < 0 || comboConvert.Text != xmlConversionCategoies )
 				iconvert = 0;
 			comboFrom.SelectedIndex = iconvert;
 			iconvert = GlobalFunctions.Globals.PrComboToIndex;
-			if ( iconvert < 0 )
+			if ( iconvert < 0 || comboConvert.Text != xmlConversionCategoies )
 				iconvert = 1;
 			comboTo.SelectedIndex = iconvert;
 			comboConvert.Focus();
