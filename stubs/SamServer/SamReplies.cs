@@ -267,7 +267,7 @@ namespace BriroLixStubs.Sam
 			number = number.Length == 0 ? "0" : number;
 			DateTime date;
 			string df = Param(inQuery, "df");
-			// df is "yyyy-MM-ddThh:mm:ss" (12-hour clock): only the date counts.
+			// df is "yyyy-MM-ddTHH:mm:ss": only the date counts.
 			if (df.Length < 10 || !DateTime.TryParseExact(df.Substring(0, 10), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
 			{
 				date = DateTime.UtcNow.Date;

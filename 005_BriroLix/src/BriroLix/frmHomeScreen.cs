@@ -351,6 +351,7 @@ namespace BriroLix
 				r.Height += 1;
 				e.Graphics.DrawRectangle(pen, r);
 			}
+			pen.Dispose();
 		}
 
 		private void frmHomeScreen_Closing(object sender, System.ComponentModel.CancelEventArgs e)

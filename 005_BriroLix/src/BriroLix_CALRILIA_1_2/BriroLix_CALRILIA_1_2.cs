@@ -852,7 +852,7 @@ namespace BriroLix
 					queryDate = DateTime.Now.AddDays(2);
 				}
 				
-				string queryDateStr = queryDate.ToString("yyyy-MM-ddThh:mm:ss");
+				string queryDateStr = queryDate.ToString("yyyy-MM-ddTHH:mm:ss");
 
 				GlobalFunctions.WaitCursorOn();
 				
@@ -945,7 +945,10 @@ namespace BriroLix
 
 
 			}
-			catch{}
+			catch
+			{
+				GlobalFunctions.WaitCursorOff();
+			}
 					
 		}
 

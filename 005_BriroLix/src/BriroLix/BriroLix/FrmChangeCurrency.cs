@@ -221,6 +221,7 @@ namespace BriroLix
 			this.Controls.Add(this.comboBox1);
 			this.Menu = this.mainMenu1;
 			this.Paint += new System.Windows.Forms.PaintEventHandler(this.FrmChangeCurrency_Paint);
+			this.Load += new System.EventHandler(this.FrmChangeCurrency_Load);
 		}
 
 		private void mitDone_Click(object sender, System.EventArgs e)

@@ -727,6 +727,7 @@ namespace BriroLix
                 r.Height += 1;
                 e.Graphics.DrawRectangle(p, r);
             }
+            p.Dispose();
            GlobalFunctions.currentDisplayedForm = this;
             GlobalFunctions.SendDestroyMessage();
         }

@@ -479,6 +479,7 @@ namespace BriroLix
 				labelTo.Text = valueTo.ToString();
 			}
 			catch {
+				labelTo.Text = "";
 			}
 		}
 
@@ -531,6 +532,7 @@ namespace BriroLix
 				borderRect.Height += 1;
 				e.Graphics.DrawRectangle(blackpen, borderRect);
 			}
+			blackpen.Dispose();
 		}
 
 		private void imageLabelTitle_GotFocus(object sender, EventArgs e) {

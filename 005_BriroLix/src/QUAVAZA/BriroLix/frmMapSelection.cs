@@ -589,6 +589,7 @@ namespace BriroLix
                 rect.Height += 1;
                 e.Graphics.DrawRectangle(blackPen, rect);
             }
+            blackPen.Dispose();
             GlobalFunctions.currentDisplayedForm = this;
             GlobalFunctions.SendDestroyMessage();
         }

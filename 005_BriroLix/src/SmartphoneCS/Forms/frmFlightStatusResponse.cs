@@ -338,7 +338,7 @@ namespace BriroLix
 						ArrivalDateTime = Convert.ToDateTime(((BriroLixLogic.DataExchange.FlightLeg)ResponseLegs[i]).ArrivalDateActual);
 					}
 					TimeSpan TimeSpanBetweenLegs =DepartDateTime.Subtract(ArrivalDateTime);
-					TimeBetweenLegs+=" "+TimeSpanBetweenLegs.Hours +":"+ TimeSpanBetweenLegs.Minutes +" h";
+					TimeBetweenLegs+=" "+(int)TimeSpanBetweenLegs.TotalHours +":"+ TimeSpanBetweenLegs.Minutes.ToString("00") +" h";
 					if (i==endIndex-1)
 						TimeBetweenLegs+=".";
 					else TimeBetweenLegs+=",";

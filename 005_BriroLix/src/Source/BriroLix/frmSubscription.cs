@@ -555,6 +555,7 @@ namespace BriroLix
                             txtEmail.Text = Convert.ToString(retValue);
                         }
                     }
+                    key.Close();
                 }
                 catch
                 {
@@ -684,6 +685,7 @@ namespace BriroLix
 
                 e.Graphics.DrawRectangle(blackPen, rectBorder);
             }
+            blackPen.Dispose();
         }
 
 

@@ -447,6 +447,13 @@ namespace BriroLix
 		protected override void Dispose( bool disposing )
 		{
 			base.Dispose( disposing );
+			if( disposing )
+			{
+				m_OffScreen.Dispose();
+				m_Bmp.Dispose();
+				m_OnScreenGraphics.Dispose();
+				mMainFont.Dispose();
+			}
 		}
 
 
@@ -2056,7 +2063,9 @@ namespace BriroLix
 			mStrSize = m_OffScreen.MeasureString( inStringToDraw, textFont );
 			Rectangle rect = new Rectangle( inLeft, inTop, (int)mStrSize.Width, (int)mStrSize.Height ); 
 
-			m_OffScreen.DrawString( inStringToDraw, textFont, new SolidBrush( textColor ), rect );
+			Brush textBrush = new SolidBrush( textColor );
+			m_OffScreen.DrawString( inStringToDraw, textFont, textBrush, rect );
+			textBrush.Dispose();
 			return rect;
 		}
 		

@@ -683,6 +683,7 @@ namespace BriroLix
                 combRect.Height += 1;
                 e.Graphics.DrawRectangle(pen, combRect);
             }
+            pen.Dispose();
 
             // Draw clothing text.
 
@@ -717,7 +718,7 @@ namespace BriroLix
                         yText);
                 }
             }
-
+            textBrush.Dispose();
         }
 
         private void comboPeople_SelectedIndexChanged(object sender, System.EventArgs e)

@@ -383,6 +383,15 @@ namespace BriroLix
 		protected override void Dispose( bool disposing )
 		{
 			base.Dispose( disposing );
+			if( disposing )
+			{
+				formGraphics.Dispose();
+				mOffScreenGraphics.Dispose();
+				mOffScreenBmp.Dispose();
+				mMyFont.Dispose();
+				mBlackBrush.Dispose();
+				mWhiteBrush.Dispose();
+			}
 		}		
 		/// <summary>
 		/// Landscape layout
@@ -1125,7 +1134,7 @@ namespace BriroLix
 						mActualSizeZoomRect.X += this[eImageryConstants.HorizontalStep];
 						frmImageryWeather_Paint(null, null);
 					}
-					else
+					else if( mZoomed )
 					{
 						int Replacment = this[eImageryConstants.ActualSizeWidth] - ( mActualSizeZoomRect.X + 
 							this[eImageryConstants.ScreenWidth] );
@@ -1140,7 +1149,7 @@ namespace BriroLix
 						mActualSizeZoomRect.X -= this[eImageryConstants.HorizontalStep];
 						frmImageryWeather_Paint(null, null);
 					}
-					else
+					else if( mZoomed )
 					{
 						int Replacment = mActualSizeZoomRect.X;
 						mActualSizeZoomRect.X -= Replacment;
@@ -1154,7 +1163,7 @@ namespace BriroLix
 						mActualSizeZoomRect.Y -= this[eImageryConstants.VerticalStep];
 						frmImageryWeather_Paint(null, null);
 					}
-					else
+					else if( mZoomed )
 					{
 						int Replacment = mActualSizeZoomRect.Y;
 						mActualSizeZoomRect.Y -= Replacment;

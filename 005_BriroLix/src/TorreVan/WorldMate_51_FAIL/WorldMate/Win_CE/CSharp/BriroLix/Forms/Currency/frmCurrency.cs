@@ -370,6 +370,7 @@ namespace BriroLix
 
 				e.Graphics.DrawRectangle(drawPen,tmpRectangle);
 			}
+			drawPen.Dispose();
 		}
 
 
