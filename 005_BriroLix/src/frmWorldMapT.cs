@@ -346,6 +346,7 @@ namespace BriroLix
             DrawDate(tempgraph);
             frmGfx.DrawImage(tempImage,0, 0);
             tempgraph.Dispose();
+            tempImage.Dispose();
             DrawDayNightMap();
             DrawMap();
             GlobalFunctions.currentDisplayedForm = this;
@@ -749,6 +750,7 @@ namespace BriroLix
             frmGfx.DrawImage(tempImage, srcRect, srcRect, GraphicsUnit.Pixel);
 
             tempGraph.Dispose();
+            tempImage.Dispose();
         }
     }
 }

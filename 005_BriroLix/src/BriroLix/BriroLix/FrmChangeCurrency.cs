@@ -56,7 +56,10 @@ namespace BriroLix
 					}
 				}
 				
-				this.comboBox1.Text = this.comboBox1.Items[this.comboBox1.SelectedIndex].ToString();
+				if(this.comboBox1.SelectedIndex >= 0)
+				{
+					this.comboBox1.Text = this.comboBox1.Items[this.comboBox1.SelectedIndex].ToString();
+				}
 
 				this.comboBox1.Invalidate();
 			}
@@ -218,6 +221,7 @@ namespace BriroLix
 			this.Controls.Add(this.comboBox1);
 			this.Menu = this.mainMenu1;
 			this.Paint += new System.Windows.Forms.PaintEventHandler(this.FrmChangeCurrency_Paint);
+			this.Load += new System.EventHandler(this.FrmChangeCurrency_Load);
 		}
 
 		private void mitDone_Click(object sender, System.EventArgs e)

@@ -453,11 +453,11 @@ namespace BriroLix
 				iconvert = 0;
 			comboConvert.SelectedIndex = iconvert;
 			iconvert = GlobalFunctions.Globals.PrComboFromIndex;
-			if ( iconvert < 0 )
+			if ( iconvert < 0 || comboConvert.Text != xmlConversionCategoies )
 				iconvert = 0;
 			comboFrom.SelectedIndex = iconvert;
 			iconvert = GlobalFunctions.Globals.PrComboToIndex;
-			if ( iconvert < 0 )
+			if ( iconvert < 0 || comboConvert.Text != xmlConversionCategoies )
 				iconvert = 1;
 			comboTo.SelectedIndex = iconvert;
 			comboConvert.Focus();
@@ -479,6 +479,7 @@ namespace BriroLix
 				labelTo.Text = valueTo.ToString();
 			}
 			catch {
+				labelTo.Text = "";
 			}
 		}
 
@@ -531,6 +532,7 @@ namespace BriroLix
 				borderRect.Height += 1;
 				e.Graphics.DrawRectangle(blackpen, borderRect);
 			}
+			blackpen.Dispose();
 		}
 
 		private void imageLabelTitle_GotFocus(object sender, EventArgs e) {
