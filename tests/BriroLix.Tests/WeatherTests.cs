@@ -41,8 +41,9 @@ namespace BriroLix.Tests
 			weather.Dispose();
 		}
 
-		// Change City through the dialog: a failed search or zip leaves the weather city, a found one takes it.
-		// The dialog is disposed on return, and with it the message box it owns, not later from the finalizer.
+		// Change City through the dialog: a failed search or zip keeps the dialog open after its message, for Cancel
+		// to leave the weather city; a found one takes it. The dialog is disposed on return, and with it the message
+		// box it owns, not later from the finalizer.
 		[Fact]
 		public void ChangeCityTakesOnlyAFoundCity()
 		{
@@ -52,6 +53,7 @@ namespace BriroLix.Tests
 			foreach (string[] attempt in tries)
 			{
 				Form dialog = null;
+				bool failed = false, stayed = false;
 				Timer timer = new Timer();
 				timer.Tick += delegate
 				{
@@ -60,7 +62,13 @@ namespace BriroLix.Tests
 						if (form.GetType().DeclaringType == typeof(MessageBox))
 						{
 							form.Close();
+							failed = true;
 							return;
+						}
+						if (form == dialog && failed && !stayed)
+						{
+							stayed = true;
+							form.BeginInvoke(new MethodInvoker(((MenuItem)TestEnv.Get(form, "mitCancel")).PerformClick));
 						}
 						if (form is frmChangeWeatherCity && form.Tag == null)
 						{
@@ -81,6 +89,7 @@ namespace BriroLix.Tests
 				((MenuItem)TestEnv.Get(weather, "mitChangeCity")).PerformClick();
 				timer.Stop();
 				Assert.Equal(attempt[2], GlobalFunctions.CurrentWeatherFormWeatherCode);
+				Assert.Equal(failed, stayed);
 				Assert.True(dialog.IsDisposed && dialog.OwnedForms.Length == 0);
 			}
 			GC.Collect();

@@ -636,7 +636,10 @@ namespace BriroLix
                PrCityIndexFromList = cbxCity.SelectedIndex;            
                misDone = true;
             }           
-            this.Close();
+            if (misDone)
+            {
+                this.Close();
+            }
             
         }
 
