@@ -13,8 +13,8 @@
  * BriroLixLogic.dll.config (see coredll.targets).
  *
  * Marshalling notes (Mono on Linux x86_64, as declared in
- * 006_BriroLix/src/BriroLix/BriroLix/CityManagementForm.cs and
- * 006_BriroLix/src/BriroLix/BriroLixLogic/HomeScreen/HomeScreenIntegration.cs):
+ * 006_BriroLix/src/BriroLixLogic/General/GlobalFunctions.cs and
+ * 006_BriroLix/src/BriroLixLogic/HomeScreen/HomeScreenIntegration.cs):
  *   - no CharSet given anywhere, so every string / StringBuilder is
  *     CharSet.Ansi, which Mono on Linux marshals as UTF-8 (char *);
  *   - C# bool / Boolean (no MarshalAs) is a 4-byte Win32 BOOL (int);
