@@ -132,26 +132,26 @@ namespace MainClockControl
 			{
 				
 				_DateAndTime = value;
-				string TempString5 = string.Empty;
+				string textValue = string.Empty;
 				try
 				{
 					//Get the string representation using the spesified format
 					if(TimeFormat == "hh:mm:ss tt")
 					{
-						TempString5 = _DateAndTime.ToString("hh:mm:ss");
+						textValue = _DateAndTime.ToString("hh:mm:ss");
 					}
 					else if(TimeFormat == "h:mm:ss tt")
 					{
-						TempString5 = _DateAndTime.ToString("h:mm:ss");
+						textValue = _DateAndTime.ToString("h:mm:ss");
 					}
 					else
 					{
-						TempString5 = _DateAndTime.ToString(TimeFormat);
+						textValue = _DateAndTime.ToString(TimeFormat);
 					}
 					//If there is a change then prepare to repaint it
-					if(m_DigitalTime != TempString5)
+					if(m_DigitalTime != textValue)
 					{
-						m_DigitalTime = TempString5;
+						m_DigitalTime = textValue;
 						//01.05.2006 - Obtain the MeasureString data and store it to avoid re-calculation.
 						strSize = m_Graphics.MeasureString(m_DigitalTime, timeFont);
 						m_DigitalTimeRect.X = GetValue(eMainClockValues.LEFT_SIDE_STRINGS_X_LOCATION);
@@ -172,17 +172,17 @@ namespace MainClockControl
 				catch {}
 				try
 				{
-					TempString5 = _DateAndTime.ToShortDateString();
+					textValue = _DateAndTime.ToShortDateString();
 
 					if(GetValue(eMainClockValues.CONTROL_WIDTH) < 320)
 					{
-						TempString5 = TempString5.Replace("200", "0");
-						TempString5 = TempString5.Replace("201", "1");
+						textValue = textValue.Replace("200", "0");
+						textValue = textValue.Replace("201", "1");
 					}
 					
-					if(m_Date != TempString5)
+					if(m_Date != textValue)
 					{
-						m_Date = TempString5;
+						m_Date = textValue;
 						//01.05.2006 - Obtain the MeasureString data and store it to avoid re-calculation.
 						strSize = m_Graphics.MeasureString(m_Date, mainFont);
 						m_DateRect.X = GetValue(eMainClockValues.LEFT_SIDE_STRINGS_X_LOCATION);
@@ -262,24 +262,24 @@ namespace MainClockControl
 				try
 				{
 					_TimeFormat = value;			
-					string TempString6 = "";
+					string timeValue = "";
 					//Get the string representation using the spesified format
 					if(TimeFormat == "hh:mm:ss tt")
 					{
-						TempString6 = _DateAndTime.ToString("hh:mm:ss");
+						timeValue = _DateAndTime.ToString("hh:mm:ss");
 					}
 					else if(TimeFormat == "h:mm:ss tt")
 					{
-						TempString6 = _DateAndTime.ToString("h:mm:ss");
+						timeValue = _DateAndTime.ToString("h:mm:ss");
 					}
 					else
 					{
-						TempString6 = _DateAndTime.ToString(TimeFormat);
+						timeValue = _DateAndTime.ToString(TimeFormat);
 					}
 					//If there is a change then prepare to repaint it
-					if(m_DigitalTime != TempString6)
+					if(m_DigitalTime != timeValue)
 					{
-						m_DigitalTime = TempString6;
+						m_DigitalTime = timeValue;
 						//01.05.2006 - Obtain the MeasureString data and store it to avoid re-calculation.
 						strSize = m_Graphics.MeasureString(m_DigitalTime, timeFont);
 						m_DigitalTimeRect.X = GetValue(eMainClockValues.LEFT_SIDE_STRINGS_X_LOCATION);
@@ -336,7 +336,7 @@ namespace MainClockControl
 
 		private void InitializeComponent()
 		{
-			m_WeatherIcon = new global::System.Windows.Forms.PictureBox();
+			m_WeatherIcon = new System.Windows.Forms.PictureBox();
 			m_WeatherIcon.Location = new System.Drawing.Point(GetValue(eMainClockValues.WEATHER_PICTUREBOX_X_LOCATION), GetValue(eMainClockValues.WEATHER_PICTUREBOX_Y_LOCATION));
 			m_WeatherIcon.Size = new System.Drawing.Size(GetValue(eMainClockValues.WEATHER_PICTUREBOX_WIDTH), GetValue(eMainClockValues.WEATHER_PICTUREBOX_HIGHT));
 			this.Controls.Add(m_WeatherIcon);
