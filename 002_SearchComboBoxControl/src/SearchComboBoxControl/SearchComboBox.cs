@@ -33,9 +33,9 @@ namespace SearchComboBoxControl
 
         private void DefaultArrayValues()
         {
-            for (int As = 0; As < ArrayLocalIndexChar.Length; As++)
+            for (int i = 0; i < ArrayLocalIndexChar.Length; i++)
             {
-                ArrayLocalIndexChar[As] = 0;
+                ArrayLocalIndexChar[i] = 0;
             }
 
         }
