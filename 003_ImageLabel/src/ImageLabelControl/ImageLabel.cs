@@ -62,7 +62,7 @@ namespace ImageLabelControl
 
 		protected override void OnPaint (PaintEventArgs pe)
 		{
-			int extraskeep = 0;
+			int xyoffset = 0;
 			Graphics g = pe.Graphics;
 
 			try
@@ -83,49 +83,49 @@ namespace ImageLabelControl
 				{
 					case BorderStyle.FixedSingle:
 						g.DrawRectangle (p, 0, 0, (Width-1), (Height-1));
-						extraskeep = 2;
+						xyoffset = 2;
 						break;
 					case BorderStyle.Fixed3D:
 						g.DrawRectangle (p, 0, 0, (Width-1), (Height-1));
-						extraskeep = 2;
+						xyoffset = 2;
 						break;
 					case BorderStyle.None:
-						extraskeep = 0;
+						xyoffset = 0;
 						break;
 				}
 			
 				SizeF textsize = g.MeasureString(Text, Font);
 			
-				float lStart = 0, rStart = 0;
+				float x = 0, y = 0;
 				switch (HrzAlign)
 				{
 					case HAlign.Left:
-						lStart = extraskeep;
+						x = xyoffset;
 						break;
 					case HAlign.Middle:
-						lStart = (Width-textsize.Width)/2;
+						x = (Width-textsize.Width)/2;
 						break;
 					case HAlign.Right:
-						lStart = Width-textsize.Width-extraskeep;
+						x = Width-textsize.Width-xyoffset;
 						break;
 				}
 			
 				switch (VrtAlign)
 				{
 					case VAlign.Top:
-						rStart = extraskeep;
+						y = xyoffset;
 						break;
 					case VAlign.Middle:
-						rStart = (Height-textsize.Height)/2;
+						y = (Height-textsize.Height)/2;
 						break;
 					case VAlign.Bottom:
-						rStart = Height-textsize.Height-extraskeep;
+						y = Height-textsize.Height-xyoffset;
 						break;
 				}
 			
 				SolidBrush foregndbrush = new SolidBrush(ForeColor);
 			
-				g.DrawString(Text, Font, foregndbrush, lStart, rStart);
+				g.DrawString(Text, Font, foregndbrush, x, y);
 
 				foregndbrush.Dispose();
 			}
@@ -135,16 +135,16 @@ namespace ImageLabelControl
 		
 		public void SetTransparentImage (Image InBackGroundImage)
 		{
-			Bitmap backg = new Bitmap(Width, Height);
-			Graphics gg = Graphics.FromImage (backg);
-			Rectangle ooo = new Rectangle(Left, Top, Width, Height);
-			Rectangle nnn = new Rectangle(0, 0, Width, Height);
-			gg.DrawImage(InBackGroundImage,
-				nnn,
-				ooo,
+			Bitmap backBitmap = new Bitmap(Width, Height);
+			Graphics gr = Graphics.FromImage (backBitmap);
+			Rectangle srcRect = new Rectangle(Left, Top, Width, Height);
+			Rectangle destRect = new Rectangle(0, 0, Width, Height);
+			gr.DrawImage(InBackGroundImage,
+				destRect,
+				srcRect,
 				GraphicsUnit.Pixel);
-			gg.Dispose();
-			BackGroundImage = backg;
+			gr.Dispose();
+			BackGroundImage = backBitmap;
 		}
 	
 		public void AddTransparentImageToExistingBackground 
@@ -152,19 +152,19 @@ namespace ImageLabelControl
 		{
 			if (BackGroundImage != null)
 			{
-				Bitmap backg = new Bitmap(Width, Height);
-				Graphics gg = Graphics.FromImage (backg);
-				Rectangle nnn = new Rectangle(0, 0, Width, Height);
-				gg.DrawImage(BackGroundImage, nnn, nnn, GraphicsUnit.Pixel);
+				Bitmap backBitmap = new Bitmap(Width, Height);
+				Graphics gr = Graphics.FromImage (backBitmap);
+				Rectangle rect = new Rectangle(0, 0, Width, Height);
+				gr.DrawImage(BackGroundImage, rect, rect, GraphicsUnit.Pixel);
 				ImageAttributes imgAttribs = new ImageAttributes();
 				imgAttribs.SetColorKey (inTransperenceColor, inTransperenceColor);
-				gg.DrawImage(inAddedImage, nnn, 
+				gr.DrawImage(inAddedImage, rect, 
 					0, 0, inAddedImage.Width, inAddedImage.Height, 
 					GraphicsUnit.Pixel, 
 					imgAttribs);
 				imgAttribs.Dispose();
-				gg.Dispose();
-				BackGroundImage = backg;
+				gr.Dispose();
+				BackGroundImage = backBitmap;
 			}
 		}
 	}
