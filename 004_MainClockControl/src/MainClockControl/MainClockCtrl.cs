@@ -130,7 +130,7 @@ namespace MainClockControl
                     // Need to truncate the string here
                     if (_CityName.Length > 0)
                     {
-                        _CityName = this.GetTruncatedText(80, _CityName, mainFont);
+                        _CityName = this.GetTruncatedText((int)CLOCK_PANEL_FACTORY_DEFAULTS.CITY_X_WIDTH, _CityName, mainFont);
                     }
 
                     strSize = m_Graphics.MeasureString(_CityName, mainFont);
@@ -496,25 +496,25 @@ namespace MainClockControl
                 originY = height / 2 + (int)CLOCK_PANEL_FACTORY_DEFAULTS.ANALOG_CLOCK_FACE_Y_LOCATION;
 
                 // Calculate the minute hand
-                double angle2 = (Math.PI * (_DateAndTime.Minute)) / 30;
-                x = (width / 2) * Math.Sin(angle2);
-                y = (height / 2) * Math.Cos(angle2);
+                double minuteAngle = (Math.PI * (_DateAndTime.Minute)) / 30;
+                x = (width / 2) * Math.Sin(minuteAngle);
+                y = (height / 2) * Math.Cos(minuteAngle);
 
                 e.Graphics.DrawLine(myPen,
                     originX, originY, (int)(originX + (x) * 0.7), (int)(originY - (y) * 0.7));
 
                 // Calculate the Hour hand
-                double angle1 = (Math.PI * (_DateAndTime.Hour % 12)) / 6 + (Math.PI * (_DateAndTime.Minute)) / 360;
-                x = (width / 2) * Math.Sin(angle1);
-                y = (height / 2) * Math.Cos(angle1);
+                double hourAngle = (Math.PI * (_DateAndTime.Hour % 12)) / 6 + (Math.PI * (_DateAndTime.Minute)) / 360;
+                x = (width / 2) * Math.Sin(hourAngle);
+                y = (height / 2) * Math.Cos(hourAngle);
 
                 e.Graphics.DrawLine(myPen,
                     originX + 1, originY, (int)(originX + (x) * 0.55), (int)(originY - (y) * 0.55));
 
                 // Calculate the Second hand
-                double angle3 = (Math.PI * (_DateAndTime.Second)) / 30;
-                x = (width / 2) * Math.Sin(angle3);
-                y = (height / 2) * Math.Cos(angle3);
+                double secondAngle = (Math.PI * (_DateAndTime.Second)) / 30;
+                x = (width / 2) * Math.Sin(secondAngle);
+                y = (height / 2) * Math.Cos(secondAngle);
                 e.Graphics.DrawLine(myPen,
                     originX, originY, (int)(originX + (x) * 0.75), (int)(originY - (y) * 0.75));
 
@@ -731,25 +731,25 @@ namespace MainClockControl
                 originY = height / 2 + (int)CLOCK_PANEL_FACTORY_DEFAULTS.ANALOG_CLOCK_FACE_Y_LOCATION;
 
                 // Calculate the minute hand
-                double angle2 = (Math.PI * (_DateAndTime.Minute)) / 30;
-                x = (width / 2) * Math.Sin(angle2);
-                y = (height / 2) * Math.Cos(angle2);
+                double minuteAngle = (Math.PI * (_DateAndTime.Minute)) / 30;
+                x = (width / 2) * Math.Sin(minuteAngle);
+                y = (height / 2) * Math.Cos(minuteAngle);
 
                 m_Graphics.DrawLine(myPen,
                     originX, originY, (int)(originX + (x) * 0.7), (int)(originY - (y) * 0.7));
 
                 // Calculate the Hour hand
-                double angle1 = (Math.PI * (_DateAndTime.Hour % 12)) / 6 + (Math.PI * (_DateAndTime.Minute)) / 360;
-                x = (width / 2) * Math.Sin(angle1);
-                y = (height / 2) * Math.Cos(angle1);
+                double hourAngle = (Math.PI * (_DateAndTime.Hour % 12)) / 6 + (Math.PI * (_DateAndTime.Minute)) / 360;
+                x = (width / 2) * Math.Sin(hourAngle);
+                y = (height / 2) * Math.Cos(hourAngle);
 
                 m_Graphics.DrawLine(myPen,
                     originX + 1, originY, (int)(originX + (x) * 0.55), (int)(originY - (y) * 0.55));
 
                 // Calculate the Second hand
-                double angle3 = (Math.PI * (_DateAndTime.Second)) / 30;
-                x = (width / 2) * Math.Sin(angle3);
-                y = (height / 2) * Math.Cos(angle3);
+                double secondAngle = (Math.PI * (_DateAndTime.Second)) / 30;
+                x = (width / 2) * Math.Sin(secondAngle);
+                y = (height / 2) * Math.Cos(secondAngle);
                 m_Graphics.DrawLine(myPen,
                     originX, originY, (int)(originX + (x) * 0.75), (int)(originY - (y) * 0.75));
 
