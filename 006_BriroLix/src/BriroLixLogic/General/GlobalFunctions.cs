@@ -885,8 +885,7 @@ namespace BriroLixLogic.General
         {
             string shortTime = GetShortTimeFormat();
 
-            shortTime = shortTime.Replace(":mm", ":mm:ss");
-            return shortTime;
+            return shortTime.Replace(":mm", ":mm:ss");
 
         }
 
@@ -1407,9 +1406,9 @@ namespace BriroLixLogic.General
 
             try
             {
-                string language = mapWeatherRequest.PrDataExchangeProtocolVersion;
-                string countryCode_lower = inCountryCode;
-                string stateCode_lower = inStateCode;
+                string protocol = mapWeatherRequest.PrDataExchangeProtocolVersion;
+                string countryCode = inCountryCode;
+                string stateCode = inStateCode;
                 string opCode = DataExchange.WeatherMapRequest.PrOpCode;
                 string mapType = inMapType;
                 string devID = GlobalFunctions.GetGlobals().PrDeviceId;
@@ -1419,10 +1418,10 @@ namespace BriroLixLogic.General
                 string mn = "";
                 string mv = "";
                 string samLang = GetResourceString("SAM_LANG_CODE");
-                string types_lower = "";
+                string weatherID = "";
 
                 mapWeatherRequest.SubscriptionRequest_Section(
-                    language,
+                    protocol,
                     opCode,
                     devID,
                     actCode,
@@ -1431,7 +1430,7 @@ namespace BriroLixLogic.General
                     mn, DataExchange.WeatherMapRequest.PrSvc, mv);
 
                 mapWeatherRequest.Content_Section("1.00",
-                    countryCode_lower, stateCode_lower, types_lower,
+                    countryCode, stateCode, weatherID,
                     mapType, inNumOfMaps, "", "",
                     "","",
                     samLang);
@@ -1474,7 +1473,7 @@ namespace BriroLixLogic.General
 
             try
             {
-                string language = weatherRequest.PrDataExchangeProtocolVersion;
+                string protocol = weatherRequest.PrDataExchangeProtocolVersion;
                 string opCode = DataExchange.WeatherRequest.PrOpCode;
                 string devID = GlobalFunctions.GetGlobals().PrDeviceId;
                 string actCode = GlobalFunctions.GetGlobals().PrActivationCode;
@@ -1485,7 +1484,7 @@ namespace BriroLixLogic.General
                 string samLang = GetResourceString("SAM_LANG_CODE");
 
                 weatherRequest.SubscriptionRequest_Section(
-                    language,
+                    protocol,
                     opCode,
                     devID,
                     actCode,
@@ -1629,12 +1628,9 @@ namespace BriroLixLogic.General
 
             Entities.CurrencyEntity baseCurrency = (Entities.CurrencyEntity)selectedCurrenciesCodeArr[0];
 
-            double aValue = System.Math.Round(currency.PrRate / baseCurrency.PrRate, 3);
+            double aValue = System.Math.Round(currency.PrRate / baseCurrency.PrRate, DECIMAL_ROUND);
 
-            string retVal;
-            retVal = "1 " + baseCurrency.PrISOcode + " = " + aValue.ToString() + " " + currency.PrISOcode;
-
-            return retVal;
+            return "1 " + baseCurrency.PrISOcode + " = " + aValue.ToString() + " " + currency.PrISOcode;
         }
 
         /****************************************************
@@ -1750,8 +1746,7 @@ namespace BriroLixLogic.General
             OpenNETCF.Win32.RegistryKey RK = null;
             RK = OpenNETCF.Win32.Registry.LocalMachine.CreateSubKey(@"Software\FenroFen\WorldMate");
 
-            int val = formID;
-            RK.SetValue("UserLastForm", val);
+            RK.SetValue("UserLastForm", formID);
         }
 
         private static int FILE_DEVICE_HAL = 0x00000101;
@@ -1790,7 +1785,7 @@ namespace BriroLixLogic.General
         {
             System.Collections.ArrayList weatherArr = GetWeatherList();
 
-            DateTime tempDT = new DateTime(
+            DateTime weatherUpdateDate = new DateTime(
                 DateTime.Today.Year,
                 DateTime.Today.Month,
                 DateTime.Today.Day,
@@ -1825,7 +1820,7 @@ namespace BriroLixLogic.General
                 {
                     Entities.WeatherEntity calledWheatherEntity = (Entities.WeatherEntity)weatherArr[0];
 
-                    tempDT = new DateTime(
+                    weatherUpdateDate = new DateTime(
                         calledWheatherEntity.PrUserLastUpdate.Year,
                         calledWheatherEntity.PrUserLastUpdate.Month,
                         calledWheatherEntity.PrUserLastUpdate.Day,
@@ -1916,7 +1911,7 @@ namespace BriroLixLogic.General
                     ((Entities.cityEntity)GetSelectedCitiesArray()[0]).PrName,
                     Convert.ToInt32(clockGMT * 60),
                     startDSTTime, endDSTTime, dstOffset,
-                    tempDT,
+                    weatherUpdateDate,
                     homeScreenWeatherArr);
             }
             catch { }
