@@ -79,8 +79,7 @@ namespace BriroLixLogic.HomeScreen {
 			string layoutPath = null;
 			try {
 				RegistryKey currentUserKey	= Registry.CurrentUser.CreateSubKey(@"ControlPanel\Home");
-				Object knobVal				= currentUserKey.GetValue("Scheme", null);
-				layoutPath					= (string)knobVal;
+				layoutPath					= (string)currentUserKey.GetValue("Scheme", null);
 				currentUserKey.Close();
 			}
 			catch 
@@ -97,7 +96,7 @@ namespace BriroLixLogic.HomeScreen {
 		/// <returns>Returns the home screen layout folder.</returns>
 		private static string GetHomeLayoutFolder() {
 			int nStringBuilderCapacity					= 260;
-			int folderLocation							= WM_WININICHANGE;	//*Special Folder Locations 
+			int folderLocation							= 0x1A;	//CSIDL_APPDATA, *Special Folder Locations 
 			StringBuilder returned_path					= new StringBuilder(nStringBuilderCapacity);
 
 			try 

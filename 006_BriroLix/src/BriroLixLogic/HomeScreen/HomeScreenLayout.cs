@@ -59,8 +59,7 @@ namespace BriroLixLogic.HomeScreen {
 		{
 			string p				= @"<plugin.*"+inPluginID+"(.|\n)*?/plugin>";
 			Regex r					= new Regex(p, RegexOptions.IgnoreCase | RegexOptions.Compiled);
-			string plugin			= r.Match(mLayout).ToString();
-			return plugin;
+			return r.Match(mLayout).ToString();
 		}
 
 		public void RemovePlugin( Guid inPluginID )
