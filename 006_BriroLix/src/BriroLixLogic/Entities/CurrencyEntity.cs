@@ -40,8 +40,7 @@ namespace BriroLixLogic.Entities
 
 		public override string ToString()
 		{
-			string output = this.PrCountryName + ", " + this.PrName + " (" + this.PrISOcode + ")";
-			return output;
+			return this.PrCountryName + ", " + this.PrName + " (" + this.PrISOcode + ")";
 		}
 
 		#endregion

@@ -1207,7 +1207,7 @@ namespace BriroLixLogic.General
 			for(int i=0; i<inWeather.PrForecast.Count; i++)
 			{
 				ForecastInformationEntity tempforcast = (ForecastInformationEntity)inWeather.PrForecast[i];
-				System.DateTime forcastDayTime = Convert.ToDateTime(tempforcast.PrCurrentLocalDayDate);
+				System.DateTime forcastDayTime = tempforcast.PrCurrentLocalDayDate;
 				if((currentlyPresentedDate.Day == forcastDayTime.Day)&&(currentlyPresentedDate.Month == forcastDayTime.Month)
 					&&(currentlyPresentedDate.Year == forcastDayTime.Year))
 				{

@@ -68,10 +68,7 @@ namespace BriroLixLogic.General
 
 		public static string GetLocalizedPath(string inFileName)
 		{
-			string localizedPath = assemblyPath;
-			localizedPath = System.IO.Path.Combine(localizedPath, inFileName);
-
-			return localizedPath;
+			return System.IO.Path.Combine(assemblyPath, inFileName);
 		}
 
 		public static string GetCommonPath(string inFileName)
@@ -1342,8 +1339,8 @@ namespace BriroLixLogic.General
 								ConversionEntity newConversionItem = new ConversionEntity();
 								newConversionItem.PrCategory = mTextReader.GetAttribute("Type");
 								newConversionItem.PrConcreetType = mTextReader.GetAttribute("Name");
-								String unit = mTextReader.GetAttribute("Ratio");
-								newConversionItem.PrRate = Double.Parse(unit, NumberFormatInfo.InvariantInfo);
+								String ratio = mTextReader.GetAttribute("Ratio");
+								newConversionItem.PrRate = Double.Parse(ratio, NumberFormatInfo.InvariantInfo);
 								conversionList.Add(newConversionItem);
 							}
 							break;
