@@ -89,15 +89,15 @@ namespace BriroLixLogic.DataExchange
 				sParsedFirstLegInStringArray = parsedSamHeaderArray[0].Split(separatorToken1);
 
 				// if version is at least x, we move forward..
-				if (sParsedFirstLegInStringArray.Length >= 8)
+				if (sParsedFirstLegInStringArray.Length >= (int)eFlightStatusResponseSubHeaderVars.NUM_OF_VARS)
 				{
-					_version = sParsedFirstLegInStringArray[1];
-					_code = (eSamServerErrorCodes) Convert.ToInt32(sParsedFirstLegInStringArray[2]);
-					_key = sParsedFirstLegInStringArray[3];
-					_ackToken = sParsedFirstLegInStringArray[4];
-					_days = sParsedFirstLegInStringArray[5];
-					_credits = sParsedFirstLegInStringArray[6];
-					_messages = sParsedFirstLegInStringArray[7];
+					_version = sParsedFirstLegInStringArray[(int)eFlightStatusResponseSubHeaderVars.VERSION];
+					_code = (eSamServerErrorCodes) Convert.ToInt32(sParsedFirstLegInStringArray[(int)eFlightStatusResponseSubHeaderVars.CODE]);
+					_key = sParsedFirstLegInStringArray[(int)eFlightStatusResponseSubHeaderVars.KEY];
+					_ackToken = sParsedFirstLegInStringArray[(int)eFlightStatusResponseSubHeaderVars.ACKTOKEN];
+					_days = sParsedFirstLegInStringArray[(int)eFlightStatusResponseSubHeaderVars.DAYS];
+					_credits = sParsedFirstLegInStringArray[(int)eFlightStatusResponseSubHeaderVars.CREDITS];
+					_messages = sParsedFirstLegInStringArray[(int)eFlightStatusResponseSubHeaderVars.MESSAGES];
 				}
 				else
 				{
@@ -119,14 +119,14 @@ namespace BriroLixLogic.DataExchange
 
 				// IF Protocol version is at least 6 tokens fits the flight status,
 				//   then let's load the Data to the object...
-				if(sParsedFirstLegInStringArray.Length >=6)
+				if(sParsedFirstLegInStringArray.Length >= (int)eFlightStatusResponseHeaderVars.NUM_OF_VARS)
 				{
-					_mapProtocolVersion = sParsedFirstLegInStringArray[0];
-					_mapName = sParsedFirstLegInStringArray[1];
-					_mapVersion = sParsedFirstLegInStringArray[2];
-					_NumberOfFlightRecords = sParsedFirstLegInStringArray[3];
-					_CLToken = sParsedFirstLegInStringArray[4];
-					_FlightStatusMessage = sParsedFirstLegInStringArray[5];
+					_mapProtocolVersion = sParsedFirstLegInStringArray[(int)eFlightStatusResponseHeaderVars.MAP_PROTOCOL_VER];
+					_mapName = sParsedFirstLegInStringArray[(int)eFlightStatusResponseHeaderVars.MAP_NAME];
+					_mapVersion = sParsedFirstLegInStringArray[(int)eFlightStatusResponseHeaderVars.MAP_VERSION];
+					_NumberOfFlightRecords = sParsedFirstLegInStringArray[(int)eFlightStatusResponseHeaderVars.NUM_OF_RECORDS];
+					_CLToken = sParsedFirstLegInStringArray[(int)eFlightStatusResponseHeaderVars.CLT_TOKEN];
+					_FlightStatusMessage = sParsedFirstLegInStringArray[(int)eFlightStatusResponseHeaderVars.FLS_MESSAGES];
 
 					// Keep the stored token in step with the server
 					if (GlobalFunctions.GetGlobals().PrCLtoken != _CLToken)
@@ -176,50 +176,50 @@ namespace BriroLixLogic.DataExchange
 					separatorToken[0] = '|';
 					string[] parsedFirstLegArray = inLine.Split(separatorToken);
 
-					flightLeg.CarrierCode = parsedFirstLegArray[0];
-					flightLeg.CarrierName = parsedFirstLegArray[1];
-					flightLeg.FlightDesignation1 = parsedFirstLegArray[2];
-					flightLeg.FlightNum = parsedFirstLegArray[3];
-					flightLeg.Equipment = parsedFirstLegArray[4];
-					flightLeg.EquipmentChanged = parsedFirstLegArray[5];
-					flightLeg.DepartureCityCode = parsedFirstLegArray[6];
-					flightLeg.DepartureCityName = parsedFirstLegArray[7];
-					flightLeg.DepartureAirportCode = parsedFirstLegArray[8];
-					flightLeg.DepartureAirportName = parsedFirstLegArray[9];
-					flightLeg.DepartureDelayStatusCode = parsedFirstLegArray[10];
-					flightLeg.DepartureDelayStatusDescription = parsedFirstLegArray[11];
-					flightLeg.DepartureDelayStatusDetailsCode = parsedFirstLegArray[12];
-					flightLeg.DepartureDelayStatusDetailsDescription = parsedFirstLegArray[13];
-					flightLeg.DepartureDelayReasonCode = parsedFirstLegArray[14];
-					flightLeg.DepartureDelayReasonDescription = parsedFirstLegArray[15];
-					flightLeg.DepartureDateScheduled = parsedFirstLegArray[16];
-					flightLeg.DepartureDateEstimated = parsedFirstLegArray[17];
-					flightLeg.DepartureDateActual = parsedFirstLegArray[18];
-					flightLeg.DepartureDateChanged = parsedFirstLegArray[19];
-					flightLeg.DepartureTerminal = parsedFirstLegArray[20];
-					flightLeg.DepartureTerminalChanged = parsedFirstLegArray[21];
-					flightLeg.DepartureGate = parsedFirstLegArray[22];
-					flightLeg.DepartureGateChanged = parsedFirstLegArray[23];
-					flightLeg.ArrivalCityCode = parsedFirstLegArray[24];
-					flightLeg.ArrivalCityName = parsedFirstLegArray[25];
-					flightLeg.ArrivalAirportCode = parsedFirstLegArray[26];
-					flightLeg.ArrivalAirportName = parsedFirstLegArray[27];
-					flightLeg.ArrivalDelayStatusCode = parsedFirstLegArray[28];
-					flightLeg.ArrivalDelayStatusDescription = parsedFirstLegArray[29];
-					flightLeg.ArrivalDelayStatusDetailsCode = parsedFirstLegArray[30];
-					flightLeg.ArrivalDelayStatusDetailsDescription = parsedFirstLegArray[31];
-					flightLeg.ArrivalDelayReasonCode = parsedFirstLegArray[32];
-					flightLeg.ArrivalDelayReasonDescription = parsedFirstLegArray[33];
-					flightLeg.ArrivalDateScheduled = parsedFirstLegArray[34];
-					flightLeg.ArrivalDateEstimated = parsedFirstLegArray[35];
-					flightLeg.ArrivalDateActual = parsedFirstLegArray[36];
-					flightLeg.ArrivalDateChanged = parsedFirstLegArray[37];
-					flightLeg.ArrivalTerminalActualOrScheduled = parsedFirstLegArray[38];
-					flightLeg.ArrivalTerminalChanged = parsedFirstLegArray[39];
-					flightLeg.ArrivalGateActualOrScheduled = parsedFirstLegArray[40];
-					flightLeg.ArrivalGateChanged = parsedFirstLegArray[41];
-					flightLeg.BaggageClaim = parsedFirstLegArray[42];
-					flightLeg.BaggageClaimChanged = parsedFirstLegArray[43];
+					flightLeg.CarrierCode = parsedFirstLegArray[(int)eLegResponseVars.CarrierCode];
+					flightLeg.CarrierName = parsedFirstLegArray[(int)eLegResponseVars.CarrierName];
+					flightLeg.FlightDesignation1 = parsedFirstLegArray[(int)eLegResponseVars.FlightDesignation1];
+					flightLeg.FlightNum = parsedFirstLegArray[(int)eLegResponseVars.FlightNum];
+					flightLeg.Equipment = parsedFirstLegArray[(int)eLegResponseVars.Equipment];
+					flightLeg.EquipmentChanged = parsedFirstLegArray[(int)eLegResponseVars.EquipmentChanged];
+					flightLeg.DepartureCityCode = parsedFirstLegArray[(int)eLegResponseVars.DepartureCityCode];
+					flightLeg.DepartureCityName = parsedFirstLegArray[(int)eLegResponseVars.DepartureCityName];
+					flightLeg.DepartureAirportCode = parsedFirstLegArray[(int)eLegResponseVars.DepartureAirportCode];
+					flightLeg.DepartureAirportName = parsedFirstLegArray[(int)eLegResponseVars.DepartureAirportName];
+					flightLeg.DepartureDelayStatusCode = parsedFirstLegArray[(int)eLegResponseVars.DepartureDelayStatusCode];
+					flightLeg.DepartureDelayStatusDescription = parsedFirstLegArray[(int)eLegResponseVars.DepartureDelayStatusDescription];
+					flightLeg.DepartureDelayStatusDetailsCode = parsedFirstLegArray[(int)eLegResponseVars.DepartureDelayStatusDetailsCode];
+					flightLeg.DepartureDelayStatusDetailsDescription = parsedFirstLegArray[(int)eLegResponseVars.DepartureDelayStatusDetailsDescription];
+					flightLeg.DepartureDelayReasonCode = parsedFirstLegArray[(int)eLegResponseVars.DepartureDelayReasonCode];
+					flightLeg.DepartureDelayReasonDescription = parsedFirstLegArray[(int)eLegResponseVars.DepartureDelayReasonDescription];
+					flightLeg.DepartureDateScheduled = parsedFirstLegArray[(int)eLegResponseVars.DepartureDateScheduled];
+					flightLeg.DepartureDateEstimated = parsedFirstLegArray[(int)eLegResponseVars.DepartureDateEstimated];
+					flightLeg.DepartureDateActual = parsedFirstLegArray[(int)eLegResponseVars.DepartureDateActual];
+					flightLeg.DepartureDateChanged = parsedFirstLegArray[(int)eLegResponseVars.DepartureDateChanged];
+					flightLeg.DepartureTerminal = parsedFirstLegArray[(int)eLegResponseVars.DepartureTerminal];
+					flightLeg.DepartureTerminalChanged = parsedFirstLegArray[(int)eLegResponseVars.DepartureTerminalChanged];
+					flightLeg.DepartureGate = parsedFirstLegArray[(int)eLegResponseVars.DepartureGate];
+					flightLeg.DepartureGateChanged = parsedFirstLegArray[(int)eLegResponseVars.DepartureGateChanged];
+					flightLeg.ArrivalCityCode = parsedFirstLegArray[(int)eLegResponseVars.ArrivalCityCode];
+					flightLeg.ArrivalCityName = parsedFirstLegArray[(int)eLegResponseVars.ArrivalCityName];
+					flightLeg.ArrivalAirportCode = parsedFirstLegArray[(int)eLegResponseVars.ArrivalAirportCode];
+					flightLeg.ArrivalAirportName = parsedFirstLegArray[(int)eLegResponseVars.ArrivalAirportName];
+					flightLeg.ArrivalDelayStatusCode = parsedFirstLegArray[(int)eLegResponseVars.ArrivalDelayStatusCode];
+					flightLeg.ArrivalDelayStatusDescription = parsedFirstLegArray[(int)eLegResponseVars.ArrivalDelayStatusDescription];
+					flightLeg.ArrivalDelayStatusDetailsCode = parsedFirstLegArray[(int)eLegResponseVars.ArrivalDelayStatusDetailsCode];
+					flightLeg.ArrivalDelayStatusDetailsDescription = parsedFirstLegArray[(int)eLegResponseVars.ArrivalDelayStatusDetailsDescription];
+					flightLeg.ArrivalDelayReasonCode = parsedFirstLegArray[(int)eLegResponseVars.ArrivalDelayReasonCode];
+					flightLeg.ArrivalDelayReasonDescription = parsedFirstLegArray[(int)eLegResponseVars.ArrivalDelayReasonDescription];
+					flightLeg.ArrivalDateScheduled = parsedFirstLegArray[(int)eLegResponseVars.ArrivalDateScheduled];
+					flightLeg.ArrivalDateEstimated = parsedFirstLegArray[(int)eLegResponseVars.ArrivalDateEstimated];
+					flightLeg.ArrivalDateActual = parsedFirstLegArray[(int)eLegResponseVars.ArrivalDateActual];
+					flightLeg.ArrivalDateChanged = parsedFirstLegArray[(int)eLegResponseVars.ArrivalDateChanged];
+					flightLeg.ArrivalTerminalActualOrScheduled = parsedFirstLegArray[(int)eLegResponseVars.ArrivalTerminalActualOrScheduled];
+					flightLeg.ArrivalTerminalChanged = parsedFirstLegArray[(int)eLegResponseVars.ArrivalTerminalChanged];
+					flightLeg.ArrivalGateActualOrScheduled = parsedFirstLegArray[(int)eLegResponseVars.ArrivalGateActualOrScheduled];
+					flightLeg.ArrivalGateChanged = parsedFirstLegArray[(int)eLegResponseVars.ArrivalGateChanged];
+					flightLeg.BaggageClaim = parsedFirstLegArray[(int)eLegResponseVars.BaggageClaim];
+					flightLeg.BaggageClaimChanged = parsedFirstLegArray[(int)eLegResponseVars.BaggageClaimChanged];
 					flightLeg.LastFlightStatusUpdate = DateTime.Now.ToString();
 					this.Legs.Add(flightLeg);
 				}

@@ -145,15 +145,15 @@ namespace BriroLixLogic.DataExchange
 				char[] separatorToken1 = {'|'};
 				sParsedFirstLegInStringArray = afterSubHeaderParsedMessage.Split(separatorToken1);
 				// if version is at least 8, we move forward..
-				if (sParsedFirstLegInStringArray.Length >= 8)
+				if (sParsedFirstLegInStringArray.Length >= (int)eWeatherMapResponseSubHeaderVars.NUM_OF_VARS)
 				{
-					_version = sParsedFirstLegInStringArray[1];
-					_code = (eSamServerErrorCodes) Convert.ToInt32(sParsedFirstLegInStringArray[2]);
-					_key = sParsedFirstLegInStringArray[3];
-					_ackToken = sParsedFirstLegInStringArray[4];
-					_days = sParsedFirstLegInStringArray[5];
-					_credits = sParsedFirstLegInStringArray[6];
-					_messages = sParsedFirstLegInStringArray[7];
+					_version = sParsedFirstLegInStringArray[(int)eWeatherMapResponseSubHeaderVars.VERSION];
+					_code = (eSamServerErrorCodes) Convert.ToInt32(sParsedFirstLegInStringArray[(int)eWeatherMapResponseSubHeaderVars.CODE]);
+					_key = sParsedFirstLegInStringArray[(int)eWeatherMapResponseSubHeaderVars.KEY];
+					_ackToken = sParsedFirstLegInStringArray[(int)eWeatherMapResponseSubHeaderVars.ACKTOKEN];
+					_days = sParsedFirstLegInStringArray[(int)eWeatherMapResponseSubHeaderVars.DAYS];
+					_credits = sParsedFirstLegInStringArray[(int)eWeatherMapResponseSubHeaderVars.CREDITS];
+					_messages = sParsedFirstLegInStringArray[(int)eWeatherMapResponseSubHeaderVars.MESSAGES];
 				}
 				else
 				{
@@ -175,15 +175,15 @@ namespace BriroLixLogic.DataExchange
 
 				// IF Protocol version is at least 7 token fits the weather map,
 				//   then let's load the Data to the object...
-				if(sParsedFirstLegInStringArray.Length >=7)
+				if(sParsedFirstLegInStringArray.Length >= (int)eWeatherMapResponseHeaderVars.NUM_OF_VARS)
 				{
-					_version = sParsedFirstLegInStringArray[0];
-					_MapType = sParsedFirstLegInStringArray[1];
-					_MapName = sParsedFirstLegInStringArray[2];
-					_LocalizationName = sParsedFirstLegInStringArray[3];
-					_NumberOfImages = sParsedFirstLegInStringArray[4];
-					_MapX = sParsedFirstLegInStringArray[5];
-					_MapY = sParsedFirstLegInStringArray[6];
+					_version = sParsedFirstLegInStringArray[(int)eWeatherMapResponseHeaderVars.VERSION];
+					_MapType = sParsedFirstLegInStringArray[(int)eWeatherMapResponseHeaderVars.MAP_TYPE];
+					_MapName = sParsedFirstLegInStringArray[(int)eWeatherMapResponseHeaderVars.MAP_NAME];
+					_LocalizationName = sParsedFirstLegInStringArray[(int)eWeatherMapResponseHeaderVars.LOCALIZED_NAME];
+					_NumberOfImages = sParsedFirstLegInStringArray[(int)eWeatherMapResponseHeaderVars.NUM_OF_IMAGES];
+					_MapX = sParsedFirstLegInStringArray[(int)eWeatherMapResponseHeaderVars.MAP_X];
+					_MapY = sParsedFirstLegInStringArray[(int)eWeatherMapResponseHeaderVars.MAP_Y];
 					try
 					{
 						// Check if there is a second error within the structure

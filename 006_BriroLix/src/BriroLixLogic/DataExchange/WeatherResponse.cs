@@ -51,13 +51,13 @@ namespace BriroLixLogic.DataExchange
 			if(headerParorts.Length>0)
 			{
 			// Version|Code|Key|Ack|Days|Credits|Msgs
-			_version = headerParorts[1];
-			_code = (eSamServerErrorCodes)Convert.ToInt32(headerParorts[2]);
-			_key = headerParorts[3];
-			_ackToken = headerParorts[4];
-			_days = headerParorts[5];
-			_credits = headerParorts[6];
-			_messages = headerParorts[7];
+			_version = headerParorts[(int)eWeatherResponseSubHeaderVars.VERSION];
+			_code = (eSamServerErrorCodes)Convert.ToInt32(headerParorts[(int)eWeatherResponseSubHeaderVars.CODE]);
+			_key = headerParorts[(int)eWeatherResponseSubHeaderVars.KEY];
+			_ackToken = headerParorts[(int)eWeatherResponseSubHeaderVars.ACKTOKEN];
+			_days = headerParorts[(int)eWeatherResponseSubHeaderVars.DAYS];
+			_credits = headerParorts[(int)eWeatherResponseSubHeaderVars.CREDITS];
+			_messages = headerParorts[(int)eWeatherResponseSubHeaderVars.MESSAGES];
 			}
 			else
 			{
@@ -71,8 +71,8 @@ namespace BriroLixLogic.DataExchange
 			headerParorts = partsArr[1].Split('|');
 			if(headerParorts.Length >=2)
 			{
-				_version=headerParorts[0];
-				_NumberOfRecords = headerParorts[1];
+				_version=headerParorts[(int)eWeatherResponseHeaderVars.VERSION];
+				_NumberOfRecords = headerParorts[(int)eWeatherResponseHeaderVars.NUM_OF_RECORDS];
 				try
 				{
 				if(headerParorts.Length>2)
@@ -118,49 +118,49 @@ namespace BriroLixLogic.DataExchange
 
 
 
-				string tempCityCode = tempStringArr[0];
+				string tempCityCode = tempStringArr[(int)eWeatherResponseCurrentPositionVars.WEATHER_CODE];
 				wEntity.PrWeatherCode = tempCityCode;
-				if(tempStringArr.Length >=22)
+				if(tempStringArr.Length >= (int)eWeatherResponseCurrentPositionVars.NUM_OF_VARS)
 				{
 					CurrentConditionEntity cEntity = new CurrentConditionEntity();
 					cEntity.PrWeatherCode=tempCityCode;
 					// to fix bug that the city time & local time is changed (probably misorder in xml).
 					try
 					{
-						tempStringArr[2]=tempStringArr[2].Replace('T',' ');
+						tempStringArr[(int)eWeatherResponseCurrentPositionVars.DATE_TIME_LOCAL]=tempStringArr[(int)eWeatherResponseCurrentPositionVars.DATE_TIME_LOCAL].Replace('T',' ');
 
-						tempStringArr[1]=tempStringArr[1].Replace('T',' ');
+						tempStringArr[(int)eWeatherResponseCurrentPositionVars.DATE_TIME_UTC]=tempStringArr[(int)eWeatherResponseCurrentPositionVars.DATE_TIME_UTC].Replace('T',' ');
 
 								
-						cEntity.PrLastLocalUpdateDate = Convert.ToDateTime(tempStringArr[2]);
+						cEntity.PrLastLocalUpdateDate = Convert.ToDateTime(tempStringArr[(int)eWeatherResponseCurrentPositionVars.DATE_TIME_LOCAL]);
 									
 
-						cEntity.PrLastUpdateDateUTC = Convert.ToDateTime(tempStringArr[1]);
+						cEntity.PrLastUpdateDateUTC = Convert.ToDateTime(tempStringArr[(int)eWeatherResponseCurrentPositionVars.DATE_TIME_UTC]);
 					}
 					catch
 					{
 
 					}
 					// end fix
-					cEntity.PrCityName = tempStringArr[3];
-					cEntity.PrCountryCode = tempStringArr[4];
-					cEntity.PrTemperature = tempStringArr[5];
-					cEntity.PrFeelsLike = tempStringArr[6];
-					cEntity.PrSkyCode = tempStringArr[7];
-					cEntity.PrDayNight = tempStringArr[8];
-					cEntity.PrWeatherDescription = tempStringArr[9];
-					cEntity.PrWindDirection = tempStringArr[10];
-					cEntity.PrWindSpeed = tempStringArr[11];
-					cEntity.PrRelativeHumidity = tempStringArr[12];
-					cEntity.PrUVindex = tempStringArr[13];
-					cEntity.PrUVDescription = tempStringArr[14];
-					cEntity.PrBaromatricPressure = tempStringArr[15];
-					cEntity.PrAlrimeterPressure = tempStringArr[16];
-					cEntity.PrPressureTrend = tempStringArr[17];
-					cEntity.PrSunrizeTime = tempStringArr[18];
-					cEntity.PrSunsetTime = tempStringArr[19];
-					cEntity.PrDewPoint = tempStringArr[20];
-					cEntity.PrClouds = tempStringArr[21];
+					cEntity.PrCityName = tempStringArr[(int)eWeatherResponseCurrentPositionVars.CITY_NAME];
+					cEntity.PrCountryCode = tempStringArr[(int)eWeatherResponseCurrentPositionVars.COUNTRY_CODE];
+					cEntity.PrTemperature = tempStringArr[(int)eWeatherResponseCurrentPositionVars.TEMPERATURE];
+					cEntity.PrFeelsLike = tempStringArr[(int)eWeatherResponseCurrentPositionVars.FEELS_LIKE];
+					cEntity.PrSkyCode = tempStringArr[(int)eWeatherResponseCurrentPositionVars.SKY_CODE];
+					cEntity.PrDayNight = tempStringArr[(int)eWeatherResponseCurrentPositionVars.DAY_NIGHT_INDICATOR];
+					cEntity.PrWeatherDescription = tempStringArr[(int)eWeatherResponseCurrentPositionVars.WEATHER_DESCRIPTION];
+					cEntity.PrWindDirection = tempStringArr[(int)eWeatherResponseCurrentPositionVars.WIND_DIRECTION];
+					cEntity.PrWindSpeed = tempStringArr[(int)eWeatherResponseCurrentPositionVars.WIND_SPEED];
+					cEntity.PrRelativeHumidity = tempStringArr[(int)eWeatherResponseCurrentPositionVars.RELATIVE_HUMIDITY];
+					cEntity.PrUVindex = tempStringArr[(int)eWeatherResponseCurrentPositionVars.UV_INDEX];
+					cEntity.PrUVDescription = tempStringArr[(int)eWeatherResponseCurrentPositionVars.UV_DESCRIPTION];
+					cEntity.PrBaromatricPressure = tempStringArr[(int)eWeatherResponseCurrentPositionVars.BAROMETRIC_PRESSURE];
+					cEntity.PrAlrimeterPressure = tempStringArr[(int)eWeatherResponseCurrentPositionVars.ALTIMETER_PRESSURE];
+					cEntity.PrPressureTrend = tempStringArr[(int)eWeatherResponseCurrentPositionVars.PRESSURE_TREND];
+					cEntity.PrSunrizeTime = tempStringArr[(int)eWeatherResponseCurrentPositionVars.SUNRISE_TIME];
+					cEntity.PrSunsetTime = tempStringArr[(int)eWeatherResponseCurrentPositionVars.SUNSET_TIME];
+					cEntity.PrDewPoint = tempStringArr[(int)eWeatherResponseCurrentPositionVars.DEW_POINT];
+					cEntity.PrClouds = tempStringArr[(int)eWeatherResponseCurrentPositionVars.CLOUDS];
 					// calc time offset
 
 					TimeSpan timeDeff = cEntity.PrLastLocalUpdateDate - cEntity.PrLastUpdateDateUTC;
@@ -184,24 +184,24 @@ namespace BriroLixLogic.DataExchange
 
 						fEntity.PrCurrentLocalDayDate = currentLocalTime.AddDays(j);
 						fEntity.PrWeatherCode = tempCityCode;
-						fEntity.PrDayHighTemp = tempStringArrX2[0];
-						fEntity.PrDaySkyCode = tempStringArrX2[1];
-						fEntity.PrDayWeatherDescription = tempStringArrX2[2];
-						fEntity.PrDayProbabilityOfPrecipitation = tempStringArrX2[3];
-						fEntity.PrDayWindDirecrion = tempStringArrX2[4];
-						fEntity.PrDayWindSpeed = tempStringArrX2[5];
-						fEntity.PrDayRelativeHumidity = tempStringArrX2[6];
-						fEntity.PrDayUVindex = tempStringArrX2[7];
-						fEntity.PrDayUVdescription = tempStringArrX2[8];
-						fEntity.PrDaySunrizeTime = tempStringArrX2[9];
-						fEntity.PrNightLowTemp = tempStringArrX2[10];
-						fEntity.PrNightSkyCode = tempStringArrX2[11];
-						fEntity.PrNightWeatherDescription = tempStringArrX2[12];
-						fEntity.PrNightProbabilityOfPreception = tempStringArrX2[13];
-						fEntity.PrNightWindDirection = tempStringArrX2[14];
-						fEntity.PrNightWindSpeed = tempStringArrX2[15];
-						fEntity.PrNightRelativeHumidity = tempStringArrX2[16];
-						fEntity.PrNightSunsetTime = tempStringArrX2[17];
+						fEntity.PrDayHighTemp = tempStringArrX2[(int)eWeatherResponseForecastVars.DAY_HIGH_TEMP];
+						fEntity.PrDaySkyCode = tempStringArrX2[(int)eWeatherResponseForecastVars.DAY_SKY_CODE];
+						fEntity.PrDayWeatherDescription = tempStringArrX2[(int)eWeatherResponseForecastVars.DAY_WEATHER_DESCRIPTION];
+						fEntity.PrDayProbabilityOfPrecipitation = tempStringArrX2[(int)eWeatherResponseForecastVars.DAY_PROBABILITY_OF_PRECITION];
+						fEntity.PrDayWindDirecrion = tempStringArrX2[(int)eWeatherResponseForecastVars.DAY_WIND_DIRECTION];
+						fEntity.PrDayWindSpeed = tempStringArrX2[(int)eWeatherResponseForecastVars.DAY_WIND_SPEED];
+						fEntity.PrDayRelativeHumidity = tempStringArrX2[(int)eWeatherResponseForecastVars.DAY_RELATIVE_HUMIDITY];
+						fEntity.PrDayUVindex = tempStringArrX2[(int)eWeatherResponseForecastVars.DAY_UV_INDEX];
+						fEntity.PrDayUVdescription = tempStringArrX2[(int)eWeatherResponseForecastVars.DAY_UV_DESCRIPTION];
+						fEntity.PrDaySunrizeTime = tempStringArrX2[(int)eWeatherResponseForecastVars.DAY_SUNRISE_TIME];
+						fEntity.PrNightLowTemp = tempStringArrX2[(int)eWeatherResponseForecastVars.NIGHT_LOW_TEMP];
+						fEntity.PrNightSkyCode = tempStringArrX2[(int)eWeatherResponseForecastVars.NIGHT_SKY_CODE];
+						fEntity.PrNightWeatherDescription = tempStringArrX2[(int)eWeatherResponseForecastVars.NIGHT_WEATHER_DESCRIPTION];
+						fEntity.PrNightProbabilityOfPreception = tempStringArrX2[(int)eWeatherResponseForecastVars.NIGHT_PROBABILITY_OF_PRECITION];
+						fEntity.PrNightWindDirection = tempStringArrX2[(int)eWeatherResponseForecastVars.NIGHT_WIND_DIRECTION];
+						fEntity.PrNightWindSpeed = tempStringArrX2[(int)eWeatherResponseForecastVars.NIGHT_WIND_SPEED];
+						fEntity.PrNightRelativeHumidity = tempStringArrX2[(int)eWeatherResponseForecastVars.NIGHT_RELATIVE_HUMIDITY];
+						fEntity.PrNightSunsetTime = tempStringArrX2[(int)eWeatherResponseForecastVars.NIGHT_SUNSET_TIME];
 						wEntity.PrForecast.Add(fEntity);
 						j++;
 
