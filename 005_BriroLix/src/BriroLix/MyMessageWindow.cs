@@ -38,16 +38,16 @@ namespace BriroLix
 
 				try
 				{
-					int iWeatherQueryTimeMin = 0;
-					int iWeatherQueryTimeHour = 0;
-					string sWeatherQueryNextSwitchDayTime = "";
-					string sWeatherQueryDate = "";
+					int iSelectByIndex = 0;
+					int iListIndex = 0;
+					string sCountryWeatherCode = "";
+					string sUSZip = "";
 					string sWeatherQueryCode = "";
-					string sWeatherLastQuery = ""; // for change cities while we are waiting at the splash screen.
-					int iCurrentDayInSite = 0;
-					GlobalXmlFunctions.ReadWeatherMoreInfo(ref iWeatherQueryTimeMin, ref iWeatherQueryTimeHour, 
-						ref sWeatherQueryNextSwitchDayTime, ref sWeatherQueryDate, 
-						ref GlobalFunctions.CurrentWeatherFormWeatherCode, ref sWeatherLastQuery, ref iCurrentDayInSite);
+					string sCityName = ""; // for change cities while we are waiting at the splash screen.
+					int iCountryIndex = 0;
+					GlobalXmlFunctions.ReadWeatherMoreInfo(ref iSelectByIndex, ref iListIndex, 
+						ref sCountryWeatherCode, ref sUSZip, 
+						ref GlobalFunctions.CurrentWeatherFormWeatherCode, ref sCityName, ref iCountryIndex);
 
 					GlobalFunctions.GetUpdatedWeatherFromSam();
 

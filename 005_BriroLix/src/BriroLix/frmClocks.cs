@@ -1101,13 +1101,13 @@ namespace BriroLix
 		
 		private void mitUpdateForecast_Click(object sender, System.EventArgs e)
 		{
-			int longToHighRelative =0;
-			int longToLowRelative =0;
-			string longScale="";
-			string longToHighDirection="";
-			string daysToForecst = "";
-			int lastDownloadTime = 0;
-			GlobalXmlFunctions.ReadWeatherMoreInfo(ref longToHighRelative,ref longToLowRelative,ref longScale,ref longToHighDirection,ref GlobalFunctions.CurrentWeatherFormWeatherCode,ref daysToForecst,ref lastDownloadTime);
+			int selectByIndex =0;
+			int listIndex =0;
+			string countryWeatherCode="";
+			string usZip="";
+			string cityName = "";
+			int countryIndex = 0;
+			GlobalXmlFunctions.ReadWeatherMoreInfo(ref selectByIndex,ref listIndex,ref countryWeatherCode,ref usZip,ref GlobalFunctions.CurrentWeatherFormWeatherCode,ref cityName,ref countryIndex);
 			
 			string strResult = "";
 			strResult = GlobalFunctions.GetUpdatedWeatherFromSam();
