@@ -1048,8 +1048,7 @@ namespace BriroLix
 
 		private void FrmUsertimer_Tick(object sender, System.EventArgs e)
 		{
-			int currentFormID = 1;
-			GlobalFunctions.WriteUserLastFormToRegistry(currentFormID);
+			GlobalFunctions.WriteUserLastFormToRegistry((int)eBriroLixForms.Clocks);
 			this.FrmUsertimer.Enabled = false;
 		}
 

@@ -647,7 +647,7 @@ namespace BriroLix
             object sender, 
             System.ComponentModel.CancelEventArgs e)
         {
-            GlobalFunctions.WriteUserLastFormToRegistry(8);
+            GlobalFunctions.WriteUserLastFormToRegistry((int)eBriroLixForms.Clothing);
             GlobalFunctions.Globals.PrClothingCategory = 
                 comboPeople.Text;
             int index = comboClothingTypes.SelectedIndex;

@@ -1102,7 +1102,7 @@ namespace BriroLix
 
 		private void FrmUsertimer_Tick(object sender, EventArgs e)
 		{
-			GlobalFunctions.WriteUserLastFormToRegistry(5);
+			GlobalFunctions.WriteUserLastFormToRegistry((int)eBriroLixForms.FlightStatus);
 			FrmUsertimer.Enabled = false;
 
 		}

@@ -565,7 +565,7 @@ namespace BriroLix
 
         private void FrmUsertimer_Tick(object sender, System.EventArgs e)
         {
-            BriroLixLogic.General.GlobalFunctions.WriteUserLastFormToRegistry(0);
+            BriroLixLogic.General.GlobalFunctions.WriteUserLastFormToRegistry((int)eBriroLixForms.Services);
             FrmUsertimer.Enabled = false;
             FrmUsertimer.Tick -= new System.EventHandler(this.FrmUsertimer_Tick);
             
