@@ -1139,8 +1139,8 @@ namespace BriroLix
 				GlobalFunctions.UpdateHomeScreen();
 				return;
 			}
-			int indexI = GlobalWeatherFunctions.calculateDayIndex(this.mainClock.DateAndTime,(WeatherEntity)weatherList[0]);
-			if (indexI == -1)
+			int dayIndex = GlobalWeatherFunctions.calculateDayIndex(this.mainClock.DateAndTime,(WeatherEntity)weatherList[0]);
+			if (dayIndex == -1)
 			{
 				this.mainClock.MaxTemp = "*";
 				this.mainClock.MinTemp = "*";
@@ -1152,7 +1152,7 @@ namespace BriroLix
 
 			WeatherEntity currentWeather = (WeatherEntity)weatherList[0];
 			// check if the first data is really todays
-			if (indexI ==0) 
+			if (dayIndex ==0) 
 			{ 
 				//first of all try to use current condition data
 				System.DateTime currentTime = this.mainClock.DateAndTime;
@@ -1209,7 +1209,7 @@ namespace BriroLix
 			else
 			{
 				//no current condition data, take forecast data
-				ForecastInformationEntity forecast = (ForecastInformationEntity)currentWeather.PrForecast[indexI];
+				ForecastInformationEntity forecast = (ForecastInformationEntity)currentWeather.PrForecast[dayIndex];
 				
 				this.mainClock.MaxTemp = GlobalWeatherFunctions.GetTemperatureText(forecast.PrDayHighTemp,false,false);
 				this.mainClock.MinTemp = GlobalWeatherFunctions.GetTemperatureText(forecast.PrNightLowTemp,false,false);
