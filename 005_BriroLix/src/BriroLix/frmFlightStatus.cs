@@ -169,7 +169,7 @@ namespace BriroLix
 			// mitCancel
 			// 
 			this.mitCancel.Text = "mitCancel";
-			this.mitCancel.Click += new System.EventHandler(this.menuItem2_Click);
+			this.mitCancel.Click += new System.EventHandler(this.mitCancel_Click);
 			// 
 			// mitSettings
 			// 
@@ -417,7 +417,7 @@ namespace BriroLix
 			// mitCancel
 			// 
 			this.mitCancel.Text = "mitCancel";
-			this.mitCancel.Click += new System.EventHandler(this.menuItem2_Click);
+			this.mitCancel.Click += new System.EventHandler(this.mitCancel_Click);
 			// 
 			// mitSettings
 			// 
@@ -1003,7 +1003,7 @@ namespace BriroLix
 			GlobalFunctions.SendDestroyMessage();
 			e.Graphics.DrawImage(m_BackgroungBmp, this.ClientRectangle, new Rectangle(0, 0, m_BackgroungBmp.Width, m_BackgroungBmp.Height), GraphicsUnit.Pixel);
 
-			Pen redPen = new Pen(Color.Black);
+			Pen blackPen = new Pen(Color.Black);
 			Rectangle rec;
 			foreach (Control control in new Control[] {cmbRecentQueries, cmbAirlines, txtFlight, cmbDates})
 			{
@@ -1011,10 +1011,10 @@ namespace BriroLix
 				rec.Offset(-1, -1);
 				rec.Width += 1;
 				rec.Height += 1;
-				e.Graphics.DrawRectangle(redPen, rec);
+				e.Graphics.DrawRectangle(blackPen, rec);
 
 			}
-			redPen.Dispose();
+			blackPen.Dispose();
 			if (LastFocusdControl != null)
 			{
 				LastFocusdControl.Focus();
@@ -1130,7 +1130,7 @@ namespace BriroLix
 			ReEnterForm();
 		}
 
-		private void menuItem2_Click(object sender, EventArgs e)
+		private void mitCancel_Click(object sender, EventArgs e)
 		{
 			Close();
 		}
