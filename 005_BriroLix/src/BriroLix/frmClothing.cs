@@ -650,8 +650,7 @@ namespace BriroLix
             GlobalFunctions.WriteUserLastFormToRegistry((int)eBriroLixForms.Clothing);
             GlobalFunctions.Globals.PrClothingCategory = 
                 comboPeople.Text;
-            int index = comboClothingTypes.SelectedIndex;
-            GlobalFunctions.Globals.PrComboClothingIndex = index;
+            GlobalFunctions.Globals.PrComboClothingIndex = comboClothingTypes.SelectedIndex;
             GlobalXmlFunctions.WriteGlobalEntity();
             if (mParentForm != null)
             {

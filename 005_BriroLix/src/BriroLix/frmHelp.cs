@@ -38,8 +38,7 @@ namespace BriroLix
 			this.htmlViewer.Dock = DockStyle.Fill;
 			this.htmlViewer.KeyDown += new System.Windows.Forms.KeyEventHandler(this.imageLabel1_KeyDown);
 
-			string str = GetHtmlResource();
-			this.htmlViewer.Source = str.ToString();
+			this.htmlViewer.Source = GetHtmlResource();
 			htmlViewer.JumpToAnchor(ShowFrom);
 		
 			// mod 3

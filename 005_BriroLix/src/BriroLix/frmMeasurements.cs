@@ -503,10 +503,8 @@ namespace BriroLix
 		{
 			GlobalFunctions.WriteUserLastFormToRegistry((int) eBriroLixForms.Measurements);
 			GlobalFunctions.Globals.PrConversionCategory = comboConvert.Text;
-			int iconvert = comboFrom.SelectedIndex;
-			GlobalFunctions.Globals.PrComboFromIndex = iconvert;
-			iconvert = comboTo.SelectedIndex;
-			GlobalFunctions.Globals.PrComboToIndex = iconvert;
+			GlobalFunctions.Globals.PrComboFromIndex = comboFrom.SelectedIndex;
+			GlobalFunctions.Globals.PrComboToIndex = comboTo.SelectedIndex;
 			GlobalXmlFunctions.WriteGlobalEntity();  
 
 			
