@@ -190,8 +190,8 @@ namespace BriroLix
 		public static double SmallMachineX = 176.0;// cmdm size
 		public static double SmallMachineY = 180.0;
 
-		public static double LargeSmartphoneXRelation = ((double)( StaticStuff.LargeMachineX / StaticStuff.SmallMachineX ));
-		public static double LargeSmartphoneYRelation = ((double)( StaticStuff.LargeMachineY / StaticStuff.SmallMachineY ));
+		public static double LargeSmartphoneXRelation = ( StaticStuff.LargeMachineX / StaticStuff.SmallMachineX );
+		public static double LargeSmartphoneYRelation = ( StaticStuff.LargeMachineY / StaticStuff.SmallMachineY );
 		#endregion
 		#region Change City form
 
