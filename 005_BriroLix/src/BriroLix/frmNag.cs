@@ -223,8 +223,8 @@ namespace BriroLix
 				mParentForm.Hide();
 			else
 			{
-				frmServices grida = new frmServices(null);
-				mParentForm = grida;
+				frmServices services = new frmServices(null);
+				mParentForm = services;
 			}
 
 			GlobalFunctions.currentForm = this;
