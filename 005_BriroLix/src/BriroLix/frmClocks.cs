@@ -1048,8 +1048,7 @@ namespace BriroLix
 
 		private void FrmUsertimer_Tick(object sender, System.EventArgs e)
 		{
-			int currentFormID = 1;
-			GlobalFunctions.WriteUserLastFormToRegistry(currentFormID);
+			GlobalFunctions.WriteUserLastFormToRegistry((int)eBriroLixForms.Clocks);
 			this.FrmUsertimer.Enabled = false;
 		}
 
@@ -1101,13 +1100,13 @@ namespace BriroLix
 		
 		private void mitUpdateForecast_Click(object sender, System.EventArgs e)
 		{
-			int longToHighRelative =0;
-			int longToLowRelative =0;
-			string longScale="";
-			string longToHighDirection="";
-			string daysToForecst = "";
-			int lastDownloadTime = 0;
-			GlobalXmlFunctions.ReadWeatherMoreInfo(ref longToHighRelative,ref longToLowRelative,ref longScale,ref longToHighDirection,ref GlobalFunctions.CurrentWeatherFormWeatherCode,ref daysToForecst,ref lastDownloadTime);
+			int selectByIndex =0;
+			int listIndex =0;
+			string countryWeatherCode="";
+			string usZip="";
+			string cityName = "";
+			int countryIndex = 0;
+			GlobalXmlFunctions.ReadWeatherMoreInfo(ref selectByIndex,ref listIndex,ref countryWeatherCode,ref usZip,ref GlobalFunctions.CurrentWeatherFormWeatherCode,ref cityName,ref countryIndex);
 			
 			string strResult = "";
 			strResult = GlobalFunctions.GetUpdatedWeatherFromSam();
@@ -1140,8 +1139,8 @@ namespace BriroLix
 				GlobalFunctions.UpdateHomeScreen();
 				return;
 			}
-			int indexI = GlobalWeatherFunctions.calculateDayIndex(this.mainClock.DateAndTime,(WeatherEntity)weatherList[0]);
-			if (indexI == -1)
+			int dayIndex = GlobalWeatherFunctions.calculateDayIndex(this.mainClock.DateAndTime,(WeatherEntity)weatherList[0]);
+			if (dayIndex == -1)
 			{
 				this.mainClock.MaxTemp = "*";
 				this.mainClock.MinTemp = "*";
@@ -1153,7 +1152,7 @@ namespace BriroLix
 
 			WeatherEntity currentWeather = (WeatherEntity)weatherList[0];
 			// check if the first data is really todays
-			if (indexI ==0) 
+			if (dayIndex ==0) 
 			{ 
 				//first of all try to use current condition data
 				System.DateTime currentTime = this.mainClock.DateAndTime;
@@ -1210,7 +1209,7 @@ namespace BriroLix
 			else
 			{
 				//no current condition data, take forecast data
-				ForecastInformationEntity forecast = (ForecastInformationEntity)currentWeather.PrForecast[indexI];
+				ForecastInformationEntity forecast = (ForecastInformationEntity)currentWeather.PrForecast[dayIndex];
 				
 				this.mainClock.MaxTemp = GlobalWeatherFunctions.GetTemperatureText(forecast.PrDayHighTemp,false,false);
 				this.mainClock.MinTemp = GlobalWeatherFunctions.GetTemperatureText(forecast.PrNightLowTemp,false,false);

@@ -647,11 +647,10 @@ namespace BriroLix
             object sender, 
             System.ComponentModel.CancelEventArgs e)
         {
-            GlobalFunctions.WriteUserLastFormToRegistry(8);
+            GlobalFunctions.WriteUserLastFormToRegistry((int)eBriroLixForms.Clothing);
             GlobalFunctions.Globals.PrClothingCategory = 
                 comboPeople.Text;
-            int index = comboClothingTypes.SelectedIndex;
-            GlobalFunctions.Globals.PrComboClothingIndex = index;
+            GlobalFunctions.Globals.PrComboClothingIndex = comboClothingTypes.SelectedIndex;
             GlobalXmlFunctions.WriteGlobalEntity();
             if (mParentForm != null)
             {
