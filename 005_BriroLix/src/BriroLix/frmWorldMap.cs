@@ -285,7 +285,7 @@ namespace BriroLix
             long JD = 365 * Y + D + 31 * M - 46;
             if (M < 3)
                 JD = JD + (Y - 1) / 4;
-            else JD = JD - (int)(0.4 * M + 2.3) + (int)(Y / 4);
+            else JD = JD - (int)(0.4 * M + 2.3) + (Y / 4);
             double T = (JD - 693960.0) / 1461;
             T = (T - (int)(T)) * 1440.02509 + (int)(T) * 0.0307572;
             T = T + ((Hour / 24) * 0.9856645) + 356.6498973;
@@ -304,7 +304,7 @@ namespace BriroLix
             long JD = 365 * Y + D + 31 * M - 46;
             if (M < 3)
                 JD = JD + (Y - 1) / 4;
-            else JD = JD - (int)(0.4 * M + 2.3) + (int)(Y / 4);
+            else JD = JD - (int)(0.4 * M + 2.3) + (Y / 4);
             double t, R;
             double UT = Hour / 24;
             t = (UT + JD - 722449) * 0.98564734 + 279.306; //in deg
@@ -477,7 +477,7 @@ namespace BriroLix
 
         private void CreateSelectedCityBmp()
         {
-            int wid;
+            int savedX;
             if (mCityOnMapRect.X != 0 && mCityOnMapRect.Y != 0)
             {
                 if (mCityOnMapRect.X + mCityOnMapRect.Width <= mFinalMap.Width)
@@ -486,7 +486,7 @@ namespace BriroLix
                 }
                 else
                 {
-                    wid = mCityOnMapRect.X;
+                    savedX = mCityOnMapRect.X;
                     mCityOnMapRect.Width = mFinalMap.Width - mCityOnMapRect.X;
                     mSelectedCityRect.Width = mCityOnMapRect.Width;
                     mSelectedCityRect.X = 0;
@@ -508,7 +508,7 @@ namespace BriroLix
 
             if (mCityOnMapRect.X + kPlusWidth > mFinalMap.Width)
             {
-                wid = mCityOnMapRect.X;
+                savedX = mCityOnMapRect.X;
                 mCityOnMapRect.Width = mFinalMap.Width - mCityOnMapRect.X;
                 mSelectedCityRect.Width = mCityOnMapRect.Width;
                 mSelectedCityGraphics.DrawImage(mFinalMap, mSelectedCityRect, mCityOnMapRect, GraphicsUnit.Pixel);
@@ -518,7 +518,7 @@ namespace BriroLix
                 mSelectedCityRect.Width = mCityOnMapRect.Width;
                 mSelectedCityGraphics.DrawImage(mFinalMap, mSelectedCityRect, mCityOnMapRect, GraphicsUnit.Pixel);
                 mCityOnMapRect.Width = kPlusWidth;
-                mCityOnMapRect.X = (int)wid;
+                mCityOnMapRect.X = savedX;
                 mSelectedCityRect.Width = kPlusWidth;
                 mSelectedCityRect.X = 0;
             }
@@ -576,13 +576,13 @@ namespace BriroLix
         protected int transformLatitude(double latitude, Image image)
         {
             latitude = Math.Round(latitude / 60);
-            int width = image.Height;
+            int height = image.Height;
             int maxValue = 90;
             int minValue = -90;
             int distance = minValue - maxValue;
 
             double c = latitude - maxValue;
-            c = Math.Round((c / distance) * width);
+            c = Math.Round((c / distance) * height);
             return (int)c;
         }
 
@@ -597,7 +597,7 @@ namespace BriroLix
 
         private void FrmUsertimer_Tick_1(object sender, System.EventArgs e)
         {
-            GlobalFunctions.WriteUserLastFormToRegistry(3);
+            GlobalFunctions.WriteUserLastFormToRegistry((int)eBriroLixForms.WorldMap);
             FrmUsertimer.Enabled = false;
         }
 
