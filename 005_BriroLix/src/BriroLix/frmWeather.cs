@@ -2278,7 +2278,7 @@ namespace BriroLix
 
 		private void FrmUsertimer_Tick(object sender, System.EventArgs e)
 		{
-			GlobalFunctions.WriteUserLastFormToRegistry(2);
+			GlobalFunctions.WriteUserLastFormToRegistry((int)eBriroLixForms.Weather);
 			FrmUsertimer.Enabled=false;
 		}
 
@@ -2484,9 +2484,9 @@ namespace BriroLix
 
 			string countryCode = "";
 			countryCode = this.GetCountryIsoCode();
-			frmImageryWeather frmHelp = new frmImageryWeather(this, true, countryCode);
-			frmHelp.ShowDialog();
-			frmHelp.Dispose();
+			frmImageryWeather frmMap = new frmImageryWeather(this, true, countryCode);
+			frmMap.ShowDialog();
+			frmMap.Dispose();
 
 			ReEnterForm();
 		}
