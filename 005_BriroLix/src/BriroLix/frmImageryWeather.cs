@@ -130,46 +130,46 @@ namespace BriroLix
 			switch (inConstant) 
 			{
 				case eImageryConstants.ActualMapXcenter:
-					retVal = (int) 132;
+					retVal = 132;
 					break;
 				case eImageryConstants.ActualMapYcenter:
-					retVal = (int) 58;
+					retVal = 58;
 					break;
 				case eImageryConstants.ScreenWidth:
-					retVal = (int) (240);
+					retVal = 240;
 					break;
 				case eImageryConstants.ScreenHeight:
-					retVal = (int) (266);
+					retVal = 266;
 					break;
 				case eImageryConstants.MaxAnimationMaps:
-					retVal = (int) 5;
+					retVal = 5;
 					break;
 				case eImageryConstants.ActualSizeWidth:
-					retVal = (int) 440;
+					retVal = 440;
 					break;
 				case eImageryConstants.ActualSizeHeight:
-					retVal = (int) 297;
+					retVal = 297;
 					break;
 				case eImageryConstants.FitToScreenMapWidth:
-					retVal = (int) (240);
+					retVal = 240;
 					break;
 				case eImageryConstants.FitToScreenMapHeight:
-					retVal = (int) (160);
+					retVal = 160;
 					break;
 				case eImageryConstants.FitToScreenMapX:
-					retVal = (int) 0;
+					retVal = 0;
 					break;
 				case eImageryConstants.FitToScreenMapY:
-					retVal = (int) 63;
+					retVal = 63;
 					break;
 				case eImageryConstants.HorizontalStep:
-					retVal = (int) (33);
+					retVal = 33;
 					break;
 				case eImageryConstants.VerticalStep:
-					retVal = (int) (29);
+					retVal = 29;
 					break;
 				case eImageryConstants.UpdateFitToScreen:
-					retVal = (int) 60;
+					retVal = 60;
 					break;
 				default:
 					break;
@@ -185,46 +185,46 @@ namespace BriroLix
 			{
 		
 				case eImageryConstants.ActualMapXcenter:
-					retVal = (int) 132;
+					retVal = 132;
 					break;
 				case eImageryConstants.ActualMapYcenter:
-					retVal = (int) 58;
+					retVal = 58;
 					break;
 				case eImageryConstants.ScreenWidth:
-					retVal = (int) (320);
+					retVal = 320;
 					break;
 				case eImageryConstants.ScreenHeight:
-					retVal = (int) (185);
+					retVal = 185;
 					break;
 				case eImageryConstants.MaxAnimationMaps:
-					retVal = (int) 5;
+					retVal = 5;
 					break;
 				case eImageryConstants.ActualSizeWidth:
-					retVal = (int) 440;
+					retVal = 440;
 					break;
 				case eImageryConstants.ActualSizeHeight:
-					retVal = (int) 297;
+					retVal = 297;
 					break;
 				case eImageryConstants.FitToScreenMapWidth:
-					retVal = (int) (238);
+					retVal = 238;
 					break;
 				case eImageryConstants.FitToScreenMapHeight:
-					retVal = (int) (156);
+					retVal = 156;
 					break;
 				case eImageryConstants.FitToScreenMapX:
-					retVal = (int) 39;
+					retVal = 39;
 					break;
 				case eImageryConstants.FitToScreenMapY:
-					retVal = (int) 28;
+					retVal = 28;
 					break;
 				case eImageryConstants.HorizontalStep:
-					retVal = (int) (33);
+					retVal = 33;
 					break;
 				case eImageryConstants.VerticalStep:
-					retVal = (int) (29);
+					retVal = 29;
 					break;
 				case eImageryConstants.UpdateFitToScreen:
-					retVal = (int) 60;
+					retVal = 60;
 					break;
 				default:
 					break;
@@ -1305,7 +1305,7 @@ namespace BriroLix
 		// tick - means the user left this form =)...
 		private void FrmUsertimer_Tick(object sender, System.EventArgs e)
 		{
-			GlobalFunctions.WriteUserLastFormToRegistry(4);
+			GlobalFunctions.WriteUserLastFormToRegistry((int)eBriroLixForms.ImageryWeather);
 			FrmUsertimer.Enabled = false;
 		}
 		
