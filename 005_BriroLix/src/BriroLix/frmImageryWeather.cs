@@ -113,7 +113,7 @@ namespace BriroLix
 		private ImageLabel ilTitle;
 		private ImageLabel ilHeader;
 		private ImageLabel ilUpdate;
-		private ImageLabel ilChangeCity;
+		private ImageLabel ilChangeMap;
 		private string mOldMapType;
 		private ImageLabel ilOld;
 		private ImageLabelControl.ImageLabel txtForFocus;
@@ -330,7 +330,7 @@ namespace BriroLix
  
 			InitializeStaticImages();
 
-			ilChangeCity.Focus();
+			ilChangeMap.Focus();
 
 			//store values
 			IsCountryFromWeatherForm = DoImageryWeatherLogic;
@@ -351,7 +351,7 @@ namespace BriroLix
             ilHeader.BackGroundImage = new Bitmap(m_BackgroungBmp, m_BackgroungBmp.Size);
 
             ilUpdate.BackGroundImage = StaticStuff.getImage(eImages.Button_Small);
-            ilChangeCity.BackGroundImage = StaticStuff.getImage(eImages.Button_Small);
+            ilChangeMap.BackGroundImage = StaticStuff.getImage(eImages.Button_Small);
 		}
 		/// <summary>
 		/// Init the menu handler and all strings from resource file
@@ -371,7 +371,7 @@ namespace BriroLix
 			mitHelp.Text = GlobalFunctions.GetResourceString("strHelp");
 			mitAbout.Text = GlobalFunctions.GetResourceString("strAboutWorldMate");
 			ilTitle.Text = GlobalFunctions.GetResourceString("strSatelliteImagery");
-			ilChangeCity.Text = GlobalFunctions.GetResourceString("strChangeMap");
+			ilChangeMap.Text = GlobalFunctions.GetResourceString("strChangeMap");
 			ilUpdate.Text = GlobalFunctions.GetResourceString("strUpdate");
 		}
 		#endregion
@@ -415,7 +415,7 @@ namespace BriroLix
 			this.ilTitle = new ImageLabelControl.ImageLabel();
 			this.ilHeader = new ImageLabelControl.ImageLabel();
 			this.ilUpdate = new ImageLabelControl.ImageLabel();
-			this.ilChangeCity = new ImageLabelControl.ImageLabel();
+			this.ilChangeMap = new ImageLabelControl.ImageLabel();
 			this.ilOld = new ImageLabelControl.ImageLabel();
 			this.mitZoom = new System.Windows.Forms.MenuItem();
 			this.mitSeparator = new System.Windows.Forms.MenuItem();
@@ -564,23 +564,23 @@ namespace BriroLix
 			this.ilUpdate.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.ilUpdate_KeyPress);
 			this.ilUpdate.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ilUpdate_KeyDown);
 			// 
-			// ilChangeCity
+			// ilChangeMap
 			// 
-			this.ilChangeCity.BackColor = System.Drawing.Color.White;
-			this.ilChangeCity.BackGroundImage = null;
-			this.ilChangeCity.BdrStyle = System.Windows.Forms.BorderStyle.None;
-			this.ilChangeCity.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
-			this.ilChangeCity.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
-			this.ilChangeCity.Location = new System.Drawing.Point(103, 229);
-			this.ilChangeCity.Multiline = false;
-			this.ilChangeCity.Size = new System.Drawing.Size(128, 31);
-			this.ilChangeCity.Text = "ilChangeCity";
-			this.ilChangeCity.Visible = false;
-			this.ilChangeCity.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
-			this.ilChangeCity.LostFocus += new System.EventHandler(this.ilChangeCity_LostFocus);
-			this.ilChangeCity.GotFocus += new System.EventHandler(this.ilChangeCity_GotFocus);
-			this.ilChangeCity.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.ilChangeCity_KeyPress);
-			this.ilChangeCity.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ilChangeCity_KeyDown);
+			this.ilChangeMap.BackColor = System.Drawing.Color.White;
+			this.ilChangeMap.BackGroundImage = null;
+			this.ilChangeMap.BdrStyle = System.Windows.Forms.BorderStyle.None;
+			this.ilChangeMap.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
+			this.ilChangeMap.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
+			this.ilChangeMap.Location = new System.Drawing.Point(103, 229);
+			this.ilChangeMap.Multiline = false;
+			this.ilChangeMap.Size = new System.Drawing.Size(128, 31);
+			this.ilChangeMap.Text = "ilChangeMap";
+			this.ilChangeMap.Visible = false;
+			this.ilChangeMap.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
+			this.ilChangeMap.LostFocus += new System.EventHandler(this.ilChangeMap_LostFocus);
+			this.ilChangeMap.GotFocus += new System.EventHandler(this.ilChangeMap_GotFocus);
+			this.ilChangeMap.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.ilChangeMap_KeyPress);
+			this.ilChangeMap.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ilChangeMap_KeyDown);
 			// 
 			// ilOld
 			// 
@@ -598,7 +598,7 @@ namespace BriroLix
 			// frmImageryWeather
 			// 
 			this.ClientSize = new System.Drawing.Size(320, 186);
-			this.Controls.Add(this.ilChangeCity);
+			this.Controls.Add(this.ilChangeMap);
 			this.Controls.Add(this.ilUpdate);
 			this.Controls.Add(this.ilHeader);
 			this.Controls.Add(this.ilTitle);
@@ -629,7 +629,7 @@ namespace BriroLix
 			this.ilTitle = new ImageLabelControl.ImageLabel();
 			this.ilHeader = new ImageLabelControl.ImageLabel();
 			this.ilUpdate = new ImageLabelControl.ImageLabel();
-			this.ilChangeCity = new ImageLabelControl.ImageLabel();
+			this.ilChangeMap = new ImageLabelControl.ImageLabel();
 			this.ilOld = new ImageLabelControl.ImageLabel();
 			this.txtForFocus = new ImageLabelControl.ImageLabel();
 			this.mitZoom = new System.Windows.Forms.MenuItem();
@@ -778,23 +778,23 @@ namespace BriroLix
 			this.ilUpdate.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ilUpdate_KeyDown);
 			this.ilUpdate.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.ImageLabel_PreviewKeyDown);
 			// 
-			// ilChangeCity
+			// ilChangeMap
 			// 
-			this.ilChangeCity.BackColor = System.Drawing.Color.White;
-			this.ilChangeCity.BackGroundImage = null;
-			this.ilChangeCity.BdrStyle = System.Windows.Forms.BorderStyle.None;
-			this.ilChangeCity.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
-			this.ilChangeCity.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
-			this.ilChangeCity.Location = new System.Drawing.Point(103, 229);
-			this.ilChangeCity.Multiline = false;
-			this.ilChangeCity.Size = new System.Drawing.Size(128, 31);
-			this.ilChangeCity.Text = "ilChangeCity";
-			this.ilChangeCity.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
-			this.ilChangeCity.LostFocus += new System.EventHandler(this.ilChangeCity_LostFocus);
-			this.ilChangeCity.GotFocus += new System.EventHandler(this.ilChangeCity_GotFocus);
-			this.ilChangeCity.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.ilChangeCity_KeyPress);
-			this.ilChangeCity.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ilChangeCity_KeyDown);
-			this.ilChangeCity.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.ImageLabel_PreviewKeyDown);
+			this.ilChangeMap.BackColor = System.Drawing.Color.White;
+			this.ilChangeMap.BackGroundImage = null;
+			this.ilChangeMap.BdrStyle = System.Windows.Forms.BorderStyle.None;
+			this.ilChangeMap.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Bold);
+			this.ilChangeMap.HrzAlign = ImageLabelControl.ImageLabel.HAlign.Middle;
+			this.ilChangeMap.Location = new System.Drawing.Point(103, 229);
+			this.ilChangeMap.Multiline = false;
+			this.ilChangeMap.Size = new System.Drawing.Size(128, 31);
+			this.ilChangeMap.Text = "ilChangeMap";
+			this.ilChangeMap.VrtAlign = ImageLabelControl.ImageLabel.VAlign.Middle;
+			this.ilChangeMap.LostFocus += new System.EventHandler(this.ilChangeMap_LostFocus);
+			this.ilChangeMap.GotFocus += new System.EventHandler(this.ilChangeMap_GotFocus);
+			this.ilChangeMap.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.ilChangeMap_KeyPress);
+			this.ilChangeMap.KeyDown += new System.Windows.Forms.KeyEventHandler(this.ilChangeMap_KeyDown);
+			this.ilChangeMap.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.ImageLabel_PreviewKeyDown);
 			// 
 			// ilOld
 			// 
@@ -824,7 +824,7 @@ namespace BriroLix
 			this.Controls.Add(this.ilHeader);
 			this.Controls.Add(this.txtForFocus);
 			this.Controls.Add(this.ilUpdate);
-			this.Controls.Add(this.ilChangeCity);
+			this.Controls.Add(this.ilChangeMap);
 			this.Controls.Add(this.pnlWeatherInfo);
 			this.Controls.Add(this.ilOld);
 			this.Menu = this.mainMenu1;
@@ -1652,16 +1652,16 @@ namespace BriroLix
             ilUpdate.AddTransparentImageToExistingBackground(StaticStuff.getImage(eImages.Button_Small), Color.Magenta);
 		}
 
-		private void ilChangeCity_LostFocus(object sender, System.EventArgs e)
+		private void ilChangeMap_LostFocus(object sender, System.EventArgs e)
 		{
-            ilChangeCity.SetTransparentImage(m_BackgroungBmp);
-            ilChangeCity.AddTransparentImageToExistingBackground(StaticStuff.getImage(eImages.Button_Small), Color.Magenta);
+            ilChangeMap.SetTransparentImage(m_BackgroungBmp);
+            ilChangeMap.AddTransparentImageToExistingBackground(StaticStuff.getImage(eImages.Button_Small), Color.Magenta);
 		}
 
-		private void ilChangeCity_GotFocus(object sender, System.EventArgs e)
+		private void ilChangeMap_GotFocus(object sender, System.EventArgs e)
 		{
-            ilChangeCity.SetTransparentImage(m_BackgroungBmp);
-            ilChangeCity.AddTransparentImageToExistingBackground(StaticStuff.getImage(eImages.Button_Small_Focus), Color.Magenta);
+            ilChangeMap.SetTransparentImage(m_BackgroungBmp);
+            ilChangeMap.AddTransparentImageToExistingBackground(StaticStuff.getImage(eImages.Button_Small_Focus), Color.Magenta);
 		}
 
 		// portrait only event
@@ -1669,11 +1669,11 @@ namespace BriroLix
 		{
 		}
 
-		private void ilChangeCity_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
+		private void ilChangeMap_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
 		}
 
-		private void ilChangeCity_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+		private void ilChangeMap_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			if(StaticStuff.IsPortrait)
 			{
@@ -1699,7 +1699,7 @@ namespace BriroLix
 				switch(e.KeyCode)
 				{
 					case System.Windows.Forms.Keys.Right:
-						ilChangeCity.Focus();
+						ilChangeMap.Focus();
 						break;
 					case System.Windows.Forms.Keys.Up:
 						this.Focus();
@@ -1743,7 +1743,7 @@ namespace BriroLix
 			{
 				ilTitle.Visible = (!inShow) && (!mZoomed);
 				ilUpdate.Visible = (!inShow) && (!mZoomed);
-				ilChangeCity.Visible = (!inShow) && (!mZoomed);
+				ilChangeMap.Visible = (!inShow) && (!mZoomed);
 			}
 			ilHeader.Visible = (!inShow) && (!mZoomed);
 		}
@@ -1775,7 +1775,7 @@ namespace BriroLix
 			if (StaticStuff.IsPortrait)
 			{
 				ilUpdate.Visible = !mZoomed;
-				ilChangeCity.Visible = !mZoomed;
+				ilChangeMap.Visible = !mZoomed;
 				ilTitle.Visible = !mZoomed;
 			}
 			frmImageryWeather_Paint(null, null);
