@@ -24,7 +24,7 @@ namespace BriroLix
 		private System.Windows.Forms.MenuItem mitBack;
 		private System.Drawing.Image m_BackgroungBmp;
 		private ImageLabelControl.ImageLabel ilTitle;
-		private SearchComboBox comboBox1;
+		private SearchComboBox cbCurrency1;
 
 		#region Public Props
 		public bool PrIsDone
@@ -39,29 +39,29 @@ namespace BriroLix
 		{
 			get
 			{
-				if(this.comboBox1.SelectedIndex >= 0 && this.comboBox1.Items[this.comboBox1.SelectedIndex] != null)
+				if(this.cbCurrency1.SelectedIndex >= 0 && this.cbCurrency1.Items[this.cbCurrency1.SelectedIndex] != null)
 				{
-					return this.comboBox1.Items[this.comboBox1.SelectedIndex];
+					return this.cbCurrency1.Items[this.cbCurrency1.SelectedIndex];
 				}
 
 				return null;
 			}
 			set
 			{
-				for(int i = 0; i < this.comboBox1.Items.Count; i++)
+				for(int i = 0; i < this.cbCurrency1.Items.Count; i++)
 				{
-					if(this.comboBox1.Items[i].ToString() == value.ToString())
+					if(this.cbCurrency1.Items[i].ToString() == value.ToString())
 					{
-						this.comboBox1.SelectedIndex = i;
+						this.cbCurrency1.SelectedIndex = i;
 					}
 				}
 				
-				if(this.comboBox1.SelectedIndex >= 0)
+				if(this.cbCurrency1.SelectedIndex >= 0)
 				{
-					this.comboBox1.Text = this.comboBox1.Items[this.comboBox1.SelectedIndex].ToString();
+					this.cbCurrency1.Text = this.cbCurrency1.Items[this.cbCurrency1.SelectedIndex].ToString();
 				}
 
-				this.comboBox1.Invalidate();
+				this.cbCurrency1.Invalidate();
 			}
 		}
 		#endregion
@@ -81,9 +81,9 @@ namespace BriroLix
 			#region Configure Portrait
 			if (StaticStuff.IsPortrait)
 			{
-				comboBox1 = (SearchComboBox)StaticStuff.fixControlToLargeLocation(comboBox1);
-				// Center comboBox1
-				comboBox1.Location = new Point((int)((StaticStuff.LargeMachineX - comboBox1.Width) / 2d), comboBox1.Location.Y);
+				cbCurrency1 = (SearchComboBox)StaticStuff.fixControlToLargeLocation(cbCurrency1);
+				// Center cbCurrency1
+				cbCurrency1.Location = new Point((int)((StaticStuff.LargeMachineX - cbCurrency1.Width) / 2d), cbCurrency1.Location.Y);
 
 			}
 			#endregion
@@ -94,7 +94,7 @@ namespace BriroLix
 			for (int i = 0; i < currenciesList.Count; ++i)
 			{
 				CurrencyEntity currency = (CurrencyEntity)currenciesList[i];
-				this.comboBox1.Items.Add(currency);
+				this.cbCurrency1.Items.Add(currency);
 			}
 
 			BriroLixLogic.General.GlobalFunctions.WaitCursorOff();
@@ -124,7 +124,7 @@ namespace BriroLix
 			this.mainMenu1 = new System.Windows.Forms.MainMenu();
 			this.mitDone = new System.Windows.Forms.MenuItem();
 			this.mitBack = new System.Windows.Forms.MenuItem();
-			this.comboBox1 = new SearchComboBox();
+			this.cbCurrency1 = new SearchComboBox();
 			this.ilTitle = new ImageLabelControl.ImageLabel();
 			// 
 			// mainMenu1
@@ -142,11 +142,11 @@ namespace BriroLix
 			this.mitBack.Text = "Back";
 			this.mitBack.Click += new System.EventHandler(this.mitBack_Click);
 			// 
-			// comboBox1
+			// cbCurrency1
 			// 
-			this.comboBox1.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Regular);
-			this.comboBox1.Location = new System.Drawing.Point(5, 34);
-			this.comboBox1.Size = new System.Drawing.Size(310, 23);
+			this.cbCurrency1.Font = new System.Drawing.Font("Nina", 9F, System.Drawing.FontStyle.Regular);
+			this.cbCurrency1.Location = new System.Drawing.Point(5, 34);
+			this.cbCurrency1.Size = new System.Drawing.Size(310, 23);
 			// 
 			// ilTitle
 			// 
@@ -165,7 +165,7 @@ namespace BriroLix
 			// 
 			this.ClientSize = new System.Drawing.Size(320, 186);
 			this.Controls.Add(this.ilTitle);
-			this.Controls.Add(this.comboBox1);
+			this.Controls.Add(this.cbCurrency1);
 			this.Menu = this.mainMenu1;
 			this.Paint += new System.Windows.Forms.PaintEventHandler(this.FrmChangeCurrency_Paint);
 			this.Load += new System.EventHandler(this.FrmChangeCurrency_Load);
@@ -177,7 +177,7 @@ namespace BriroLix
 			this.mainMenu1 = new System.Windows.Forms.MainMenu();
 			this.mitDone = new System.Windows.Forms.MenuItem();
 			this.mitBack = new System.Windows.Forms.MenuItem();
-			this.comboBox1 = new SearchComboBox();
+			this.cbCurrency1 = new SearchComboBox();
 			this.ilTitle = new ImageLabelControl.ImageLabel();
 			// 
 			// mainMenu1
@@ -195,11 +195,11 @@ namespace BriroLix
 			this.mitBack.Text = "Back";
 			this.mitBack.Click += new System.EventHandler(this.mitBack_Click);
 			// 
-			// comboBox1
+			// cbCurrency1
 			// 
-			this.comboBox1.Font = new System.Drawing.Font("Nina", 11F, System.Drawing.FontStyle.Regular);
-			this.comboBox1.Location = new System.Drawing.Point(5, 34);
-			this.comboBox1.Size = new System.Drawing.Size(230, 23);
+			this.cbCurrency1.Font = new System.Drawing.Font("Nina", 11F, System.Drawing.FontStyle.Regular);
+			this.cbCurrency1.Location = new System.Drawing.Point(5, 34);
+			this.cbCurrency1.Size = new System.Drawing.Size(230, 23);
 			// 
 			// ilTitle
 			// 
@@ -218,7 +218,7 @@ namespace BriroLix
 			// 
 			this.ClientSize = new System.Drawing.Size(176, 180);
 			this.Controls.Add(this.ilTitle);
-			this.Controls.Add(this.comboBox1);
+			this.Controls.Add(this.cbCurrency1);
 			this.Menu = this.mainMenu1;
 			this.Paint += new System.Windows.Forms.PaintEventHandler(this.FrmChangeCurrency_Paint);
 			this.Load += new System.EventHandler(this.FrmChangeCurrency_Load);
@@ -247,7 +247,7 @@ namespace BriroLix
 
 		private void FrmChangeCurrency_Load(object sender, System.EventArgs e)
 		{
-			comboBox1.Focus();
+			cbCurrency1.Focus();
 		}
 	}
 }
