@@ -104,7 +104,7 @@ namespace BriroLix
 			ilTitle.SetTransparentImage(m_BackgroungBmp);
 
 			// Localized Strings
-			this.Text							= GlobalFunctions.GetResourceString("strMelteRex");
+			this.Text							= GlobalFunctions.GetResourceString("strWorldMate");
 			this.ilTitle.Text					= GlobalFunctions.GetResourceString("strSelectCurrency");
 			this.mitDone.Text					= GlobalFunctions.GetResourceString("strDone");
 			this.mitBack.Text					= GlobalFunctions.GetResourceString("strCancel");
