@@ -135,18 +135,16 @@ namespace BriroLix
             cbxSelectBy.Items.Add(GlobalFunctions.GetResourceString("strFromUSZip"));
             ArrayList tmpCities = GlobalFunctions.GetCitiesArray();
             for (int i = 0; i < tmpCities.Count; i++)
-                cbxCity.Items.Add((cityEntity)tmpCities[i]);
+                cbxCity.Items.Add(tmpCities[i]);
             ArrayList tmpCountries = GlobalFunctions.GetCountriesArray();
-            int cuntryIndex = 0;
             for (int i = 0; i < tmpCountries.Count; i++)
-                cbxCountry.Items.Add((CountryEntity)tmpCountries[i]);
-            cuntryIndex = inCountryIndex;
+                cbxCountry.Items.Add(tmpCountries[i]);
             mCounryIndexFromList = inCountryIndex;
             ilTitle.SetTransparentImage(m_BackgroungBmp);
             ilSelectBy.SetTransparentImage(m_BackgroungBmp);
             if (inSelectBy == BriroLixLogic.General.eSelectByIndexes.FROM_SEARCH)
             {
-                mCounryIndexFromList = cuntryIndex;
+                mCounryIndexFromList = inCountryIndex;
                 txtCityName.Text = this.PrCityName;
             }
             else if (this.PrSelectBy == BriroLixLogic.General.eSelectByIndexes.FROM_US_ZIP)
