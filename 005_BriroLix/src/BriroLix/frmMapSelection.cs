@@ -568,7 +568,7 @@ namespace BriroLix
         #region Drawing
         private void frmMapSelection_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
-            e.Graphics.DrawImage((Image)m_BackgroungBmp,//1	Background image
+            e.Graphics.DrawImage(m_BackgroungBmp,//1	Background image
                 this.ClientRectangle,//2	where to draw at the destination bitmap//destRect 
                 new System.Drawing.Rectangle(0, 0,//4	Source x,y. // The parameter is of type System. Drawing. 
                 m_BackgroungBmp.Width, m_BackgroungBmp.Height//5	Source width, source height    sourceRect 
