@@ -361,9 +361,9 @@ namespace BriroLix
 			
 			Control[] itemsArray = new Control[] {this.txtMainCurrencyValue,this.txtOtherCurrency1Value,this.txtOtherCurrency2Value};
 			
-			foreach (Control tmpLayout in itemsArray)
+			foreach (Control valueBox in itemsArray)
 			{
-				tmpRectangle = tmpLayout.Bounds;
+				tmpRectangle = valueBox.Bounds;
 				tmpRectangle.Offset(-1,-1);
 				tmpRectangle.Width += 1;
 				tmpRectangle.Height += 1;
